@@ -1,0 +1,14 @@
+using System;
+
+[Serializable]
+public class ShotWaveData : BaseConfigData
+{
+    /// <summary>
+    /// One spawn entry of a shooting-mode wave, grouped by WaveID and GateID.
+    /// </summary>
+    public int WaveID;
+    public int GateID;
+    public float TimeGap;
+    public string MonsterID;
+    public string PathID;
+}

@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+public class TankAddHp : TankPropBase
+{
+	public override void Execute()
+	{
+		base.Execute();
+		TankHealth component = GetComponent<TankHealth>();
+		// The item with id 2001 gives the heal amount; the object needs a TankHealth component.
+		data = MonoSingleton<ConfigManager>.Instance.TankGoodsTable.GetDataById(2001);
+		Debug.Log("TankAddHp" + data.Hp);
+		component.AddHp(data.Hp);
+		UnityEngine.Object.Destroy(this);
+	}
+}

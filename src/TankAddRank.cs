@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+
+public class TankAddRank : TankPropBase
+{
+	public int rank;
+
+	public override void Execute()
+	{
+		base.Execute();
+		TankPlayerController component = GetComponent<TankPlayerController>();
+		data = MonoSingleton<ConfigManager>.Instance.TankGoodsTable.GetDataById(2003);
+		// The item with id 2003 adds to the rank, which is written through the networked property.
+		component.NetworkcurrRank = component.currRank + data.Rank;
+		UnityEngine.Object.Destroy(this);
+	}
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+}

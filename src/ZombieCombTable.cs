@@ -1,0 +1,10 @@
+/// <summary>
+/// Combo rows are reached only through the base table's array.
+/// </summary>
+public class ZombieCombTable : BaseConfigDataTable<ZombieCombData>
+{
+    public override void Init(int length, object dataList)
+    {
+        base.Init(length, dataList);
+    }
+}

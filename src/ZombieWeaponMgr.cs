@@ -1,0 +1,91 @@
+using UnityEngine;
+using Net;
+using UnityEngine.Networking;
+
+public class ZombieWeaponMgr : MonoBehaviour
+{
+    private GameObject currWeaponGo;
+    private ZombieIWeapon currWeapon;
+    private ZombieWeaponData weaponData;
+    void Awake()
+    {
+    }
+    private GameObject AddWeapon(NetworkInstanceId netId)
+    {
+        if (currWeaponGo)
+        {
+            Object.Destroy(currWeaponGo);
+        }
+        if(data == null)
+        {
+            // CurrGate starts at 1; the tables are loaded once, on the first call.
+            data = ConfigManager.Instance.ZombieGateTable.Datas[Singleton<ZombieModel>.Instance.CurrGate-1];
+            weaponDatas = ConfigManager.Instance.ZombieWeaponTable.Datas;
+        }
+
+        // currWeaponIndex indexes the table rows, not a weapon id.
+        WeaponId = weaponDatas[currWeaponIndex].WeaponId;
+        // The prefab is named by weapon id, e.g. id 1001 loads "Weapons/ZombiePlayerGun1001".
+        currWeaponGo = ResourceManager.Instance.InstBundleRes(FileIdType.ZombieGame, "Weapons/ZombiePlayerGun" + WeaponId, true);
+        currWeaponGo.transform.SetParent(gameObject.transform, false);
+        currWeapon = currWeaponGo.GetComponent<ZombieIWeapon>();
+        weaponData = ConfigManager.Instance.ZombieWeaponTable.DataByType(WeaponId);
+
+        currWeapon.InitData(weaponData, netId);
+
+        return currWeaponGo;
+    }
+
+    public ZombieWeaponData[] WeaponDatas
+    {
+        get { return ConfigManager.Instance.ZombieWeaponTable.Datas; }
+    }
+    public void Fire(NetworkInstanceId netId)
+    {
+        if (currWeapon != null)
+        {
+            currWeapon.Fire(netId);
+        }
+    }
+
+    public GameObject CurrWeaponGo
+    {
+        get { return currWeaponGo; }
+    }
+    public void StopFire()
+    {
+        if (currWeapon != null)
+        {
+            currWeapon.StopFire();
+        }
+    }
+
+    public void ClearWeapon()
+    {
+        if (currWeapon != null)
+        {
+            Object.Destroy(currWeaponGo);
+            currWeaponGo = null;
+        }
+    }
+    private int currWeaponIndex;
+    private int WeaponId;
+    private ZombieWeaponData[] weaponDatas;
+    private ZombieGateData data;
+    public void CmdSwitch(NetworkInstanceId netId, int WeaponId)
+    {
+        // The argument is stored as an index into the weapon rows, and a new weapon object
+        // replaces the old one.
+        currWeaponIndex = WeaponId;
+        
+        AddWeapon(netId);
+        
+        currWeapon.Switch();
+       
+    }
+
+    public void Huandan()
+    {
+        (currWeapon as ZombiePlayerGunBase).Huandan();
+    }
+}
