@@ -56,7 +56,7 @@ public class ActiveView : UGUIBaseView
     internal void ScanResult(RESULT_TYPE result)
     {
         // 激活成功
-        if (result == RESULT_TYPE.ACTIVESUCCESS)
+        if (result == RESULT_TYPE.SUCCESS)
         {
             ArGunImpl.Instance.SwitchFlag = false;
             PlayerPrefs.SetInt("SwitchFalg", 0);

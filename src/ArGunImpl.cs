@@ -493,7 +493,7 @@ public class ArGunImpl : MonoBehaviour, ArGun.ISearch, ArGun.IConnect {
 
 			Message msg = new Message(MESSAGE_ID.REQ_SHOP, MESSAGE_ID.RES_SHOP, "Shop.aspx", dic, (m) => {
 				Debug.Log("Result:" + m.Result);
-				if (m.Result == SHOP_RESULT.SR_SUCCESS) {
+				if (m.Result == RESULT_TYPE.SUCCESS) {
 					OnInternalActiveBackHandle(true, onScanCDKResult);
 				} else {
 					OnInternalActiveBackHandle(false, onScanCDKResult);

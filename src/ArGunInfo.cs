@@ -1,4 +1,3 @@
-using ArGun;
 
 [System.Serializable]
 public class ArGunInfo 

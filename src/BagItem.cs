@@ -1,4 +1,3 @@
-using Framework.XBuff;
 using UnityEngine;
 
 /// <summary>

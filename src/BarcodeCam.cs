@@ -178,7 +178,7 @@ public class BarcodeCam : MonoBehaviour {
                     if (!WaitingNetMessage)
                         return true;
                     Debug.Log("Result:" + m.Result);
-                    if (m.Result== SHOP_RESULT.SR_SUCCESS)
+                    if (m.Result== RESULT_TYPE.SUCCESS)
                     {
 						// Restarting by name keeps just one wait running.
 						StopCoroutine ("WaitingToConnected");

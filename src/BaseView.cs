@@ -128,30 +128,13 @@ public abstract class BaseView
 
     protected void SetUIIDS(string widgetath, int langID, params string[] argus)
     {
-        IDS_Type ids_Type;
-        string str = MonoSingleton<ConfigManager>.Instance.MultiLanguageDataTable.GetLanguageData(langID, MonoSingleton<AppManager>.Instance.IDS,out ids_Type);
-        str = string.Format(str, argus);
-        switch (ids_Type)
-        {
-            case IDS_Type.Txt:
-                UILabel lbl = UiTransform.Find(widgetath).GetComponent<UILabel>();
-                lbl.trueTypeFont = MonoSingleton<AppManager>.Instance.GetFont();
-                lbl.text = string.Empty;
-                lbl.text = str;
-                break;
-            case IDS_Type.Pic:
-                UISprite spr = UiTransform.Find(widgetath).GetComponent<UISprite>();
-                spr.spriteName = str;
-                break;
-        }
-
+        MultiLangHelper.SetUIIDS(UiTransform, widgetath, langID, argus);
     }
 
     protected void SetUIIDS(UILabel lbl, int langID, params string[] argus)
     {
         IDS_Type ids_Type;
-        string str = MonoSingleton<ConfigManager>.Instance.MultiLanguageDataTable.GetLanguageData(langID, MonoSingleton<AppManager>.Instance.IDS, out ids_Type);
-        str = string.Format(str, argus);
+        string str = MultiLangHelper.GetUIInfo(langID, out ids_Type, argus);
         switch (ids_Type)
         {
             case IDS_Type.Txt:
@@ -165,10 +148,7 @@ public abstract class BaseView
 
     public string GetUIInfo(int langID, params object[] argus)
     {
-        IDS_Type ids_Type;
-        string str = MonoSingleton<ConfigManager>.Instance.MultiLanguageDataTable.GetLanguageData(langID, MonoSingleton<AppManager>.Instance.IDS, out ids_Type);
-        str=string.Format(str,argus);
-        return str;
+        return MultiLangHelper.GetUIInfo(langID, argus);
     }
 
     protected abstract void Init();

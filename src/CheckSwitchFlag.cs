@@ -47,7 +47,7 @@ public class CheckSwitchFlag : UGUIBaseView
                   MESSAGE_ID.REQ_SHOP, MESSAGE_ID.RES_SHOP,
                   "Shop.aspx", dict, delegate (Message m){
                       UGUIViewManager.Instance.CloseView(UGUIViewType.BleLoading);
-                      if (m.Result == RESULT_TYPE.OK)
+                      if (m.Result == RESULT_TYPE.SUCCESS)
                       {
                           int switchFlag = int.Parse(m.m_dicParameters["SwitchFalg"]);
                           ArGunImpl.Instance.SwitchFlag = switchFlag == 1;

@@ -1,9 +1,6 @@
-using Common;
 using UnityEngine;
-using Common.Utils;
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Game;
 
 public class FieldrunnersMonsterTable : BaseConfigDataTable<FieldrunnersMonsterData>
 {

@@ -1,6 +1,4 @@
-using Common;
 using UnityEngine;
-using Common.Utils;
 using System;
 using System.Collections.Generic;
 

@@ -11,3 +11,6 @@ public delegate void NotifyDelegate_Val<T>(T argus) where T : struct;
 
 //资源加载完成回调
 public delegate void ResourceLoadedDelegate(string strFileID, string strResourceName, Object go);
+
+//Reply of a server message; true lets the message queue go on
+public delegate bool delegateOnResponse(Message message);

@@ -129,7 +129,7 @@ public class Message
 	private bool m_ShowErrMsg = true;
     protected delegateOnResponse m_OnResponse = null;
 
-    public RESULT_TYPE Result;
+    public RESULT_TYPE Result = RESULT_TYPE.DEFAULT_ERROR;
     public Dictionary<string, string> m_dicParameters;
 
 

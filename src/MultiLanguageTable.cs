@@ -1,8 +1,5 @@
-using Common;
 using UnityEngine;
-using Common.Utils;
 using System;
-using Common.Manager;
 
 [Serializable] // used for table data reader
 public class MultiLanguageData : BaseConfigData
@@ -41,25 +38,25 @@ public class MultiLanguageDataTable : BaseConfigDataTable<MultiLanguageData>
             case IDS.CN:
                 result = data.Lang_1;
                 break;
-            case IDS.US:
+            case IDS.EN:
                 result = data.Lang_2;
                 break;
-            case IDS.TW:
+            case IDS.KR:
                 result = data.Lang_3;
                 break;
-            case IDS.MY:
+            case IDS.RU:
                 result = data.Lang_4;
                 break;
-            case IDS.KR:
+            case IDS.SP:
                 result = data.Lang_5;
                 break;
-            case IDS.RUS:
+            case IDS.JP:
                 result = data.Lang_6;
                 break;
-            case IDS.JAP:
+            case IDS.PN:
                 result = data.Lang_7;
                 break;
-            case IDS.TH:
+            case IDS.RO:
                 result = data.Lang_8;
                 break;
         }

@@ -57,6 +57,7 @@ public enum RESULT_TYPE
     INVALIDCODE = -201,
     NOMATCH_CODE_FUN = -202,
     NOMATCH_CODE_UUID = -203,
+    DEFAULT_ERROR = -999,
 }
 
 //操作类型

@@ -228,7 +228,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 		RequestLoadSharedBundle("Assets/BundleResources/Shaders/ShaderList.prefab", "ShaderList", typeof(GameObject), true, cbMethod);		// shader 담은 번들 
     }
 
-	public void RequestLoadBundle(ControlBundleResource.FileIdType effectType, string strResourceName, ResourceLoadedDelegate callBackMethod)
+	public void RequestLoadBundle(FileIdType effectType, string strResourceName, ResourceLoadedDelegate callBackMethod)
 	{
 		// "#" marks an empty resource slot and is skipped like a blank name.
 		if (strResourceName.Equals("#")) return;
@@ -265,7 +265,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 	/// <param name="resName"></param>
 	/// <param name="isKeepTransf"></param>
 	/// <returns></returns>
-	public GameObject InstBundleRes(ControlBundleResource.FileIdType field, string resName, bool isKeepTransf = false)
+	public GameObject InstBundleRes(FileIdType field, string resName, bool isKeepTransf = false)
 	{
 		string prefabFileId = ConstHelper.GetPrefabFileId(field, resName);
 		string replacedFileId = prefabFileId.Replace("Assets/", string.Empty).Replace(".prefab", string.Empty);
@@ -305,7 +305,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 		}
 	}
 
-	public GameObject InstantiateBundleResource(ControlBundleResource.FileIdType effectType, string strResourceName)
+	public GameObject InstantiateBundleResource(FileIdType effectType, string strResourceName)
 	{
 		string filePath = ConstHelper.GetPrefabFileId(effectType, strResourceName);
 
@@ -330,7 +330,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 	private Dictionary<string, GameObject> m_dicCachedMap = new Dictionary<string, GameObject>();
 	#endregion
 
-	public void PreRequestLoadBundle(ControlBundleResource.FileIdType effectType, string strResourceName, ResourceLoadedDelegate callBackMethod)
+	public void PreRequestLoadBundle(FileIdType effectType, string strResourceName, ResourceLoadedDelegate callBackMethod)
 	{
 		string filePath = ConstHelper.GetPrefabFileId(effectType, strResourceName);
 		RequestLoadBundle(filePath, strResourceName, typeof(GameObject), false, callBackMethod);

@@ -234,7 +234,7 @@ public class ShotGame : ShotGameBase
             players[i].NetworkIsWin = isWin;
         }
         Singleton<NotificationCenter_Val<GameState>>.Instance.ExecuteRegisteredFunc(NotifyType.EndGame,
-            isWin ? GameState.Game_Player_Win : GameState.Game_Player_Failure);
+            isWin ? GameState.Game_Success : GameState.Game_Player_Failure);
         OnEndGame();
     }
 

@@ -48,9 +48,9 @@ public abstract class ShotGameBase : MonoSingleton<ShotGameBase>
 
     protected virtual void ShowComboEffect()
     {
-        if (lianjiEff && lianjiEff.GetComponent<ComboHitEff>().CanShow)
+        if (lianjiEff && lianjiEff.GetComponent<UI_Effect_lianji>().CanAdd)
         {
-            lianjiEff.GetComponent<ComboHitEff>().Show(comboHit);
+            lianjiEff.GetComponent<UI_Effect_lianji>().Show(comboHit);
         }
     }
 

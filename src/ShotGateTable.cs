@@ -1,6 +1,4 @@
-using Common;
 using UnityEngine;
-using Common.Utils;
 
 /// <summary>
 /// Adds nothing to the base table.

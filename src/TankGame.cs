@@ -418,7 +418,7 @@ public class TankGame : TankGameBase
             playerArr[i].NetworkIsWin = isWin;
         }
         
-        Singleton<NotificationCenter_Val<GameState>>.Instance.ExecuteRegisteredFunc(NotifyType.EndGame, isWin?GameState.Game_Player_Success:GameState.Game_Player_Failure);
+        Singleton<NotificationCenter_Val<GameState>>.Instance.ExecuteRegisteredFunc(NotifyType.EndGame, isWin?GameState.Game_Success:GameState.Game_Player_Failure);
         // Results go out before OnEndGame stops firing and enemies are removed.
         OnEndGame();
         NGUITools.DestroyChildren(EnemyRoot);

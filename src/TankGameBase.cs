@@ -53,8 +53,8 @@ public abstract class TankGameBase : MonoSingleton<TankGameBase>
 
     protected virtual void ShowComboEffect()
     {
-        if (lianjiEff && lianjiEff.GetComponent<ComboHitEff>().CanShow)
-            lianjiEff.GetComponent<ComboHitEff>().Show(comboHit);
+        if (lianjiEff && lianjiEff.GetComponent<UI_Effect_lianji>().CanAdd)
+            lianjiEff.GetComponent<UI_Effect_lianji>().Show(comboHit);
     }
 
     public int ComboHit

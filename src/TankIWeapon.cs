@@ -7,8 +7,6 @@ using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.EventSystems;
-using ClientServerCommon;
-using CatClient.Common;
 
 //命令模式。父类接口，每种武器都有
 

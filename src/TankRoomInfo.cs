@@ -39,7 +39,7 @@ public class TankRoomInfo : MonoBehaviour
     }
     protected virtual void OnClickHandler(GameObject go)
     {
-        TankView view = Singleton<ViewManager>.Instance.GetView(Enums.ViewType.TankView) as TankView;
+        TankView view = Singleton<ViewManager>.Instance.GetView(ViewType.TankView) as TankView;
         // Joining first asks for a team group. The address and port are only applied once a group
         // is picked.
         view.OpenLobbyGroup(OnTankSelectGroup);

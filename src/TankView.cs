@@ -1,5 +1,4 @@
 using UnityEngine;
-using ViewType = global::ViewType;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using System;
@@ -379,7 +378,7 @@ public class TankView : BaseView
         }
         foreach (TankPlayerHpInfo nodeDataInfo in waitForRemove)
         {
-            Destroy (nodeDataInfo.gameObject);
+            UnityEngine.Object.Destroy(nodeDataInfo.gameObject);
         }
         PlayerList.Reposition();
     }
@@ -511,7 +510,7 @@ public class TankView : BaseView
         }
         if (this.currZhunxin != null)
         {
-            Destroy(this.currZhunxin);
+            UnityEngine.Object.Destroy(this.currZhunxin);
         }
         string effName = string.Empty;
         Debug.Log("OnTankShowZhunxin" + argus);

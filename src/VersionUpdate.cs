@@ -58,7 +58,7 @@ public class VersionUpdate : UGUIBaseView
           "Shop.aspx", dict, delegate (Message m) {
               UGUIViewManager.Instance.CloseView(UGUIViewType.BleLoading);
               bool needChange = true;
-              if (m.Result == RESULT_TYPE.OK)
+              if (m.Result == RESULT_TYPE.SUCCESS)
               {
                   if (m.m_dicParameters["updateFlag"] == "1")
                   {

@@ -58,11 +58,11 @@ public class ViewManager:Singleton<ViewManager>
     /// <param name="durationTime"></param>
     /// <param name="showTime"></param>
     /// <returns></returns>
-    public GameObject PopupView(string content, float durationTime = 2.0f, bool showTime = false)
+    public GameObject PopupView(string content, float durationTime = 2.0f, bool showTime = false, bool stackingPopup = true)
     {
-        if (PopupViewInstance == null)
+        if (PopupViewInstance == null || stackingPopup)
         {
-            // Only one toast exists at once; a new message reuses the current instance.
+            // A stacking toast shows over any shown one; otherwise the shown toast takes the message.
             PopupViewInstance = MonoBehaviour.Instantiate(PopupViewPrefab);
             PopupViewInstance.transform.parent = UiRooTransform;
             PopupViewInstance.transform.localScale = Vector3.one;

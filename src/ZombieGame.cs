@@ -332,7 +332,7 @@ public class ZombieGame : ZombieGameBase
         }
 
 
-        Singleton<NotificationCenter_Val<GameState>>.Instance.ExecuteRegisteredFunc(NotifyType.EndGame, isWin ? GameState.Game_Win : GameState.Game_Player_Failure);
+        Singleton<NotificationCenter_Val<GameState>>.Instance.ExecuteRegisteredFunc(NotifyType.EndGame, isWin ? GameState.Game_Success : GameState.Game_Player_Failure);
 
         OnEndGame();
 

@@ -57,9 +57,9 @@ public abstract class ZombieGameBase : MonoSingleton<ZombieGameBase>
     {
         if (lianjiEff)
         {
-            if (lianjiEff.GetComponent<ComboHitEff>().CanShow)
+            if (lianjiEff.GetComponent<UI_Effect_lianji>().CanAdd)
             {
-                lianjiEff.GetComponent<ComboHitEff>().Show(comboHit);
+                lianjiEff.GetComponent<UI_Effect_lianji>().Show(comboHit);
             }
         }
     }

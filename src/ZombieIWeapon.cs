@@ -7,8 +7,6 @@ using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.EventSystems;
-using ClientServerCommon;
-using CatClient.Common;
 
 //武器接口类，命令模式
 

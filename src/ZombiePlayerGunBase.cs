@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Net;
 using Assets.Scripts.Const;
 using UnityEngine.Networking;
 
@@ -59,7 +58,7 @@ public abstract class ZombiePlayerGunBase : NetworkBehaviour, ZombieIWeapon
         this.data = data;
         maxBullet = bullet = data.Bullet;
         fireSpeed = data.AtkGap;
-        NotificationCenters.NotificationCenter_Ref<int[]>.Instance.ExecuteRegisteredFunc(NotifyType.UpdateBullet, new int[] { bullet ,maxBullet});
+        Singleton<NotificationCenter_Ref<int[]>>.Instance.ExecuteRegisteredFunc(NotifyType.UpdateBullet, new int[] { bullet ,maxBullet});
 
         // Spread is a fraction of half the screen height, e.g. 1080 px high with ZxOffset 0.1
         // gives offsetMax 54 px.
@@ -99,7 +98,7 @@ public abstract class ZombiePlayerGunBase : NetworkBehaviour, ZombieIWeapon
             // by itself after 3 seconds.
             if (!GameConfig.OpenHuandan)
             {
-                NotificationCenters.NotificationCenterNoArg.Instance.ExecuteRegisteredFunc(NotifyType.NoBullet);
+                Singleton<NotificationCenterNoArg>.Instance.ExecuteRegisteredFunc(NotifyType.NoBullet);
                 // Stops any earlier delayed reload so that only one timer runs.
                 StopHuandan();
                 delayHd=StartCoroutine(DelayHuandan());
@@ -110,7 +109,7 @@ public abstract class ZombiePlayerGunBase : NetworkBehaviour, ZombieIWeapon
             }
         }
 
-        NotificationCenters.NotificationCenter_Ref<int[]>.Instance.ExecuteRegisteredFunc(NotifyType.UpdateBullet, new int[] { bullet, maxBullet });
+        Singleton<NotificationCenter_Ref<int[]>>.Instance.ExecuteRegisteredFunc(NotifyType.UpdateBullet, new int[] { bullet, maxBullet });
     }
 
 
@@ -141,7 +140,7 @@ public abstract class ZombiePlayerGunBase : NetworkBehaviour, ZombieIWeapon
             anim.Stop();
             anim.Play(AnimationName.Huandan);
             ResetZhunxin();
-            NotificationCenters.NotificationCenterNoArg.Instance.ExecuteRegisteredFunc(NotifyType.Huandan);
+            Singleton<NotificationCenterNoArg>.Instance.ExecuteRegisteredFunc(NotifyType.Huandan);
             Invoke("OnHuandanOk", 2);
             SoundManager.Instance.PlayAudioEffect("huandan", 1f);
         }
@@ -149,8 +148,8 @@ public abstract class ZombiePlayerGunBase : NetworkBehaviour, ZombieIWeapon
 
     protected void OnHuandanOk()
     {
-        NotificationCenters.NotificationCenter_Ref<int[]>.Instance.ExecuteRegisteredFunc(NotifyType.UpdateBullet, new int[] { bullet, maxBullet });
-        NotificationCenters.NotificationCenterNoArg.Instance.ExecuteRegisteredFunc(NotifyType.HuandanOk);
+        Singleton<NotificationCenter_Ref<int[]>>.Instance.ExecuteRegisteredFunc(NotifyType.UpdateBullet, new int[] { bullet, maxBullet });
+        Singleton<NotificationCenterNoArg>.Instance.ExecuteRegisteredFunc(NotifyType.HuandanOk);
     }
 
     protected void AttackFinishHandler()

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Net;
-using Common.Utils;
 using UnityEngine.Networking;
 
 public class ZombieRoomInfo : MonoBehaviour {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Net;
 using UnityEngine.Networking;
 
 public class ZombieWeaponMgr : MonoBehaviour

@@ -15,5 +15,7 @@ namespace Assets.Scripts.Const
         public const string Appear = "Appear";
         public const string DigHole = "DigHole";
         public const string Spell = "Spell";
+        public const string Switch = "Switch";
+        public const string Huandan = "Huandan";
     }
 }

@@ -1,0 +1,29 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Switches scenes: loads the scene, builds what it holds from its scene prefab and opens its view.
+/// </summary>
+public class GameSceneManager : MonoSingleton<GameSceneManager>
+{
+    protected override void Init()
+    {
+        // Kept across loads, so that a switch it starts finishes in the new scene.
+        DontDestroyOnLoad(gameObject);
+    }
+
+    public void ChangeScene(SceneType sceneType, ViewType viewType)
+    {
+        StartCoroutine(ChangeSceneCor(sceneType, viewType));
+    }
+
+    private IEnumerator ChangeSceneCor(SceneType sceneType, ViewType viewType)
+    {
+        SceneManager.LoadScene(sceneType.ToString());
+        // The load completes by the next frame; what is built before then goes with the old scene.
+        yield return null;
+        MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.ScenePrefab, sceneType.ToString());
+        Singleton<ViewManager>.Instance.OpenView(viewType);
+    }
+}

@@ -1,0 +1,42 @@
+// Stand-in for UnityEngine.Ray, UnityEngine.RaycastHit and UnityEngine.Space (Unity engine).
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        private Vector3 m_Origin;
+        private Vector3 m_Direction;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            m_Origin = origin;
+            m_Direction = direction.normalized;
+        }
+
+        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+
+        public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "Origin: {0}, Dir: {1}", m_Origin, m_Direction);
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; internal set; }
+        public Transform transform => collider != null ? collider.transform : null;
+    }
+
+    public enum Space
+    {
+        World = 0,
+        Self = 1
+    }
+}
