@@ -21,7 +21,7 @@ public class GameSceneManager : MonoSingleton<GameSceneManager>
     private IEnumerator ChangeSceneCor(SceneType sceneType, ViewType viewType)
     {
         SceneManager.LoadScene(sceneType.ToString());
-        // The load completes by the next frame; what is built before then goes with the old scene.
+        // As in Unity, the load is complete by the next frame; the scene's objects are built after it.
         yield return null;
         MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.ScenePrefab, sceneType.ToString());
         Singleton<ViewManager>.Instance.OpenView(viewType);

@@ -109,6 +109,7 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             SceneManager.Reset();
             Application.QuitRequested = false;
+            Networking.NetworkServer.Reset();
             AfterReset?.Invoke();
         }
 

@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine): a list of runtime
-// listeners called in the order they were added. Listeners are not copied by Instantiate.
-using System;
+// Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine): runtime listeners,
+// called in the order they were added.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
