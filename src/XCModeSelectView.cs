@@ -47,7 +47,7 @@ public class XCModeSelectView : UGUIBaseView
         {
             // The view closes before the handler runs. The handler gets true for health mode and
             // is skipped when no handler was stored.
-            CloseView(true);
+            UGUIViewManager.Instance.CloseView(UGUIViewType);
             if (XiaoCManager.Instance.OnLoginSuccessHandler != null)
             {
                 XiaoCManager.Instance.OnLoginSuccessHandler(!XiaoCManager.Instance.IsNormalMode);
@@ -76,7 +76,7 @@ public class XCModeSelectView : UGUIBaseView
     {
         SetUIIDS("Root/NormalMode/Text", (int)INT_TEXT.normal_hit_mode);
         SetUIIDS("Root/HealthMode/Text", (int)INT_TEXT.health_hit_mode);
-        SetUIIDS(Msg, (int)INT_TEXT.health_hit_mode);
+        SetUIIDS(Msg, (int)(XiaoCManager.Instance.IsNormalMode ? INT_TEXT.normal_hit_mode : INT_TEXT.health_hit_mode));
         SetUIIDS("Root/SelectModeBtn/Text", (int)INT_TEXT.Start);
     }
 }

@@ -45,8 +45,8 @@ namespace GameServer
             if (m_Listener.IsListening)
             {
                 m_Listener.Stop();
+                m_Listener.Close();
             }
-            m_Listener.Close();
         }
 
         private async Task Accept()

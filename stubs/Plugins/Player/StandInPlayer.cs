@@ -56,6 +56,12 @@ public static class StandInPlayer
                 }
                 break;
             case "type":
+                var field = Find(words[0])?.GetComponent<InputField>();
+                if (field != null)
+                {
+                    field.text = Tail(rest);
+                    break;
+                }
                 var input = Component<UIInput>(words[0]);
                 if (input != null)
                 {
@@ -186,6 +192,7 @@ public static class StandInPlayer
                 case UIToggle toggle: seen.Add("toggle " + (toggle.value ? "on" : "off")); break;
                 case UIPopupList list: seen.Add("popup \"" + list.value + "\""); break;
                 case UIInput field: seen.Add("input \"" + field.value + "\""); break;
+                case InputField field: seen.Add("input \"" + field.text + "\""); break;
                 case Text text: seen.Add("text \"" + text.text + "\""); break;
                 case Image image when image.sprite != null: seen.Add("image " + image.sprite.name); break;
                 case Button _: seen.Add("button"); break;

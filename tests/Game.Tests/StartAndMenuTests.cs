@@ -1,0 +1,49 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class StartAndMenuTests : EngineTest
+    {
+        [Fact]
+        public void StartShowsMainViewInTheSavedLanguageWithLangViewOverIt()
+        {
+            PlayerPrefs.SetInt("IDS", (int)IDS.EN);
+            Boot();
+            Run("wait 1");
+            string screen = StandInPlayer.Screen();
+            Assert.Equal(IDS.EN, AppManager.Instance.IDS);
+            Assert.Contains("MainView(Clone)/Center/HxtxBtn/Label: label \"Frontline Raid\"", screen);
+            Assert.Contains("LangView(Clone)/Center/List/Grid/Checkbox2: toggle on", screen);
+            Assert.True(screen.IndexOf("LangView") < screen.IndexOf("MainView"), screen);
+        }
+
+        [Fact]
+        public void ConfigHelpAndExitOpenTheirViewsOverTheMenu()
+        {
+            Boot();
+            Run("wait 1", "click BottomLeft/ConfigBtn", "wait 0.2");
+            Assert.Contains("ConfigView(Clone)/Center/Title/Label: label \"设置\"", StandInPlayer.Screen());
+            Run("click TopRight/HelpBtn", "wait 0.2");
+            Assert.Contains("HelpView", StandInPlayer.Screen());
+            Run("click TopLeft/ExitBtn", "wait 0.2");
+            string screen = StandInPlayer.Screen();
+            Assert.Contains("center/title: label \"退出\"", screen);
+            Assert.Contains("MainView(Clone)/Center/TankBtn/Label: label \"坦克\"", screen);
+        }
+    }
+
+    public class PlayerProcessTests
+    {
+        [Fact]
+        public void JszdToastShowsText75ThenGoes()
+        {
+            var run = PlayerRun.Start("wait 2\nscreen\nclick Center/JszdBtn\nwait 0.5\nscreen\nwait 3\nscreen\nquit\n");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Contains("MainView(Clone)/Center/JszdBtn/Label: label \"机战争夺\"", run.Screen(0));
+            Assert.DoesNotContain("PopupView", run.Screen(0));
+            Assert.Contains("PopupView(Clone)/Label: label \"敬请期待\"", run.Screen(1));
+            Assert.DoesNotContain("PopupView", run.Screen(2));
+        }
+    }
+}

@@ -1,0 +1,111 @@
+// Test support: the player run as a process on commands, and a clean engine for tests that run in process.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>Runs the player (player.dll beside the tests) fed the given commands, in its own data folder.</summary>
+    public sealed class PlayerRun
+    {
+        public string Output;
+        public string Errors;
+        public int ExitCode;
+
+        public static string NewDataFolder()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        public static PlayerRun Start(string commands, string dataFolder = null)
+        {
+            var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "player.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            info.Environment["PERSISTENT_DATA_PATH"] = dataFolder ?? NewDataFolder();
+            using (var p = Process.Start(info))
+            {
+                var err = p.StandardError.ReadToEndAsync();
+                p.StandardInput.Write(commands.Replace("\r", ""));
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd();
+                Assert.True(p.WaitForExit(120000), "player did not end");
+                return new PlayerRun { Output = output, Errors = err.Result, ExitCode = p.ExitCode };
+            }
+        }
+
+        /// <summary>The text of the n-th `screen` printout (0-based).</summary>
+        public string Screen(int n)
+        {
+            var screens = Output.Split("--- screen ---\n").Skip(1).Select(s => s.Substring(0, s.IndexOf("---\n", StringComparison.Ordinal))).ToArray();
+            Assert.True(n < screens.Length, "only " + screens.Length + " screens printed:\n" + Output + Errors);
+            return screens[n];
+        }
+    }
+
+    /// <summary>In-process tests: each starts on a clean engine and forgets the game's one-per-game objects.</summary>
+    public abstract class EngineTest : IDisposable
+    {
+        protected EngineTest()
+        {
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", PlayerRun.NewDataFolder());
+            Reset();
+            StandInPlayer.Paced = false;
+        }
+
+        public void Dispose() => Reset();
+
+        static void Reset()
+        {
+            EngineLoop.Reset();
+            var module = typeof(AppManager).Assembly.ManifestModule;
+            // The game's types and the generic instances it uses (its TypeSpec table).
+            var types = module.GetTypes().Where(t => !t.ContainsGenericParameters).ToList();
+            for (int token = 0x1B000001; ; token++)
+            {
+                try
+                {
+                    types.Add(module.ResolveType(token));
+                }
+                catch (ArgumentException)
+                {
+                    break;
+                }
+            }
+            foreach (var type in types.Where(t => !t.ContainsGenericParameters))
+            {
+                for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+                {
+                    if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Singleton<>))
+                    {
+                        t.GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                    }
+                }
+            }
+            typeof(UGUIViewManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        /// <summary>Makes the boot object as the player does.</summary>
+        protected static void Boot() => new GameObject("AppManager").AddComponent<AppManager>();
+
+        protected static void Run(params string[] commands)
+        {
+            foreach (var c in commands)
+            {
+                StandInPlayer.Execute(c);
+            }
+        }
+    }
+}
