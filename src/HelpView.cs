@@ -47,6 +47,8 @@ public class HelpView : BaseView
 	public override void OnResourceLoaded(string strFileID, string strResourceName, UnityEngine.Object go)
 	{
 		base.OnResourceLoaded(strFileID, strResourceName, go);
+		// A reopened view builds a fresh UI that shows Step1.
+		currStep = 0;
 		BackBtn = UiTransform.Find("TopLeft/BackBtn").gameObject;
 		Mask = UiTransform.Find("Mask").gameObject;
 

@@ -100,7 +100,8 @@ public class LangView : BaseView
         }
 
         // The handlers are added only after the preselection above, so setting value there never
-        // runs OnSelectLang and leaves tempIds unset until the player changes a checkbox.
+        // runs OnSelectLang; tempIds starts as the current language.
+        tempIds = MonoSingleton<AppManager>.Instance.IDS;
         EventDelegate.Add(lang1.onChange, new EventDelegate.Callback(OnSelectLang));
         EventDelegate.Add(lang2.onChange, new EventDelegate.Callback(OnSelectLang));
         EventDelegate.Add(lang3.onChange, new EventDelegate.Callback(OnSelectLang));

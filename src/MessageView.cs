@@ -42,6 +42,7 @@ public class MessageView : BaseView
     private void ViewOtherMessage()
     {
         titleLabel.gameObject.SetActive(true);
+        titleLabel.enabled = true;
         _messageLabel.gameObject.SetActive(true);
         _messageLabel.enabled = true;
         bbtangCntLabel.transform.parent.gameObject.SetActive(true);

@@ -45,5 +45,14 @@ namespace Game.Tests
             Assert.Contains("PopupView(Clone)/Label: label \"敬请期待\"", run.Screen(1));
             Assert.DoesNotContain("PopupView", run.Screen(2));
         }
+
+        [Fact]
+        public void ExitSureEndsThePlayer()
+        {
+            var run = PlayerRun.Start("wait 2\nclick TopLeft/ExitBtn\nwait 0.5\nscreen\nclick center/surebutton\nwait 1\nscreen\n");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Contains("center/message/context: label \"确定要退出游戏吗？\"", run.Screen(0));
+            Assert.Single(run.Output.Split("--- screen ---"), s => s.Contains("---")) ;
+        }
     }
 }

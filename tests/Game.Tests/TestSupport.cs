@@ -94,6 +94,8 @@ namespace Game.Tests
                     }
                 }
             }
+            GameConfig.OpenSFX = GameConfig.OpenVibrate = GameConfig.OpenHuandan = true;
+            GameConfig.OpenLangView = false;
             typeof(UGUIViewManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
