@@ -366,6 +366,7 @@ public class ArGunImpl : MonoBehaviour, ArGun.ISearch, ArGun.IConnect {
         // Listeners hear only about successful disconnects.
         if (is_succ) {
             Debug.Log("连接断开，请重新开始战斗");
+            if (ConnectedArGun != null && ConnectedArGun.id == id) ConnectedArGun = null;
 
             if (m_OnDisConnectedCB != null)
             {

@@ -15,6 +15,7 @@ public class CheckSwitchFlag : UGUIBaseView
         CreateUi("CheckSwitchFlag");
         rootObj = UiTransform.Find("Root").gameObject;
         OkBtn = UiTransform.Find("Root/OKBtn").GetComponent<Button>();
+        OkBtn.onClick.AddListener(CheckSwitch);
         SetIDS();
         CheckSwitch();
     }

@@ -93,11 +93,20 @@ public class MessageManager : MonoBehaviour
 
     public void OpenWaitingUI()
     {
-
+        // The waiting view goes in the NGUI root, which the first scene makes a frame after the start.
+        if (GameObject.FindGameObjectWithTag("UIRoot") != null)
+        {
+            Singleton<ViewManager>.Instance.OpenView(ViewType.WaitLoadView, false, false);
+        }
     }
 
     public void CloseWaitingUI()
     {
+        BaseView waitView = Singleton<ViewManager>.Instance.GetView(ViewType.WaitLoadView);
+        if (waitView != null)
+        {
+            waitView.CloseView();
+        }
     }
 
 

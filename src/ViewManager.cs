@@ -174,6 +174,9 @@ public class ViewManager:Singleton<ViewManager>
                 case ViewType.LangView:
                     view = new LangView();
                     break;
+                case ViewType.WaitLoadView:
+                    view = new WaitLoadView(false);
+                    break;
                 // Unlisted types return null and are not added to ViewMap.
                 default:
                     {
