@@ -25,7 +25,7 @@ public class CDBase
                 }
                 IsOpen = false;
             }
-            CdChangeBackCall(cd);
+            if (CdChangeBackCall != null) CdChangeBackCall(cd);
         }
     }
     bool IsRemove;

@@ -50,12 +50,13 @@ public class FSMSystem
         }
         s.OnChangeTransition += PerformTransition;
 
-        // The first state added becomes current without DoBeforeEntering being called.
+        // The first state added becomes current and is entered.
         if (States.Count == 0)
         {
             States.Add(s);
             m_currentState = s;
             m_currentStateID = s.FsmStateId;
+            s.DoBeforeEntering();
             return;
         }
 
@@ -111,17 +112,17 @@ public class FSMSystem
 
         // The veto runs only after the current state maps the transition, and before any leave or
         // enter hook.
-        if (AllowStateChange != null && !AllowStateChange(trans))
+        if ((AllowStateChange != null && !AllowStateChange(trans)) || !m_currentState.OnCheckAllowChangeState(trans))
         {
             return;
         }
 
-        // Update the currentStateID and currentState		
-        m_currentStateID = stateID;
+        // Update the currentStateID and currentState, if the target state was added
         foreach (FsmState state in States)
         {
-            if (state.FsmStateId == m_currentStateID)
+            if (state.FsmStateId == stateID)
             {
+                m_currentStateID = stateID;
                 // The old state's leave hook runs first, then the new state's enter hook, then
                 // OnStateChanged with both IDs.
                 var prevState = m_currentState;

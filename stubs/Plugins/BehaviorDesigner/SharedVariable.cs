@@ -1,5 +1,5 @@
 // Stand-in for Behavior Designer's SharedVariable<T> (behaviour tree plugin): the base of the
-// project's shared variables, holding the value in mValue.
+// project's shared variables, holding the value in mValue (read and set through Value).
 using System;
 using UnityEngine;
 
@@ -9,5 +9,11 @@ namespace BehaviorDesigner.Runtime
     public abstract class SharedVariable<T>
     {
         [SerializeField] protected T mValue;
+
+        public T Value
+        {
+            get { return mValue; }
+            set { mValue = value; }
+        }
     }
 }

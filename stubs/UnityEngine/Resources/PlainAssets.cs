@@ -19,6 +19,10 @@ namespace UnityEngine
             m_Bytes = bytes;
         }
 
+        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text))
+        {
+        }
+
         public byte[] bytes => (byte[])m_Bytes.Clone();
 
         public string text => Decode(m_Bytes);
