@@ -117,6 +117,8 @@ public class ShotGame : ShotGameBase
 		base.OnEndGame();
 
 		Time.timeScale = 1;
+        isShoting = false;
+        EnemySpawn.GetComponent<ShotEnemySpawn>().Stop();
         Singleton<ShotModel>.Instance.Member = 0;         
         SoundManager.Instance.StopAllAudioSource();
         NGUITools.DestroyChildren(EnemyRoot);
@@ -234,7 +236,7 @@ public class ShotGame : ShotGameBase
             players[i].NetworkIsWin = isWin;
         }
         Singleton<NotificationCenter_Val<GameState>>.Instance.ExecuteRegisteredFunc(NotifyType.EndGame,
-            isWin ? GameState.Game_Success : GameState.Game_Player_Failure);
+            isWin ? GameState.Game_Success : AllPlayerBeKilled() ? GameState.Game_Player_Failure : GameState.Game_Failure);
         OnEndGame();
     }
 

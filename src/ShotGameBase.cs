@@ -46,9 +46,19 @@ public abstract class ShotGameBase : MonoSingleton<ShotGameBase>
         }
     }
 
+    /// <summary>
+    /// The combo counter (UI_Effect_lianji) shows the count; a new one is made once the last has
+    /// gone.
+    /// </summary>
     protected virtual void ShowComboEffect()
     {
-        if (lianjiEff && lianjiEff.GetComponent<UI_Effect_lianji>().CanAdd)
+        if (!lianjiEff)
+        {
+            lianjiEff = ResourceManager.Instance.InstBundleRes(FileIdType.ShotGame, "Effects/UI_Effect_lianji", true).transform;
+            lianjiEff.SetParent(RootManager.Instance.UiEffectRoot, false);
+            lianjiEff.GetComponent<UI_Effect_lianji>().Show(comboHit);
+        }
+        else if (lianjiEff.GetComponent<UI_Effect_lianji>().CanAdd)
         {
             lianjiEff.GetComponent<UI_Effect_lianji>().Show(comboHit);
         }

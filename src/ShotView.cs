@@ -113,6 +113,9 @@ public class ShotView : BaseView
 
         initData();
         SetText();
+        // A round starts on the first weapon, so with its crosshair.
+        Zhunxin.SetActive(true);
+        Zhunxin1.SetActive(false);
     }
     /// <summary>
     /// Switches between lobby and game by isStart, hides results and clears old result rows. Room
@@ -302,9 +305,7 @@ public class ShotView : BaseView
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;
                 ShotPlayerHpInfo info = go.GetComponent<ShotPlayerHpInfo>();
-                // A new row's index is the child count after adding, so it differs from the i used
-                // for updated rows.
-                info.SetData(PlayerList.transform.childCount, argus[i]);
+                info.SetData(i, argus[i]);
                 PlayerList.Reposition();
                 PlayerList.repositionNow = true;
             }

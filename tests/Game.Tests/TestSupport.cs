@@ -79,9 +79,13 @@ namespace Game.Tests
                 {
                     types.Add(module.ResolveType(token));
                 }
-                catch (ArgumentException)
+                catch (ArgumentOutOfRangeException)
                 {
                     break;
+                }
+                catch (ArgumentException)
+                {
+                    // A spec with a generic parameter (e.g. List<T>) resolves only in its context.
                 }
             }
             foreach (var type in types.Where(t => !t.ContainsGenericParameters))

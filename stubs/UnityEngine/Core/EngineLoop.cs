@@ -35,6 +35,9 @@ namespace UnityEngine
         /// <summary>Runs one frame.</summary>
         public static void Step()
         {
+            // What was destroyed between frames (a player's tap) is gone before this frame runs, as
+            // what a tap destroys inside a Unity frame is gone by the next.
+            RunDestroys();
             Time.Advance();
             Input.NextFrame();
             BeforeFrame?.Invoke();
@@ -66,7 +69,8 @@ namespace UnityEngine
             s_coroutines.RemoveAll(c => c.m_done);
         }
 
-        /// <summary>Steps frames for this many seconds (unscaled); paced keeps them to real time. Stops once the app quit.</summary>
+        /// <summary>Steps frames for this many seconds (unscaled); paced keeps them to real time, unpaced only while a
+        /// WWW request is in flight (up to a frame's time each frame). Stops once the app quit.</summary>
         public static void Run(float seconds, bool paced)
         {
             int frames = (int)Math.Ceiling(seconds / Time.FrameSeconds - 1e-3);
@@ -78,6 +82,10 @@ namespace UnityEngine
                 if (paced && ahead > 0)
                 {
                     Thread.Sleep(TimeSpan.FromSeconds(ahead));
+                }
+                for (var frame = Stopwatch.StartNew(); !paced && WWW.s_InFlight > 0 && frame.Elapsed.TotalSeconds < Time.FrameSeconds;)
+                {
+                    Thread.Sleep(1);
                 }
             }
         }

@@ -21,6 +21,7 @@ namespace UnityEngine
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
+        public static int Max(int a, int b) { return a > b ? a : b; }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
         /// <summary>Rounds half to even, as Unity does.</summary>
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }

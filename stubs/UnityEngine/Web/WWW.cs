@@ -13,6 +13,8 @@ namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction, IDisposable
     {
+        /// <summary>Requests not done yet (EngineLoop.Run gives them real time).</summary>
+        internal static int s_InFlight;
         private static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { UseProxy = false, UseCookies = false });
 
         private readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
@@ -64,6 +66,7 @@ namespace UnityEngine
                 m_IsDone = true;
                 return;
             }
+            Interlocked.Increment(ref s_InFlight);
             Task.Run(() => Fetch(request));
         }
 
@@ -112,6 +115,7 @@ namespace UnityEngine
             {
                 request.Dispose();
                 m_IsDone = true;
+                Interlocked.Decrement(ref s_InFlight);
             }
         }
 
