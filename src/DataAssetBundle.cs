@@ -295,8 +295,8 @@ public class DataAssetBundle
 
     public void ReleaseResource(string resourceName)
     {
-        // Matches the exact name with no extension stripping; an unknown name makes dataRes null.
-        DataSharedResource dataRes = GetResourceData(resourceName);
+        // Drops the extension as BindResource does; an unknown name makes dataRes null.
+        DataSharedResource dataRes = GetResourceData(resourceName.Contains(".") ? resourceName.Substring(0, resourceName.LastIndexOf(".")) : resourceName);
         dataRes.Release();
         //判断是否还被引用
         if (dataRes.iRefCnt <= 0)
