@@ -51,9 +51,19 @@ public abstract class TankGameBase : MonoSingleton<TankGameBase>
         get { return isPause; }
     }
 
+    /// <summary>
+    /// The combo counter (UI_Effect_lianji) shows the count; a new one is made once the last has
+    /// gone.
+    /// </summary>
     protected virtual void ShowComboEffect()
     {
-        if (lianjiEff && lianjiEff.GetComponent<UI_Effect_lianji>().CanAdd)
+        if (!lianjiEff)
+        {
+            lianjiEff = ResourceManager.Instance.InstBundleRes(FileIdType.TankGame, "Effects/UI_Effect_lianji", true).transform;
+            lianjiEff.SetParent(RootManager.Instance.UiEffectRoot, false);
+            lianjiEff.GetComponent<UI_Effect_lianji>().Show(comboHit);
+        }
+        else if (lianjiEff.GetComponent<UI_Effect_lianji>().CanAdd)
             lianjiEff.GetComponent<UI_Effect_lianji>().Show(comboHit);
     }
 
@@ -151,9 +161,8 @@ public abstract class TankGameBase : MonoSingleton<TankGameBase>
     protected virtual void OnGunKeyPressHandler(KeyPressStruct keyPressStruct)
     {
         Debug.Log(" 蓝牙枪按下");
-        // Presses are dropped only when the game is both not started and paused; any other state
-        // still reaches the handlers.
-        if (!isStart&&isPause)
+        // Presses are dropped while no round runs or the game is paused.
+        if (!isStart||isPause)
         {
             return;
         }

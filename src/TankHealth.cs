@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Health of a tank: currentHealth starts at MaxHealth, repair kits add to it up to MaxHealth, and
-/// the tank is dead once it is down to 0.
+/// Health of a tank: currentHealth starts at MaxHealth (the Hp of the player table), repair kits add
+/// to it up to MaxHealth, and the tank is dead once it is down to 0.
 /// </summary>
 public class TankHealth : MonoBehaviour
 {
@@ -17,6 +17,7 @@ public class TankHealth : MonoBehaviour
 
     private void Awake()
     {
+        MaxHealth = MonoSingleton<ConfigManager>.Instance.TankPlayerTable.Datas[0].Hp;
         currentHealth = MaxHealth;
     }
 

@@ -1,14 +1,20 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
 /// <summary>
-/// Display texts of the tank mode.
+/// Display texts of the tank mode, and its networked effects.
 /// </summary>
 public static class TankHelper
 {
     /// <summary>
-    /// A player's name on the HP board: side and id, e.g. "Own 3".
+    /// A player's name as the HP board and the tips show it: the name the server gave the tank with
+    /// that netId (else the netId), in its side's colour, blue for Own and red for Enemy.
     /// </summary>
     public static string PlayerName(ETankGroup group, uint netId)
     {
-        return group + " " + netId;
+        TankPlayerController player = (MonoSingleton<TankGameBase>.Instance as TankGame).GetPlayerByNetId(new NetworkInstanceId(netId));
+        string name = player != null && !string.IsNullOrEmpty(player.playerName) ? player.playerName : netId.ToString();
+        return (group == ETankGroup.Own ? "[0080FF]" : "[FF4040]") + name + "[-]";
     }
 
     /// <summary>
@@ -19,5 +25,16 @@ public static class TankHelper
     {
         TankPlayerRankData data = MonoSingleton<ConfigManager>.Instance.TankPlayerRankTable.GetDataById(rank);
         return data != null ? data.Name : string.Empty;
+    }
+
+    /// <summary>
+    /// Server: the effect Effects/name at pos under EffectRoot, spawned for every client.
+    /// </summary>
+    public static void CreateEffect(string name, Vector3 pos)
+    {
+        GameObject eff = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.TankGame, "Effects/" + name);
+        eff.transform.SetParent((MonoSingleton<TankGameBase>.Instance as TankGame).EffectRoot);
+        eff.transform.position = pos;
+        NetworkServer.Spawn(eff);
     }
 }

@@ -4,4 +4,5 @@
 public class TankLayerName
 {
     public static string TankEnemy = "TankEnemy";
+    public static string TankPlayer = "TankPlayer";
 }

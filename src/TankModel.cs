@@ -23,15 +23,15 @@ public class TankModel : Singleton<TankModel>
     }
 
     /// <summary>
-    /// Starts a round afresh: full pools (each weapon's MaxBullet), full health, no score and no
-    /// prop bonuses.
+    /// Starts a round afresh: full pools (each weapon's MaxBullet), full health (the Hp of the player
+    /// table), no score and no prop bonuses.
     /// </summary>
     public void InitData()
     {
         TankWeaponTable weapons = MonoSingleton<ConfigManager>.Instance.TankWeaponTable;
         BombBullet = weapons.DataByType((int)ETankWeaponType.Cannon).MaxBullet;
         GunBullet = weapons.DataByType((int)ETankWeaponType.MachineGun).MaxBullet;
-        Hp = MaxHp;
+        Hp = MaxHp = MonoSingleton<ConfigManager>.Instance.TankPlayerTable.Datas[0].Hp;
         CurrScore = 0;
         PlayerAddSpd = PlayerAddAtkSpd = 0;
     }

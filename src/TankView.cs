@@ -338,8 +338,8 @@ public class TankView : BaseView
                 if (tankPlayerHpInfo.Data.NetId == argus[i].NetId )
                 {
                     hasFind = true;
-                    // Existing rows get their position in argus as the index. New rows get the
-                    // child count after insertion, so the two numbering schemes can differ.
+                    // Existing rows get their position in argus as the index; only a new row's
+                    // index (its place in the list) picks its portrait.
                     tankPlayerHpInfo.SetData(i, argus[i]);
                     break;
                 }
@@ -351,7 +351,7 @@ public class TankView : BaseView
                 item.transform.localPosition = Vector3.zero;
                 item.transform.localScale = Vector3.one;
                 TankPlayerHpInfo comp = item.GetComponent<TankPlayerHpInfo>();
-                comp.SetData(PlayerList.transform.childCount, argus[i]);
+                comp.SetData(PlayerList.transform.childCount - 1, argus[i]);
                 PlayerList.Reposition();
                 PlayerList.repositionNow = true;
             }     

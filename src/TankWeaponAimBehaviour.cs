@@ -29,8 +29,7 @@ public class TankWeaponAimBehaviour : MonoBehaviour {
             return;
         }
         weaponId = WeaponId;
-        // The table lookup uses WeaponId+1, so the row loaded is one after the id given.
-        weaponData = MonoSingleton<ConfigManager>.Instance.TankWeaponTable.GetDataById(WeaponId+1);
+        weaponData = MonoSingleton<ConfigManager>.Instance.TankWeaponTable.DataByType(WeaponId);
         _expandDistance = weaponData.AimPointExpandDistance;
         _expandSpeed = weaponData.AimPointExpandSpeed;
         _shrinkSpeed = weaponData.AimPointShrinkSpeed;
