@@ -98,11 +98,11 @@ public class FieldrunnersView : BaseView
 
 	void initData()
 	{
-		HpLabel.text = Singleton<FieldrunnersModel>.Instance.HpInfo;
-		ScoreLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600010, new object[]{Singleton<FieldrunnersModel>.Instance.CurrScore});
+		HpLabel.text = Singleton<ZombieModel>.Instance.HpInfo;
+		ScoreLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600010, new object[]{Singleton<ZombieModel>.Instance.CurrScore});
 		// Hp is cast to float before dividing so integer division does not round the fill to 0;
 		// e.g. 30/120 gives 0.25.
-		HpSlider.value = Singleton<FieldrunnersModel>.Instance.Hp / (float)Singleton<FieldrunnersModel>.Instance.MaxHp;
+		HpSlider.value = Singleton<ZombieModel>.Instance.Hp / (float)Singleton<ZombieModel>.Instance.MaxHp;
 	}
 
 
@@ -152,7 +152,6 @@ public class FieldrunnersView : BaseView
 
 	private void OnMonsterBeKilled(int argus)
 	{
-		// Score is read from ZombieModel here, while initData reads FieldrunnersModel.
 		ScoreLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600010, new object[]{Singleton<ZombieModel>.Instance.CurrScore});
 	}
 
@@ -299,9 +298,8 @@ public class FieldrunnersView : BaseView
 				ob.transform.localPosition = Vector3.zero;
 				ob.transform.localScale = Vector3.one;
 				ZombiePlayerHpInfo pi = ob.GetComponent<ZombiePlayerHpInfo>();
-				// New rows are indexed by child count after parenting, while updated rows get the
-				// snapshot index, so the two can differ.
-				pi.SetData(PlayerList.transform.childCount, argus[i]);
+				// New rows are indexed by their place in the list, from 0.
+				pi.SetData(PlayerList.transform.childCount - 1, argus[i]);
 				PlayerList.Reposition();
 				PlayerList.repositionNow = true;
 			}

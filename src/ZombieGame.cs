@@ -408,7 +408,7 @@ public class ZombieGame : ZombieGameBase
 
     protected override void PressKey8()
     {
-        (Singleton<ViewManager>.Instance.GetView(ViewType.ZombieView) as ZombieView).SwitchWeapon();
+        Singleton<NotificationCenterNoArg>.Instance.ExecuteRegisteredFunc(NotifyType.SwitchWeapon);
     }
 
     public void ShakeCamera(int id = 5010)

@@ -53,9 +53,19 @@ public abstract class ZombieGameBase : MonoSingleton<ZombieGameBase>
     //显示连击效果
     private Transform lianjiEff;
 
+    /// <summary>
+    /// The counter is made at the second hit and counts on while its window runs; once it is gone,
+    /// the next hit makes a new one.
+    /// </summary>
     protected virtual void ShowComboEffect()
     {
-        if (lianjiEff)
+        if (!lianjiEff)
+        {
+            lianjiEff = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.ZombieGame, "Effects/UI_Effect_lianji").transform;
+            lianjiEff.SetParent(MonoSingleton<RootManager>.Instance.UiEffectRoot, false);
+            lianjiEff.GetComponent<UI_Effect_lianji>().Show(comboHit);
+        }
+        else
         {
             if (lianjiEff.GetComponent<UI_Effect_lianji>().CanAdd)
             {

@@ -239,9 +239,9 @@ public class ZombieView:BaseView
 				playerHpItem.transform.localPosition = Vector3.zero;
 				playerHpItem.transform.localScale = Vector3.one;
 				ZombiePlayerHpInfo playerHpInfo = playerHpItem.GetComponent<ZombiePlayerHpInfo>();
-				// The new row is parented before this call, so childCount already includes it and
-				// the index passed is its 1-based position.
-				playerHpInfo.SetData(PlayerList.transform.childCount, argus[i]);
+				// The new row is parented before this call, so its place in the list, from 0, is
+				// childCount - 1.
+				playerHpInfo.SetData(PlayerList.transform.childCount - 1, argus[i]);
 				PlayerList.Reposition();
 				PlayerList.repositionNow = true;
 			}

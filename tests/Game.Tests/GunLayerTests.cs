@@ -101,9 +101,9 @@ namespace Game.Tests
             }
         }
 
-        static GameObject Shown(string path) => StandInPlayer.Find(path);
+        static GameObject Found(string path) => StandInPlayer.Find(path);
 
-        static string TextAt(string path) => Shown(path)?.GetComponent<Text>()?.text;
+        static string TextAt(string path) => Found(path)?.GetComponent<Text>()?.text;
 
         static Message ShopRequest(string opType, List<string> results)
         {
@@ -159,12 +159,12 @@ namespace Game.Tests
         public void WaitingView_ShowsWhileARequestIsInFlight()
         {
             Boot();
-            Assert.True(Until(() => Shown("UI Root/MainView(Clone)") != null && (Shown("CheckSwitchFlag(Clone)/Root") ?? Shown("Searching(Clone)")) != null));
+            Assert.True(Until(() => Found("UI Root/MainView(Clone)") != null && (Found("CheckSwitchFlag(Clone)/Root") ?? Found("Searching(Clone)")) != null));
             var results = new List<string>();
             MessageManager.Instance.Send(ShopRequest("200", results));
-            Assert.NotNull(Shown("UI Root/WaitLoadView(Clone)"));
+            Assert.NotNull(Found("UI Root/WaitLoadView(Clone)"));
             Assert.True(Until(() => results.Count == 1));
-            Assert.Null(Shown("UI Root/WaitLoadView(Clone)"));
+            Assert.Null(Found("UI Root/WaitLoadView(Clone)"));
         }
 
         [Fact]
@@ -173,10 +173,10 @@ namespace Game.Tests
             using (new Server("--gun-ids", "TEST_|AR_GUN"))
             {
                 Boot();
-                Assert.True(Until(() => Shown("Searching(Clone)/BLETips") != null));
+                Assert.True(Until(() => Found("Searching(Clone)/BLETips") != null));
                 Assert.Equal("TEST_|AR_GUN", PlayerPrefs.GetString("GunIDs"));
                 Assert.Equal(new[] { "TEST_", "AR_GUN" }, ArGunImpl.Instance.GunIDs);
-                Assert.Null(Shown("VersionUpdate(Clone)"));
+                Assert.Null(Found("VersionUpdate(Clone)"));
             }
         }
 
@@ -186,13 +186,13 @@ namespace Game.Tests
             using (new Server("--latest-version", "200"))
             {
                 Boot();
-                Assert.True(Until(() => Shown("VersionUpdate(Clone)/Root") != null));
+                Assert.True(Until(() => Found("VersionUpdate(Clone)/Root") != null));
                 Assert.Equal(IDSSetting.GetUIIDS(2), TextAt("VersionUpdate(Clone)/Root/CapTitle"));
                 Assert.Equal(IDSSetting.GetUIIDS(4), TextAt("Root/UpdateBtn/Text"));
-                Assert.Null(Shown("Searching(Clone)"));
+                Assert.Null(Found("Searching(Clone)"));
                 Run("click Root/UpdateBtn");
                 bool progressShown = false;
-                Assert.True(Until(() => (progressShown |= Shown("VersionUpdate(Clone)/UpdateLoading") != null) && Application.QuitRequested));
+                Assert.True(Until(() => (progressShown |= Found("VersionUpdate(Clone)/UpdateLoading") != null) && Application.QuitRequested));
                 Assert.True(progressShown);
                 Assert.True(new FileInfo(Path.Combine(Application.persistentDataPath, "update.apk")).Length > 0);
             }
@@ -203,13 +203,13 @@ namespace Game.Tests
         {
             NoServer();
             Boot();
-            Assert.True(Until(() => Shown("CheckSwitchFlag(Clone)/Root") != null));
+            Assert.True(Until(() => Found("CheckSwitchFlag(Clone)/Root") != null));
             Assert.Equal(IDSSetting.GetUIIDS(1), TextAt("CheckSwitchFlag(Clone)/Root/Cap"));
             Assert.Equal(-1, PlayerPrefs.GetInt("SwitchFalg", -1));
             using (new Server())
             {
                 Run("click Root/OKBtn", "gun add AR_GUN_5");
-                Assert.True(Until(() => Shown("Searching(Clone)") != null));
+                Assert.True(Until(() => Found("Searching(Clone)") != null));
                 Assert.Equal(IDSSetting.GetUIIDS(6), TextAt("Searching(Clone)/BLETips"));
                 Assert.Equal(1, PlayerPrefs.GetInt("SwitchFalg", 0));
                 Assert.True(ArGunImpl.Instance.SwitchFlag);
@@ -226,20 +226,20 @@ namespace Game.Tests
             {
                 BootAndConnect("AR_GUN_7");
                 Run("click HxtxBtn");
-                Assert.NotNull(Shown("ARGunUIRoot/ActiveView(Clone)"));
+                Assert.NotNull(Found("ARGunUIRoot/ActiveView(Clone)"));
                 Assert.True(GameObject.Find("ArGun").transform.Find("Camera").GetComponent<Camera>().enabled);
                 Assert.Equal(IDSSetting.GetUIIDS(13), TextAt("ActiveView(Clone)/Tips"));
                 Run("camera " + qr);
-                Assert.True(Until(() => Shown("ActiveView(Clone)/ActiveTips") != null));
+                Assert.True(Until(() => Found("ActiveView(Clone)/ActiveTips") != null));
                 Assert.Equal(IDSSetting.GetUIIDS(11), TextAt("ActiveView(Clone)/ActiveTips/Cap"));
                 Assert.Contains("uuid=AR_GUN_7 appKey=ArGunGame platform=1 code=CDK-2024-TEST} => 1005 {result=-201}", server.Log);
-                Assert.True(Until(() => Shown("ActiveView(Clone)/ActiveTips") == null));
+                Assert.True(Until(() => Found("ActiveView(Clone)/ActiveTips") == null));
                 Assert.True(Until(() => server.Log.Split("code=CDK-2024-TEST").Length == 3), "no second scan");
                 Run("click TopLeft/Image", "wait 1");
-                Assert.Null(Shown("ActiveView(Clone)"));
+                Assert.Null(Found("ActiveView(Clone)"));
                 Assert.False(GameObject.Find("ArGun").transform.Find("Camera").GetComponent<Camera>().enabled);
                 Assert.True(ArGunImpl.Instance.SwitchFlag);
-                Assert.NotNull(Shown("UI Root/MainView(Clone)"));
+                Assert.NotNull(Found("UI Root/MainView(Clone)"));
             }
         }
 
@@ -253,9 +253,9 @@ namespace Game.Tests
             Assert.Single(GameObject.Find("ARGunUIRoot").GetComponentsInChildren<BlePopupViewBehaviour>());
             Assert.Equal("Activation success!", TextAt("ARGunUIRoot/PopupView(Clone)/Text"));
             Run("wait 0.9");
-            Assert.NotNull(Shown("ARGunUIRoot/PopupView(Clone)"));
+            Assert.NotNull(Found("ARGunUIRoot/PopupView(Clone)"));
             Run("wait 0.2");
-            Assert.Null(Shown("ARGunUIRoot/PopupView(Clone)"));
+            Assert.Null(Found("ARGunUIRoot/PopupView(Clone)"));
         }
 
         [Fact]
@@ -266,14 +266,14 @@ namespace Game.Tests
                 BootAndConnect("PHONE_X", "AR_GUN_1");
                 Assert.Equal("AR_GUN_1", ArGunImpl.Instance.ConnectedArGun.name);
                 Assert.Single(ArGunImpl.Instance.GunDic);
-                Assert.Null(Shown("ARGunUIRoot/Searching(Clone)"));
+                Assert.Null(Found("ARGunUIRoot/Searching(Clone)"));
                 Assert.False(GameObject.Find("ArGun").transform.Find("Camera").GetComponent<Camera>().enabled);
                 ArGunImpl.Instance.ShowBLEState(true);
-                Assert.NotNull(Shown("BLEState(Clone)/Connected"));
-                Assert.Null(Shown("BLEState(Clone)/Break"));
+                Assert.NotNull(Found("BLEState(Clone)/Connected"));
+                Assert.Null(Found("BLEState(Clone)/Break"));
                 Run("gun drop", "wait 0.2");
-                Assert.NotNull(Shown("BLEState(Clone)/Break"));
-                Assert.Null(Shown("BLEState(Clone)/Connected"));
+                Assert.NotNull(Found("BLEState(Clone)/Break"));
+                Assert.Null(Found("BLEState(Clone)/Connected"));
             }
         }
 
@@ -284,7 +284,7 @@ namespace Game.Tests
             {
                 Boot();
                 Run("gun add AR_GUN_1", "gun add EAGLE_2");
-                Assert.True(Until(() => Shown("BLEList(Clone)") != null));
+                Assert.True(Until(() => Found("BLEList(Clone)") != null));
                 var rows = GameObject.Find("BLEList(Clone)").GetComponentsInChildren<GunItemBehaviour>();
                 Assert.Equal(new[] { "AR_GUN_1", "EAGLE_2" }, rows.Select(r => r.transform.Find("Name").GetComponent<Text>().text));
                 Assert.Equal(IDSSetting.GetUIIDS(8), TextAt("BLEList(Clone)/List0/NameCap"));
@@ -292,8 +292,8 @@ namespace Game.Tests
                 Assert.Equal(IDSSetting.GetUIIDS(9), TextAt("Searching(Clone)/BLETips"));
                 Assert.True(Until(() => ArGunImpl.Instance.ConnectedArGun != null));
                 Assert.Equal("EAGLE_2", ArGunImpl.Instance.ConnectedArGun.name);
-                Assert.Null(Shown("Searching(Clone)"));
-                Assert.Null(Shown("BLEList(Clone)"));
+                Assert.Null(Found("Searching(Clone)"));
+                Assert.Null(Found("BLEList(Clone)"));
             }
         }
 

@@ -15,9 +15,9 @@ namespace Game.Tests
 
         static string Screen() => StandInPlayer.Screen();
 
-        static GameObject Shown(string path) => StandInPlayer.Find(path);
+        static GameObject Found(string path) => StandInPlayer.Find(path);
 
-        static string Label(string path) => Shown(View + path).GetComponent<UILabel>().text;
+        static string Label(string path) => Found(View + path).GetComponent<UILabel>().text;
 
         static ShotGame Game => MonoSingleton<ShotGameBase>.Instance as ShotGame;
 
@@ -38,7 +38,7 @@ namespace Game.Tests
         {
             Boot();
             Run("gyro 90 0 0");
-            Assert.True(Until(() => Shown("MainView(Clone)") != null && ArGunImpl.Instance.GunIDs != null, 20, true), "no menu");
+            Assert.True(Until(() => Found("MainView(Clone)") != null && ArGunImpl.Instance.GunIDs != null, 20, true), "no menu");
             if (gun)
             {
                 Run("gun add AR_GUN_1");
@@ -49,7 +49,7 @@ namespace Game.Tests
             Run("wait 0.2");
         }
 
-        static bool ResultShown() => Shown(View + "ResultPanel/Result/Grid/ShotResultInfoItem(Clone)") != null;
+        static bool ResultShown() => Found(View + "ResultPanel/Result/Grid/ShotResultInfoItem(Clone)") != null;
 
         [Fact]
         public void HostedRound_WavesFireReloadSwitch_WinShowsResults_BackToLobbyAndMenu()
@@ -73,27 +73,27 @@ namespace Game.Tests
             Run("gun key 1 down");
             Assert.True(Until(() => Label("Game/TopRight/Score/Label") != "得分 0", 10));
             Assert.Equal("得分 20", Label("Game/TopRight/Score/Label"));
-            Assert.NotEqual(Vector3.zero, Shown(View + "Game/Center/Zhunxin").transform.localPosition);
+            Assert.NotEqual(Vector3.zero, Found(View + "Game/Center/Zhunxin").transform.localPosition);
             Run("gun key 1 up", "wait 0.2");
-            Assert.Equal(Vector3.zero, Shown(View + "Game/Center/Zhunxin").transform.localPosition);
+            Assert.Equal(Vector3.zero, Found(View + "Game/Center/Zhunxin").transform.localPosition);
             int left = int.Parse(Label("Game/BottomLeft/Bullet/BulletLabel").Split('/')[0]);
             Assert.InRange(left, 1, 29);
 
             // Key2 reloads: the prompt shows, then the full magazine.
             Run("gun key 2 down", "gun key 2 up", "wait 0.2");
-            Assert.NotNull(Shown(View + "Game/Bottom/Huandan"));
+            Assert.NotNull(Found(View + "Game/Bottom/Huandan"));
             Run("wait 2");
-            Assert.Null(Shown(View + "Game/Bottom/Huandan"));
+            Assert.Null(Found(View + "Game/Bottom/Huandan"));
             Assert.Equal("30/30", Label("Game/BottomLeft/Bullet/BulletLabel"));
 
             // Key8 switches weapon: its magazine and crosshair; the third switch wraps to the first.
             Run("gun key 8 down", "gun key 8 up", "wait 0.1");
             Assert.Equal("5/5", Label("Game/BottomLeft/Bullet/BulletLabel"));
-            Assert.Null(Shown(View + "Game/Center/Zhunxin"));
-            Assert.NotNull(Shown(View + "Game/Center/Zhunxin1"));
+            Assert.Null(Found(View + "Game/Center/Zhunxin"));
+            Assert.NotNull(Found(View + "Game/Center/Zhunxin1"));
             Run("gun key 8 down", "gun key 8 up", "wait 0.1");
             Assert.Equal("60/60", Label("Game/BottomLeft/Bullet/BulletLabel"));
-            Assert.NotNull(Shown(View + "Game/Center/Zhunxin"));
+            Assert.NotNull(Found(View + "Game/Center/Zhunxin"));
             Run("gun key 8 down", "gun key 8 up", "wait 1");
             Assert.Equal("30/30", Label("Game/BottomLeft/Bullet/BulletLabel"));
 
@@ -103,7 +103,7 @@ namespace Game.Tests
             Run("gun key 1 up", "wait 0.1");
             string screen = Screen();
             Assert.Contains("PopupView(Clone)/Label: label \"胜利!\"", screen);
-            Assert.NotNull(Shown("UiEffectRoot/UI_Eff_lihua(Clone)"));
+            Assert.NotNull(Found("UiEffectRoot/UI_Eff_lihua(Clone)"));
             Assert.Contains("ShotResultInfoItem(Clone)/NameLabel: label \"第1名\"", screen);
             Assert.Contains("ShotResultInfoItem(Clone)/PlayerLabel: label \"玩家" + Game.Player.netId.Value + "\"", screen);
             int score = int.Parse(Regex.Match(screen, "ShotResultInfoItem\\(Clone\\)/ScoreLabel: label \"得分 (\\d+)\"").Groups[1].Value);
@@ -125,8 +125,8 @@ namespace Game.Tests
             Run("click Center/StartHost", "wait 0.1");
             Assert.True(Until(() => Label("Game/Top/Hp/HpLabel") != "100/100", 15));
             Assert.Equal("92/100", Label("Game/Top/Hp/HpLabel"));
-            Assert.Equal(0.92f, Shown(View + "Game/Top/Hp/HpSlider").GetComponent<UISlider>().value, 3);
-            Assert.NotNull(Shown("UiEffectRoot/UI_Effect_zhanjian_jiguang_hong_SG(Clone)"));
+            Assert.Equal(0.92f, Found(View + "Game/Top/Hp/HpSlider").GetComponent<UISlider>().value, 3);
+            Assert.NotNull(Found("UiEffectRoot/UI_Effect_zhanjian_jiguang_hong_SG(Clone)"));
 
             Assert.True(Until(ResultShown, 120), "no result");
             string screen = Screen();

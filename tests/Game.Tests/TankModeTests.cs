@@ -11,30 +11,12 @@ namespace Game.Tests
     {
         static TankGame Game => MonoSingleton<TankGameBase>.Instance as TankGame;
 
-        /// <summary>What the screen shows at the last path ending with path (the latest toast), e.g. `label "得分 0"`; null if nothing.</summary>
-        static string Shown(string path)
-        {
-            string line = StandInPlayer.Screen().Split('\n').LastOrDefault(l => l.Contains(path + ": "));
-            return line?.Substring(line.IndexOf(path + ": ") + path.Length + 2);
-        }
-
-        static void WaitFor(Func<bool> done, float seconds)
-        {
-            for (float t = 0; !done(); t += 0.1f)
-            {
-                Assert.True(t < seconds, "not within " + seconds + " s:\n" + StandInPlayer.Screen());
-                Run("wait 0.1");
-            }
-        }
-
-        /// <summary>Boot with the phone upright and a gun connected (the search is internal to ArGunImpl), then the mode's lobby.</summary>
+        /// <summary>Boot with the phone upright and a gun connected, then the mode's lobby.</summary>
         static void Open()
         {
             Boot();
-            Run("wait 1", "gyro 90 0 0", "gun add AR_GUN1");
-            typeof(ArGunImpl).GetMethod("StartSearchBLE", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ArGunImpl.Instance, null);
-            Run("wait 5");
-            Assert.NotNull(ArGunImpl.Instance.ConnectedArGun);
+            Run("wait 1");
+            ConnectGun();
             MonoSingleton<GameSceneManager>.Instance.ChangeScene(SceneType.TankScene, ViewType.TankView);
             Run("wait 0.5");
         }

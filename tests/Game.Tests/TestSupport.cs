@@ -103,6 +103,31 @@ namespace Game.Tests
             typeof(UGUIViewManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
+        /// <summary>What the screen shows at the last path ending with path (the latest toast), e.g. `label "得分 0"`; null if nothing.</summary>
+        protected static string Shown(string path)
+        {
+            string line = StandInPlayer.Screen().Split('\n').LastOrDefault(l => l.Contains(path + ": "));
+            return line?.Substring(line.IndexOf(path + ": ") + path.Length + 2);
+        }
+
+        protected static void WaitFor(Func<bool> done, float seconds)
+        {
+            for (float t = 0; !done(); t += 0.1f)
+            {
+                Assert.True(t < seconds, "not within " + seconds + " s:\n" + StandInPlayer.Screen());
+                Run("wait 0.1");
+            }
+        }
+
+        /// <summary>Holds the phone upright and connects a gun (the search is internal to ArGunImpl).</summary>
+        protected static void ConnectGun()
+        {
+            Run("gyro 90 0 0", "gun add AR_GUN1");
+            typeof(ArGunImpl).GetMethod("StartSearchBLE", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ArGunImpl.Instance, null);
+            Run("wait 5");
+            Assert.NotNull(ArGunImpl.Instance.ConnectedArGun);
+        }
+
         /// <summary>Makes the boot object as the player does.</summary>
         protected static void Boot() => new GameObject("AppManager").AddComponent<AppManager>();
 
