@@ -58,11 +58,11 @@ public class ViewManager:Singleton<ViewManager>
     /// <param name="durationTime"></param>
     /// <param name="showTime"></param>
     /// <returns></returns>
-    public GameObject PopupView(string content, float durationTime = 2.0f, bool showTime = false, bool stackingPopup = true)
+    public GameObject PopupView(string content, float durationTime = 2.0f, bool showTime = false, bool stackingPopup = false)
     {
         if (PopupViewInstance == null || stackingPopup)
         {
-            // A stacking toast shows over any shown one; otherwise the shown toast takes the message.
+            // Only one toast exists at once unless stackingPopup; a new message reuses the current instance.
             PopupViewInstance = MonoBehaviour.Instantiate(PopupViewPrefab);
             PopupViewInstance.transform.parent = UiRooTransform;
             PopupViewInstance.transform.localScale = Vector3.one;

@@ -197,9 +197,8 @@ namespace Game.Tests
             Assert.Equal("label \"50/100\"", Shown("Hp/HpLabel"));
             other.CallCmdCreateBullet(cannon, new Vector3(0, 1, 0), new Vector3(0, 1, -26));
             Run("wait 0.5");
-            string screen = StandInPlayer.Screen();
-            Assert.Contains("label \"你的坦克被击毁了\"", screen);
-            Assert.Contains("label \"[FF4040]猛虎[-] 击毁了 [0080FF]猎鹰[-]\"", screen);
+            // One toast at a time: the kill tip to all takes the place of the victim's own message.
+            Assert.Equal("label \"[FF4040]猛虎[-] 击毁了 [0080FF]猎鹰[-]\"", Shown("PopupView(Clone)/Label"));
             Assert.Equal("label \"排名 2\"", Shown("Chart/Label"));
             Assert.Equal(100, other.currScore);
             Assert.Equal(1, other.killTankCount);
