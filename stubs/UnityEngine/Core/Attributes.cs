@@ -1,7 +1,7 @@
 // Stand-in for the Unity script attributes the project uses (Unity engine): SerializeField (read by the
 // serialization of Instantiate, JsonUtility and prefabs), RequireComponent (AddComponent adds the required
 // component first), HideInInspector, Range, AddComponentMenu (editor-only, no effect here), and
-// UnityEngine.Serialization.FormerlySerializedAs.
+// UnityEngine.Serialization.FormerlySerializedAs (the project imports its namespace, uses none).
 using System;
 
 namespace UnityEngine
@@ -19,13 +19,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min;
-        public readonly float max;
-
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 
@@ -51,15 +46,8 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
-    /// <summary>The old name of a serialized field (the project imports the namespace).</summary>
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class FormerlySerializedAsAttribute : Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName)
-        {
-            this.oldName = oldName;
-        }
-
-        public string oldName { get; }
     }
 }

@@ -27,13 +27,10 @@ namespace UnityEngine
             {
                 return true;
             }
-            if (t.IsArray)
+            var item = ItemType(t);
+            if (item != null || t.IsArray)
             {
-                return t.GetArrayRank() == 1 && IsItem(t.GetElementType());
-            }
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                return IsItem(t.GetGenericArguments()[0]);
+                return item != null && IsItem(item);
             }
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface || t.ContainsGenericParameters
                 || (t.Namespace ?? "").StartsWith("System"))
@@ -43,7 +40,35 @@ namespace UnityEngine
             return (t.IsValueType && t.Assembly == s_engine) || t.IsDefined(typeof(SerializableAttribute), false);
         }
 
-        static bool IsItem(Type t) => !t.IsArray && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) && IsSerializable(t);
+        static bool IsItem(Type t) => !t.IsArray && ItemType(t) == null && IsSerializable(t);
+
+        /// <summary>The item type of a one-dimensional array or a List&lt;T&gt;; null for any other type.</summary>
+        internal static Type ItemType(Type t)
+        {
+            if (t.IsArray)
+            {
+                return t.GetArrayRank() == 1 ? t.GetElementType() : null;
+            }
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+        }
+
+        /// <summary>A new array or List&lt;T&gt; of the type, holding the items.</summary>
+        internal static IList NewList(Type type, IList items)
+        {
+            var list = type.IsArray ? Array.CreateInstance(type.GetElementType(), items.Count) : (IList)Activator.CreateInstance(type);
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (type.IsArray)
+                {
+                    list[i] = items[i];
+                }
+                else
+                {
+                    list.Add(items[i]);
+                }
+            }
+            return list;
+        }
 
         // Fields below the engine's core classes; the engine stand-ins' own fields are all copied (Unity
         // serializes its native state), scripts' fields only when serialized.
@@ -72,7 +97,7 @@ namespace UnityEngine
         static bool IsCore(Type k) => k == typeof(Object) || k == typeof(Component) || k == typeof(Behaviour)
             || k == typeof(MonoBehaviour) || k == typeof(Transform) || k == typeof(GameObject);
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, bool placed, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
         {
             if (original == null)
             {
@@ -98,24 +123,8 @@ namespace UnityEngine
             }
             root.name = source.name + "(Clone)";
             var t = root.m_transform;
-            if (parent is null && !placed || worldStays)
-            {
-                t.position = source.m_transform.position;
-                t.rotation = source.m_transform.rotation;
-            }
-            if (worldStays)
-            {
-                t.localScale = source.m_transform.lossyScale;
-            }
-            if (parent is not null)
-            {
-                t.SetParent(parent, worldStays);
-            }
-            if (placed)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
+            t.position = placed ? position : source.m_transform.position;
+            t.rotation = placed ? rotation : source.m_transform.rotation;
             if (!root.isAsset && root.activeInHierarchy)
             {
                 root.Activate();
@@ -130,7 +139,6 @@ namespace UnityEngine
             go.SetActiveQuietly(src.activeSelf);
             go.m_tag = src.m_tag;
             go.layer = src.layer;
-            go.hideFlags = src.hideFlags;
             map[src] = go;
             if (src.m_transform is RectTransform)
             {
@@ -189,23 +197,14 @@ namespace UnityEngine
             {
                 return null;
             }
-            if (v is Array a)
-            {
-                var r = Array.CreateInstance(t.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++)
-                {
-                    r.SetValue(CopyValue(a.GetValue(i), map, depth + 1), i);
-                }
-                return r;
-            }
             if (v is IList list)
             {
-                var r = (IList)Activator.CreateInstance(t);
+                var items = new List<object>();
                 foreach (var item in list)
                 {
-                    r.Add(CopyValue(item, map, depth + 1));
+                    items.Add(CopyValue(item, map, depth + 1));
                 }
-                return r;
+                return NewList(t, items);
             }
             var obj = New(t);
             CopyFields(v, obj, map, depth + 1);

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Coroutine and the yield instructions (Unity engine): YieldInstruction,
-// WaitForSeconds (game time), WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction.
+// WaitForSeconds (game time), WaitForEndOfFrame, CustomYieldInstruction.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,10 +21,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
     {
     }
 

@@ -5,7 +5,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -55,16 +54,15 @@ namespace UnityEngine
             RunStarts();
             Broadcast("FixedUpdate");
             AfterFixedUpdate?.Invoke();
-            ResumeCoroutines(0);
             Broadcast("Update");
-            ResumeCoroutines(1);
+            ResumeCoroutines(false);
             RunInvokes();
             Broadcast("LateUpdate");
             if (RunOnGUI)
             {
                 Broadcast("OnGUI");
             }
-            ResumeCoroutines(2);
+            ResumeCoroutines(true);
             RunDestroys();
             s_coroutines.RemoveAll(c => c.m_done);
         }
@@ -90,7 +88,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys every scene object without messages and clears queues, time, scene, input and the PlayerPrefs cache. Loaded assets stay.</summary>
+        /// <summary>Destroys every scene object without messages and clears queues, time, input and the PlayerPrefs cache. Loaded assets stay.</summary>
         public static void Reset()
         {
             foreach (var go in GameObject.s_all.ToArray())
@@ -115,7 +113,6 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             PlayerPrefs.Reset();
-            SceneManager.Reset();
             Application.QuitRequested = false;
             Networking.NetworkServer.Reset();
             AfterReset?.Invoke();
@@ -153,8 +150,8 @@ namespace UnityEngine
             }
         }
 
-        // phase 0: after FixedUpdate, 1: after Update, 2: end of frame.
-        static void ResumeCoroutines(int phase)
+        // After Update, or at the end of the frame.
+        static void ResumeCoroutines(bool endOfFrame)
         {
             int pass = ++s_pass;
             foreach (var c in s_coroutines.ToArray())
@@ -164,9 +161,8 @@ namespace UnityEngine
                     continue;
                 }
                 var w = c.m_wait;
-                bool ready = phase == 0 ? w is WaitForFixedUpdate
-                    : phase == 2 ? w is WaitForEndOfFrame
-                    : !(w is WaitForFixedUpdate || w is WaitForEndOfFrame || w is Coroutine) && c.m_frame < Time.frameCount
+                bool ready = endOfFrame ? w is WaitForEndOfFrame
+                    : !(w is WaitForEndOfFrame || w is Coroutine) && c.m_frame < Time.frameCount
                         && (!(w is WaitForSeconds) || Time.s_time >= c.m_resumeAt - Eps);
                 if (ready)
                 {
@@ -202,9 +198,6 @@ namespace UnityEngine
 
         internal static void CancelInvokes(MonoBehaviour owner, string method) =>
             s_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            s_invokes.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
 
         static void RunInvokes()
         {

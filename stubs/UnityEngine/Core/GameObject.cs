@@ -39,7 +39,6 @@ namespace UnityEngine
         }
 
         public Transform transform => m_transform;
-        public GameObject gameObject => this;
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy => m_activeSelf && (m_transform.m_parent is null || m_transform.m_parent.m_gameObject.activeInHierarchy);
 
@@ -287,14 +286,26 @@ namespace UnityEngine
         // Without it, SendMessage(name, options) would bind the options as the value.
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
+        /// <summary>The active scene objects (not assets), in creation order.</summary>
+        internal static IEnumerable<GameObject> SceneObjects()
+        {
+            foreach (var go in s_all.ToArray())
+            {
+                if (!go.m_destroyed && !go.isAsset && go.activeInHierarchy)
+                {
+                    yield return go;
+                }
+            }
+        }
+
         /// <summary>Finds an active scene object by name, or by path "A/B" (a leading '/' means A is a root).</summary>
         public static GameObject Find(string name)
         {
             bool rooted = name.StartsWith("/");
             var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-            foreach (var go in s_all.ToArray())
+            foreach (var go in SceneObjects())
             {
-                if (go.name != parts[0] || go.m_destroyed || go.isAsset || !go.activeInHierarchy || (rooted && go.m_transform.m_parent is not null))
+                if (go.name != parts[0] || (rooted && go.m_transform.m_parent is not null))
                 {
                     continue;
                 }
@@ -317,9 +328,9 @@ namespace UnityEngine
             {
                 throw new UnityException("Tag: " + tag + " is not defined.");
             }
-            foreach (var go in s_all.ToArray())
+            foreach (var go in SceneObjects())
             {
-                if (go.m_tag == tag && !go.m_destroyed && !go.isAsset && go.activeInHierarchy)
+                if (go.m_tag == tag)
                 {
                     return go;
                 }

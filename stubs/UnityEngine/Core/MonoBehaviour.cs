@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.MonoBehaviour (Unity engine): the base of scripts. Messages (Awake, OnEnable,
-// Start, Update...) are found by reflection on the concrete type; coroutines, Invoke and print.
+// Start, Update...) are found by reflection on the concrete type; coroutines and Invoke.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -181,15 +181,10 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) => EngineLoop.StopCoroutines(this, c => c.m_methodName == methodName);
         public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutines(this, c => c.m_root == routine);
         public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutines(this, c => c == (object)routine);
-        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, null);
 
         public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, 0f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => EngineLoop.CancelInvokes(this, null);
         public void CancelInvoke(string methodName) => EngineLoop.CancelInvokes(this, methodName);
-        public bool IsInvoking() => EngineLoop.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => EngineLoop.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -15,10 +15,8 @@ namespace UnityEngine
         internal bool m_destroyed;
 
         public virtual string name { get => m_name; set => m_name = value; }
-        public HideFlags hideFlags { get; set; }
 
         internal static int NextId() => ++s_nextId;
-        public int GetInstanceID() => m_id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override int GetHashCode() => m_id;
         public override bool Equals(object other) => other is Object o ? this == o : other is null && IsNull(this);
@@ -49,16 +47,10 @@ namespace UnityEngine
             }
         }
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, false, default, default);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, false, default, default);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, false, default, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, true, position, rotation);
+        public static Object Instantiate(Object original) => Cloner.Clone(original, false, default, default);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
         /// <summary>Destroys the object at the end of the frame, or at the first frame end t seconds of game time later.</summary>
         public static void Destroy(Object obj, float t = 0f)
@@ -137,12 +129,8 @@ namespace UnityEngine
         // Components (or the GameObjects themselves) of the given type on active scene objects.
         static IEnumerable<Object> SceneComponents(Type type)
         {
-            foreach (var go in GameObject.s_all.ToArray())
+            foreach (var go in GameObject.SceneObjects())
             {
-                if (go.m_destroyed || go.isAsset || !go.activeInHierarchy)
-                {
-                    continue;
-                }
                 if (type.IsInstanceOfType(go))
                 {
                     yield return go;
@@ -156,15 +144,6 @@ namespace UnityEngine
                 }
             }
         }
-    }
-
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 
     public enum SendMessageOptions

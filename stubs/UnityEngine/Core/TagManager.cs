@@ -25,12 +25,6 @@ namespace UnityEngine
             return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(s_layers, layerName);
         }
 
-        internal static string LayerToName(int layer)
-        {
-            Load();
-            return layer >= 0 && layer < 32 ? s_layers[layer] ?? "" : "";
-        }
-
         static void Load()
         {
             if (s_layers != null)

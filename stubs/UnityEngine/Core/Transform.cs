@@ -48,7 +48,6 @@ namespace UnityEngine
         public Vector3 lossyScale => m_parent is null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Transform parent
         {
@@ -156,7 +155,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -195,17 +193,12 @@ namespace UnityEngine
     {
         public enum Axis
         {
-            Horizontal = 0,
             Vertical = 1
         }
-
-        Vector2 m_sizeDelta;
 
         internal RectTransform()
         {
         }
-
-        public Vector2 sizeDelta { get => m_sizeDelta; set => m_sizeDelta = value; }
 
         public Vector3 anchoredPosition3D
         {
@@ -213,16 +206,9 @@ namespace UnityEngine
             set => localPosition = value;
         }
 
+        /// <summary>Nothing is laid out or drawn here, so no size is kept.</summary>
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
-            if (axis == Axis.Horizontal)
-            {
-                m_sizeDelta.x = size;
-            }
-            else
-            {
-                m_sizeDelta.y = size;
-            }
         }
     }
 }

@@ -23,8 +23,6 @@ namespace UnityEngine
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-        /// <summary>Rounds half to even, as Unity does.</summary>
-        public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 
         public static float Clamp(float value, float min, float max)
         {

@@ -34,11 +34,6 @@ namespace UnityEngine.Networking
             get { return identity != null && identity.isLocalPlayer; }
         }
 
-        public bool hasAuthority
-        {
-            get { return identity != null && identity.hasAuthority; }
-        }
-
         public NetworkInstanceId netId
         {
             get { return identity != null ? identity.netId : new NetworkInstanceId(0); }

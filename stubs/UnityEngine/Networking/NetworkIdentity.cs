@@ -10,7 +10,6 @@ namespace UnityEngine.Networking
         private bool m_IsServer;
         private bool m_IsClient;
         private bool m_IsLocalPlayer;
-        private bool m_HasAuthority;
         internal bool sceneObject;
 
         public NetworkInstanceId netId
@@ -33,11 +32,6 @@ namespace UnityEngine.Networking
             get { return m_IsLocalPlayer; }
         }
 
-        public bool hasAuthority
-        {
-            get { return m_HasAuthority; }
-        }
-
         internal void StartServer(NetworkInstanceId id)
         {
             m_NetId = id;
@@ -58,7 +52,6 @@ namespace UnityEngine.Networking
         internal void SetLocalPlayer()
         {
             m_IsLocalPlayer = true;
-            m_HasAuthority = true;
         }
 
         internal void StartLocalPlayer()
@@ -70,7 +63,7 @@ namespace UnityEngine.Networking
         internal void ResetState()
         {
             m_NetId = new NetworkInstanceId(0);
-            m_IsServer = m_IsClient = m_IsLocalPlayer = m_HasAuthority = false;
+            m_IsServer = m_IsClient = m_IsLocalPlayer = false;
         }
 
         private void ForEach(Action<NetworkBehaviour> callback, string name)

@@ -7,8 +7,6 @@ namespace UnityEngine.Networking
     [Serializable]
     public struct NetworkInstanceId
     {
-        public static NetworkInstanceId Invalid = new NetworkInstanceId(uint.MaxValue);
-
         [SerializeField]
         private uint m_Value;
 

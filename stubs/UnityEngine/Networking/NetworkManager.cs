@@ -54,18 +54,15 @@ namespace UnityEngine.Networking
 
         public virtual NetworkClient StartHost()
         {
-            OnStartHost();
             StartServer();
             networkAddress = "localhost";
             NetworkConnection conn = NetworkServer.ConnectLocalClient();
-            NetworkClient localClient = new NetworkClient { connection = conn };
+            NetworkClient localClient = new NetworkClient();
             client = localClient;
-            OnStartClient(localClient);
             EngineLoop.Post(() =>
             {
                 if (this != null && client == localClient && NetworkServer.localConnection == conn)
                 {
-                    OnServerConnect(conn);
                     OnClientConnect(conn);
                 }
             });
@@ -76,14 +73,12 @@ namespace UnityEngine.Networking
         {
             InitializeSingleton();
             client = new NetworkClient();
-            OnStartClient(client);
             isNetworkActive = true;
             return client;
         }
 
         public void StopHost()
         {
-            OnStopHost();
             StopServer();
             StopClient();
         }
@@ -101,17 +96,8 @@ namespace UnityEngine.Networking
 
         public void StopClient()
         {
-            OnStopClient();
             client = null;
             isNetworkActive = NetworkServer.active;
-        }
-
-        public virtual void OnStartHost()
-        {
-        }
-
-        public virtual void OnStopHost()
-        {
         }
 
         public virtual void OnStartServer()
@@ -119,18 +105,6 @@ namespace UnityEngine.Networking
         }
 
         public virtual void OnStopServer()
-        {
-        }
-
-        public virtual void OnStartClient(NetworkClient client)
-        {
-        }
-
-        public virtual void OnStopClient()
-        {
-        }
-
-        public virtual void OnServerConnect(NetworkConnection conn)
         {
         }
 

@@ -29,7 +29,7 @@ namespace UnityEngine.Networking
         internal static NetworkConnection ConnectLocalClient()
         {
             localClientActive = true;
-            localConnection = new NetworkConnection(0);
+            localConnection = new NetworkConnection();
             return localConnection;
         }
 
@@ -161,11 +161,7 @@ namespace UnityEngine.Networking
                     Object.Destroy(id.gameObject);
                 }
             }
-            s_Objects.Clear();
-            s_NextNetId = 1;
-            active = false;
-            localClientActive = false;
-            localConnection = null;
+            Forget();
         }
 
         /// <summary>
@@ -174,14 +170,20 @@ namespace UnityEngine.Networking
         /// </summary>
         internal static void Reset()
         {
-            s_Objects.Clear();
+            Forget();
             s_DormantSceneObjects.Clear();
+            NetworkManager.singleton = null;
+            NetworkDiscovery.StopAll();
+        }
+
+        // No spawned objects, no server, no local client.
+        private static void Forget()
+        {
+            s_Objects.Clear();
             s_NextNetId = 1;
             active = false;
             localClientActive = false;
             localConnection = null;
-            NetworkManager.singleton = null;
-            NetworkDiscovery.StopAll();
         }
     }
 }

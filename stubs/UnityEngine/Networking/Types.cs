@@ -4,6 +4,5 @@ namespace UnityEngine.Networking.Types
 {
     public enum NetworkID : ulong
     {
-        Invalid = ulong.MaxValue
     }
 }

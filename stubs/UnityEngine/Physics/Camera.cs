@@ -52,12 +52,5 @@ namespace UnityEngine
             float h = p.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             return new Vector3((p.x / (h * aspect) + 1f) * 0.5f * Screen.width, (p.y / h + 1f) * 0.5f * Screen.height, p.z);
         }
-
-        /// <summary>World point of a pixel position at distance z in front of the camera.</summary>
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Vector3 p = FromViewport(new Vector3(position.x / Screen.width, position.y / Screen.height, 0f), position.z);
-            return transform.position + transform.rotation * p;
-        }
     }
 }

@@ -11,9 +11,6 @@ namespace UnityEngine
         /// <summary>The Rigidbody on this object or its nearest parent that has one.</summary>
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
-        /// <summary>World-space axis-aligned box around the collider.</summary>
-        public Bounds bounds => GetShape().bounds;
-
         internal abstract Shape GetShape();
 
         protected static Vector3 Abs(Vector3 v) { return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z)); }

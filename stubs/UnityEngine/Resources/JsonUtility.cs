@@ -99,22 +99,13 @@ namespace UnityEngine
         static IEnumerable<FieldInfo> Fields(Type type)
         {
             return Cloner.SerializedFields(type)
-                .Where(f => !typeof(Object).IsAssignableFrom(ElementType(f.FieldType) ?? f.FieldType))
+                .Where(f => !typeof(Object).IsAssignableFrom(Cloner.ItemType(f.FieldType) ?? f.FieldType))
                 .OrderBy(f => Depth(f.DeclaringType));
         }
 
         static int Depth(Type type)
         {
             return type == null ? 0 : 1 + Depth(type.BaseType);
-        }
-
-        static Type ElementType(Type type)
-        {
-            if (type.IsArray)
-            {
-                return type.GetArrayRank() == 1 ? type.GetElementType() : null;
-            }
-            return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
         }
 
         static void WriteFields(Utf8JsonWriter writer, object value, Type type, int depth)
@@ -130,7 +121,7 @@ namespace UnityEngine
 
         static void Write(Utf8JsonWriter writer, object value, Type type, int depth)
         {
-            Type element = ElementType(type);
+            Type element = Cloner.ItemType(type);
             if (type == typeof(string))
             {
                 writer.WriteStringValue((string)value ?? string.Empty);
@@ -190,7 +181,7 @@ namespace UnityEngine
         /// <summary>A value of the type from JSON; a value of another kind leaves the old one.</summary>
         static object Read(JsonElement json, Type type, object old, int depth)
         {
-            Type element = ElementType(type);
+            Type element = Cloner.ItemType(type);
             switch (json.ValueKind)
             {
                 case JsonValueKind.String:
@@ -217,20 +208,7 @@ namespace UnityEngine
                     {
                         return old;
                     }
-                    List<object> items = json.EnumerateArray().Select(e => Read(e, element, Default(element), depth + 1)).ToList();
-                    IList list = type.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(type);
-                    for (int i = 0; i < items.Count; i++)
-                    {
-                        if (type.IsArray)
-                        {
-                            list[i] = items[i];
-                        }
-                        else
-                        {
-                            list.Add(items[i]);
-                        }
-                    }
-                    return list;
+                    return Cloner.NewList(type, json.EnumerateArray().Select(e => Read(e, element, Default(element), depth + 1)).ToList());
                 case JsonValueKind.Object:
                     if (element != null || type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
                         || !Cloner.IsSerializable(type) || depth > MaxDepth)

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.TextAsset, Font, Shader, Material and Sprite (Unity engine): assets that
-// hold only their data here (text and bytes; a name; a texture; nothing is drawn).
+// hold only their data here (text and bytes; a name; nothing is drawn).
 using System.IO;
 using System.Text;
 
@@ -52,21 +52,16 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>A `.png` file loaded as a sprite: the whole texture, under the file's name.</summary>
+    /// <summary>A `.png` file loaded as a sprite, under the file's name.</summary>
     public class Sprite : Object
     {
-        private Texture2D m_Texture;
-
         private Sprite()
         {
         }
 
         internal Sprite(Texture2D texture)
         {
-            m_Texture = texture;
             name = texture.name;
         }
-
-        public Texture2D texture => m_Texture;
     }
 }

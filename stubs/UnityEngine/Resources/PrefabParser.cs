@@ -1,7 +1,6 @@
 // Stand-in for Unity's prefab import (Unity engine): builds the asset GameObjects of a `.prefab`
 // file in the stand-in line format of DESIGN.md.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -195,27 +194,14 @@ namespace UnityEngine
                 }
                 return asset;
             }
-            Type element = type.IsArray ? type.GetElementType() : IsList(type) ? type.GetGenericArguments()[0] : null;
+            Type element = Cloner.ItemType(type);
             if (element != null)
             {
                 if (!value.StartsWith("[") || !value.EndsWith("]"))
                 {
                     throw new FormatException("expected [a, b] for " + type.Name);
                 }
-                List<object> items = Items(value).Select(v => Convert(v, element, root, loader)).ToList();
-                IList list = type.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < items.Count; i++)
-                {
-                    if (type.IsArray)
-                    {
-                        list[i] = items[i];
-                    }
-                    else
-                    {
-                        list.Add(items[i]);
-                    }
-                }
-                return list;
+                return Cloner.NewList(type, Items(value).Select(v => Convert(v, element, root, loader)).ToList());
             }
             if (value.StartsWith("{"))
             {
@@ -261,11 +247,6 @@ namespace UnityEngine
                 throw new ArgumentException("no " + type.Name + " on " + path);
             }
             return component;
-        }
-
-        static bool IsList(Type type)
-        {
-            return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
         }
 
         /// <summary>The comma-separated items inside ( ) or [ ].</summary>

@@ -35,20 +35,6 @@ namespace UnityEngine
             return (Color32[])m_Pixels.Clone();
         }
 
-        /// <summary>Replaces size and pixels with a PNG's; false (texture unchanged) if the data is no PNG this reads.</summary>
-        public bool LoadImage(byte[] data)
-        {
-            try
-            {
-                m_Pixels = DecodePng(data, out m_Width, out m_Height);
-                return true;
-            }
-            catch (InvalidDataException)
-            {
-                return false;
-            }
-        }
-
         internal static Texture2D FromPng(byte[] data)
         {
             Texture2D texture = new Texture2D(0, 0);
