@@ -105,9 +105,9 @@ namespace GameServer
                     Add(answer, "updateFlag", update ? 1 : 0);
                     if (update)
                     {
-                        answer.Add(new KeyValuePair<string, string>("verUrl", m_Options.UpdateUrl));
+                        Add(answer, "verUrl", m_Options.UpdateUrl);
                     }
-                    answer.Add(new KeyValuePair<string, string>("GunIDs", m_Options.GunIds));
+                    Add(answer, "GunIDs", m_Options.GunIds);
                     break;
                 case "200":
                     // The activation switch (CheckSwitchFlag.CheckSwitch), switch type 0 (ScanCdk):
@@ -141,7 +141,7 @@ namespace GameServer
         {
             List<KeyValuePair<string, string>> answer = new List<KeyValuePair<string, string>>();
             Add(answer, "result", SUCCESS);
-            answer.Add(new KeyValuePair<string, string>("mobileNumber", Field(request, "mobileNumber") ?? string.Empty));
+            Add(answer, "mobileNumber", Field(request, "mobileNumber") ?? string.Empty);
             return answer;
         }
 
@@ -192,7 +192,7 @@ namespace GameServer
             return fields.TryGetValue(name, out value) ? value : null;
         }
 
-        private static void Add(List<KeyValuePair<string, string>> answer, string name, int value)
+        private static void Add(List<KeyValuePair<string, string>> answer, string name, object value)
         {
             answer.Add(new KeyValuePair<string, string>(name, value.ToString()));
         }

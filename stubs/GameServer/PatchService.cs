@@ -76,7 +76,7 @@ namespace GameServer
             {
                 Dictionary<string, byte[]> files = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
                 List<string> bundles = new List<string>();
-                FindBundles(m_Options.PatchDir, bundles);
+                FindBundles(m_Options.PatchDir, m_Options.PatchDir, bundles);
                 XElement list = new XElement("FILELIST");
                 long total = 0;
                 foreach (string bundle in bundles)
@@ -97,19 +97,17 @@ namespace GameServer
             }
         }
 
-        private static void FindBundles(string dir, List<string> bundles)
+        private static void FindBundles(string root, string dir, List<string> bundles)
         {
             foreach (string sub in Directory.GetDirectories(dir).OrderBy(d => d, StringComparer.Ordinal))
             {
                 if (Path.GetExtension(sub).Length > 1)
                 {
-                    bundles.Add(Path.GetRelativePath(dir, sub).Replace('\\', '/'));
+                    bundles.Add(Path.GetRelativePath(root, sub).Replace('\\', '/'));
                 }
                 else
                 {
-                    List<string> inner = new List<string>();
-                    FindBundles(sub, inner);
-                    bundles.AddRange(inner.Select(b => Path.GetFileName(sub) + "/" + b));
+                    FindBundles(root, sub, bundles);
                 }
             }
         }

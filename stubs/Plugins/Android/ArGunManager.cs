@@ -19,32 +19,21 @@ namespace com.bluetooth.argun
 {
     public class ArGunManager
     {
-        /// <summary>What a model's firmware holds: its service, its key, and its ways with key parity and sticks.</summary>
-        private class Firmware
-        {
-            public string Service;
-            public string Key;
-            public bool ReversePress;
-            public bool RockerByBattery;
-        }
+        // The firmware the stand-in's guns carry: the FFD0 gun of the game's table, which swaps key
+        // press parity and feeds its sticks from the battery.
+        private const string kService = "0000ffd0-bb29-456d-989d-c44d07f6f6a6";
+        private const string kKey = "admin";
 
         private class Gun
         {
             public int Id;
             public string Name;
-            public Firmware Model;
             public bool Reported;
             public bool Connected;
             public int Random;
             public int Battery = 100;
             public Dictionary<int, int> Sticks = new Dictionary<int, int>();
         }
-
-        /// <summary>The models whose firmware the stand-in's guns carry (the FFD0 gun of the game's table).</summary>
-        private static readonly Firmware[] s_Models =
-        {
-            new Firmware { Service = "0000ffd0-bb29-456d-989d-c44d07f6f6a6", Key = "admin", ReversePress = true, RockerByBattery = true },
-        };
 
         private static readonly object s_Lock = new object();
         private static readonly List<Gun> s_Guns = new List<Gun>();
@@ -94,8 +83,7 @@ namespace com.bluetooth.argun
                             Gun gun = ConnectedGun(root);
                             if (gun != null)
                             {
-                                gun.Connected = false;
-                                Send(new { command = "OnDisconnectState", DeviceID = gun.Id, IsSucc = true });
+                                Disconnect(gun);
                             }
                             break;
                         case "vibration":
@@ -114,20 +102,19 @@ namespace com.bluetooth.argun
         }
 
         /// <summary>
-        /// Puts a gun in range: a name and a model (its service UUID, or the short form such as "FFD0";
-        /// null for FFD0). A search running reports it at once.
+        /// Puts a gun in range: a name and a model (its service UUID, or the short form "FFD0"; null for
+        /// FFD0). A search running reports it at once.
         /// </summary>
-        public static void AddGun(string name, string model)
+        private static void AddGun(string name, string model)
         {
-            Firmware firmware = s_Models.FirstOrDefault(m => model == null || string.Equals(m.Service, model, StringComparison.OrdinalIgnoreCase)
-                || string.Equals(m.Service.Substring(4, 4), model, StringComparison.OrdinalIgnoreCase));
-            if (firmware == null)
+            if (model != null && !string.Equals(kService, model, StringComparison.OrdinalIgnoreCase)
+                && !string.Equals(kService.Substring(4, 4), model, StringComparison.OrdinalIgnoreCase))
             {
                 throw new ArgumentException("no gun firmware for model " + model + " (known: FFD0)");
             }
             lock (s_Lock)
             {
-                s_Guns.Add(new Gun { Id = s_Guns.Count + 1, Name = name, Model = firmware });
+                s_Guns.Add(new Gun { Id = s_Guns.Count + 1, Name = name });
                 if (s_Searching)
                 {
                     ReportFound();
@@ -136,7 +123,7 @@ namespace com.bluetooth.argun
         }
 
         /// <summary>Key n (1..127) goes down or up on each connected gun; returns how many guns sent the packet.</summary>
-        public static int Key(int n, bool down)
+        private static int Key(int n, bool down)
         {
             if (n < 1 || n > 127)
             {
@@ -144,10 +131,10 @@ namespace com.bluetooth.argun
             }
             return Each(gun =>
             {
-                // Even events are presses and odd ones releases, unless the firmware swaps them;
-                // key n owns the events 2n-1 and 2n.
-                byte id = (byte)((down ^ gun.Model.ReversePress) ? 2 * n : 2 * n - 1);
-                byte[] text = Encoding.UTF8.GetBytes(gun.Model.Key + gun.Random.ToString(CultureInfo.InvariantCulture));
+                // Key n owns the events 2n-1 and 2n; even events are presses and odd ones releases,
+                // but this firmware swaps them.
+                byte id = (byte)(down ? 2 * n - 1 : 2 * n);
+                byte[] text = Encoding.UTF8.GetBytes(kKey + gun.Random.ToString(CultureInfo.InvariantCulture));
                 byte[] hash = MD5.HashData(new[] { id }.Concat(text).ToArray());
                 byte[] data = new byte[9];
                 data[0] = hash[2];
@@ -156,12 +143,12 @@ namespace com.bluetooth.argun
                 data[3] = hash[13];
                 BinaryPrimitives.WriteInt32LittleEndian(data.AsSpan(4), gun.Random);
                 data[8] = id;
-                Send(new { command = "OnKeyboard", service = gun.Model.Service, data = data.Select(b => (int)b).ToArray(), DeviceID = gun.Id });
+                Send(new { command = "OnKeyboard", service = kService, data = data.Select(b => (int)b).ToArray(), DeviceID = gun.Id });
             });
         }
 
         /// <summary>Stick n is moved to value (0..100, 50 at rest) on each connected gun; returns how many guns sent it.</summary>
-        public static int Rocker(int n, int value)
+        private static int Rocker(int n, int value)
         {
             if (n < 0 || value < 0 || value > 100)
             {
@@ -175,7 +162,7 @@ namespace com.bluetooth.argun
         }
 
         /// <summary>Each connected gun's battery is at value (0..100) and reports it; returns how many guns did.</summary>
-        public static int Battery(int value)
+        private static int Battery(int value)
         {
             if (value < 0 || value > 100)
             {
@@ -186,8 +173,8 @@ namespace com.bluetooth.argun
                 int old = gun.Battery;
                 gun.Battery = value;
                 Send(new { command = "OnBatteryChange", value = value, DeviceID = gun.Id });
-                // Sticks fed by the battery now read otherwise, and the gun sends the new readings.
-                if (gun.Model.RockerByBattery && old != value)
+                // The sticks, fed by the battery, now read otherwise, and the gun sends the new readings.
+                if (old != value)
                 {
                     foreach (int n in gun.Sticks.Keys)
                     {
@@ -198,17 +185,13 @@ namespace com.bluetooth.argun
         }
 
         /// <summary>The connected guns lose their connection (they stay in range); returns how many did.</summary>
-        public static int Drop()
+        private static int Drop()
         {
-            return Each(gun =>
-            {
-                gun.Connected = false;
-                Send(new { command = "OnDisconnectState", DeviceID = gun.Id, IsSucc = true });
-            });
+            return Each(Disconnect);
         }
 
         /// <summary>No guns, no models, no search (also run by EngineLoop.Reset).</summary>
-        public static void Reset()
+        private static void Reset()
         {
             lock (s_Lock)
             {
@@ -219,15 +202,11 @@ namespace com.bluetooth.argun
         }
 
         /// <summary>
-        /// The player's `gun` words (with or without the leading "gun"): add NAME [MODEL], key N down|up,
-        /// rocker N VALUE, battery VALUE, drop. False if they are not one of these.
+        /// The words after the player's `gun`: add NAME [MODEL], key N down|up, rocker N VALUE,
+        /// battery VALUE, drop. False if they are not one of these.
         /// </summary>
         public static bool Command(string[] args)
         {
-            if (args.Length > 0 && args[0] == "gun")
-            {
-                args = args.Skip(1).ToArray();
-            }
             int n = 0, value = 0;
             bool two = args.Length == 3 && Int(args[1], out n);
             try
@@ -280,10 +259,10 @@ namespace com.bluetooth.argun
             }
         }
 
-        /// <summary>Reports each gun in range of a model of the init list not yet reported since the list was cleaned.</summary>
+        /// <summary>Reports each gun in range not yet reported since the list was cleaned, if the init list names its service.</summary>
         private static void ReportFound()
         {
-            foreach (Gun gun in s_Guns.Where(g => !g.Reported && !g.Connected && s_Services.Contains(g.Model.Service)))
+            foreach (Gun gun in s_Guns.Where(g => !g.Reported && !g.Connected && s_Services.Contains(kService)))
             {
                 gun.Reported = true;
                 string address = string.Format(CultureInfo.InvariantCulture, "C4:7F:D0:00:{0:X2}:{1:X2}", gun.Id >> 8 & 255, gun.Id & 255);
@@ -302,7 +281,13 @@ namespace com.bluetooth.argun
             }
             gun.Connected = true;
             gun.Random = random;
-            Send(new { command = "OnConnectState", DeviceID = id, IsSucc = true, service = gun.Model.Service, HasVibration = true });
+            Send(new { command = "OnConnectState", DeviceID = id, IsSucc = true, service = kService, HasVibration = true });
+        }
+
+        private static void Disconnect(Gun gun)
+        {
+            gun.Connected = false;
+            Send(new { command = "OnDisconnectState", DeviceID = gun.Id, IsSucc = true });
         }
 
         private static Gun ConnectedGun(JsonElement command)
@@ -315,7 +300,7 @@ namespace com.bluetooth.argun
         {
             // A stick fed by the battery reads lower as the battery runs down.
             int value = gun.Sticks[n];
-            int raw = gun.Model.RockerByBattery ? (int)Math.Round(value * gun.Battery / 100.0) : value;
+            int raw = (int)Math.Round(value * gun.Battery / 100.0);
             Send(new { command = "OnRockerChange", rocker = n, value = raw, DeviceID = gun.Id });
         }
 

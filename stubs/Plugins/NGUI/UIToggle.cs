@@ -7,30 +7,26 @@ using UnityEngine;
 public class UIToggle : MonoBehaviour
 {
     public int group;
-    public bool startsActive;
     [System.NonSerialized] public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    private bool m_Set;
     private bool m_Value;
 
     public bool value
     {
-        get { return m_Set ? m_Value : startsActive; }
+        get { return m_Value; }
         set
         {
-            if (value == this.value || (!value && group != 0))
+            if (value == m_Value || (!value && group != 0))
             {
                 return;
             }
-            m_Set = true;
             m_Value = value;
             if (value && group != 0)
             {
                 foreach (UIToggle other in FindObjectsOfType<UIToggle>())
                 {
-                    if (other != this && other.group == group && other.value)
+                    if (other != this && other.group == group && other.m_Value)
                     {
-                        other.m_Set = true;
                         other.m_Value = false;
                         EventDelegate.Execute(other.onChange);
                     }

@@ -21,25 +21,11 @@ public class InvGameItem
     public Quality quality = Quality.Sturdy;
     public int itemLevel = 1;
 
-    private readonly int m_Id;
-    private InvBaseItem m_BaseItem;
-
-    /// <summary>An item of the given kind; without one the kind is looked up by id.</summary>
+    /// <summary>An item of the kind bi; the id is not kept, as every caller gives the kind.</summary>
     public InvGameItem(int id, InvBaseItem bi)
     {
-        m_Id = id;
-        m_BaseItem = bi;
+        baseItem = bi;
     }
 
-    public InvBaseItem baseItem
-    {
-        get
-        {
-            if (m_BaseItem == null)
-            {
-                m_BaseItem = InvDatabase.FindByID(m_Id);
-            }
-            return m_BaseItem;
-        }
-    }
+    public InvBaseItem baseItem { get; }
 }

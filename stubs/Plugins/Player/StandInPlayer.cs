@@ -28,9 +28,8 @@ public static class StandInPlayer
     public static void Execute(string line)
     {
         line = line.Trim();
-        int space = line.IndexOf(' ');
-        string verb = space < 0 ? line : line.Substring(0, space);
-        string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+        string verb = line.Split(' ')[0];
+        string rest = Tail(line);
         string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (verb)
         {
@@ -213,10 +212,10 @@ public static class StandInPlayer
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
-    static string Tail(string rest)
+    static string Tail(string text)
     {
-        int space = rest.IndexOf(' ');
-        return space < 0 ? "" : rest.Substring(space + 1).Trim();
+        int space = text.IndexOf(' ');
+        return space < 0 ? "" : text.Substring(space + 1).Trim();
     }
 
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);

@@ -1,6 +1,5 @@
 // Stand-in for SimpleJSON (JSON plugin): JSON objects of named nodes, written out as JSON text by
-// ToString and read back by JSON.Parse, on System.Text.Json.
-using System;
+// ToString, on System.Text.Json.
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -12,18 +11,6 @@ namespace SimpleJSON
     public abstract class JSONNode
     {
         private static readonly JsonWriterOptions s_Options = new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-
-        /// <summary>The text of a value node; "" for an object.</summary>
-        public virtual string Value
-        {
-            get { return ""; }
-        }
-
-        /// <summary>The member of an object node with that name, or null.</summary>
-        public virtual JSONNode this[string key]
-        {
-            get { return null; }
-        }
 
         public static implicit operator JSONNode(string value)
         {
@@ -56,11 +43,6 @@ namespace SimpleJSON
             m_Value = value;
         }
 
-        public override string Value
-        {
-            get { return m_Value; }
-        }
-
         internal override void Write(Utf8JsonWriter writer)
         {
             if (m_Value == null)
@@ -85,16 +67,6 @@ namespace SimpleJSON
             m_Members[key] = item;
         }
 
-        public override JSONNode this[string key]
-        {
-            get
-            {
-                JSONNode node;
-                m_Members.TryGetValue(key, out node);
-                return node;
-            }
-        }
-
         internal override void Write(Utf8JsonWriter writer)
         {
             writer.WriteStartObject();
@@ -111,43 +83,6 @@ namespace SimpleJSON
                 }
             }
             writer.WriteEndObject();
-        }
-    }
-
-    public static class JSON
-    {
-        /// <summary>
-        /// Reads JSON text: objects become JSONClass, values JSONData (numbers and true/false as
-        /// their text). Arrays are not used by the game and are refused.
-        /// </summary>
-        public static JSONNode Parse(string text)
-        {
-            using (JsonDocument doc = JsonDocument.Parse(text))
-            {
-                return Read(doc.RootElement);
-            }
-        }
-
-        private static JSONNode Read(JsonElement element)
-        {
-            switch (element.ValueKind)
-            {
-                case JsonValueKind.Object:
-                    JSONClass obj = new JSONClass();
-                    foreach (JsonProperty property in element.EnumerateObject())
-                    {
-                        obj.Add(property.Name, Read(property.Value));
-                    }
-                    return obj;
-                case JsonValueKind.String:
-                    return new JSONData(element.GetString());
-                case JsonValueKind.Null:
-                    return new JSONData(null);
-                case JsonValueKind.Array:
-                    throw new NotSupportedException("SimpleJSON stand-in: JSON arrays are not supported");
-                default:
-                    return new JSONData(element.GetRawText());
-            }
         }
     }
 }
