@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class TankHealth : MonoBehaviour
 {
-    public int MaxHealth = 100;
+    public int MaxHealth;
     [HideInInspector]
     public int currentHealth;
 

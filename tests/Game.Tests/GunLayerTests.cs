@@ -17,64 +17,6 @@ namespace Game.Tests
 {
     public class GunLayerTests : EngineTest
     {
-        /// <summary>The server stand-in on its fixed ports; waits while another run holds them.</summary>
-        sealed class Server : IDisposable
-        {
-            Process m_Process;
-            readonly List<string> m_Lines = new List<string>();
-
-            public Server(params string[] args)
-            {
-                var clock = Stopwatch.StartNew();
-                while (true)
-                {
-                    var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + " " + string.Join(" ", args))
-                    {
-                        RedirectStandardInput = true,
-                        RedirectStandardOutput = true,
-                        RedirectStandardError = true,
-                        UseShellExecute = false,
-                    };
-                    m_Process = Process.Start(info);
-                    m_Process.OutputDataReceived += (s, e) => { lock (m_Lines) { if (e.Data != null) { m_Lines.Add(e.Data); } } };
-                    m_Process.BeginOutputReadLine();
-                    m_Process.BeginErrorReadLine();
-                    while (!m_Process.HasExited && !Log.Contains("[server] listening"))
-                    {
-                        Thread.Sleep(50);
-                    }
-                    if (!m_Process.HasExited)
-                    {
-                        return;
-                    }
-                    Assert.True(clock.Elapsed.TotalSeconds < 120, "the server ports stay busy");
-                    Thread.Sleep(1000);
-                }
-            }
-
-            public string Log
-            {
-                get { lock (m_Lines) { return string.Join("\n", m_Lines); } }
-            }
-
-            public void Dispose()
-            {
-                m_Process.Kill();
-                m_Process.WaitForExit();
-            }
-        }
-
-        /// <summary>Runs paced frames (servers answer in real time) until done, at most the given seconds.</summary>
-        static bool Until(Func<bool> done, float seconds = 15)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done() && !Application.QuitRequested && clock.Elapsed.TotalSeconds < seconds)
-            {
-                EngineLoop.Run(0.1f, true);
-            }
-            return done();
-        }
-
         /// <summary>Waits while another run's server holds the game API port.</summary>
         static void NoServer()
         {

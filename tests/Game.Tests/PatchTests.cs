@@ -16,48 +16,18 @@ namespace Game.Tests
         const string Effect = "Assets/BundleResources/Game/Effects/UI_Effect_Choose_Weapon.prefab";
         static string Bundles => Path.Combine(Application.persistentDataPath, "DownloadedBundles/Resources/Android");
 
-        /// <summary>The patch server on a copy of its patch files.</summary>
-        sealed class Server : IDisposable
+        /// <summary>A copy of the patch server's files, for a test that changes them.</summary>
+        static string CopyPatchFiles()
         {
-            public readonly string Dir = PlayerRun.NewDataFolder();
-            Process m_Process;
-
-            public Server()
+            string dir = PlayerRun.NewDataFolder();
+            string from = Path.Combine(AppContext.BaseDirectory, "PatchFiles");
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
             {
-                string from = Path.Combine(AppContext.BaseDirectory, "PatchFiles");
-                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-                {
-                    string to = Path.Combine(Dir, Path.GetRelativePath(from, file));
-                    Directory.CreateDirectory(Path.GetDirectoryName(to));
-                    File.Copy(file, to);
-                }
-                // Another test run may hold the fixed ports for a while: wait for them.
-                for (var clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 180; Thread.Sleep(1000))
-                {
-                    var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
-                    foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), "--no-stdin", "--patch-dir", Dir })
-                    {
-                        info.ArgumentList.Add(a);
-                    }
-                    m_Process = Process.Start(info);
-                    string line;
-                    while ((line = m_Process.StandardOutput.ReadLine()) != null && !line.Contains("listening"))
-                    {
-                    }
-                    if (line != null)
-                    {
-                        m_Process.StandardOutput.ReadToEndAsync();
-                        return;
-                    }
-                }
-                Assert.Fail("the patch server found no free ports");
+                string to = Path.Combine(dir, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
             }
-
-            public void Dispose()
-            {
-                m_Process.Kill();
-                m_Process.WaitForExit();
-            }
+            return dir;
         }
 
         /// <summary>Starts the game and runs it to the main menu; returns the texts the loading view showed.</summary>
@@ -90,10 +60,11 @@ namespace Game.Tests
         [Fact]
         public void StartDownloadsChangedAndMissingBundlesShowingProgressAndDeletesStaleOnes()
         {
-            using (var server = new Server())
+            string dir = CopyPatchFiles();
+            using (new Server("--patch-dir", dir))
             {
-                Directory.CreateDirectory(Path.Combine(server.Dir, "Game/UI/Old.prefab"));
-                File.WriteAllText(Path.Combine(server.Dir, "Game/UI/Old.prefab/Old.prefab"), "Old\n");
+                Directory.CreateDirectory(Path.Combine(dir, "Game/UI/Old.prefab"));
+                File.WriteAllText(Path.Combine(dir, "Game/UI/Old.prefab/Old.prefab"), "Old\n");
                 Assert.Equal(new[] { "0.0 %", "33.3 %", "66.7 %" }, StartToMenu());
                 var first = Downloaded();
                 string[] all = { "Game/Effects/UI_Effect_Choose_Weapon.prefab.rim", "Game/UI/Old.prefab.rim", "Shaders/ShaderList.prefab.rim" };
@@ -102,8 +73,8 @@ namespace Game.Tests
                 StartToMenu();
                 Assert.Equal(first, Downloaded());
 
-                Directory.Delete(Path.Combine(server.Dir, "Game/UI/Old.prefab"), true);
-                File.AppendAllText(Path.Combine(server.Dir, "Game/Effects/UI_Effect_Choose_Weapon.prefab/UI_Effect_Choose_Weapon.prefab"), "  Glow\n");
+                Directory.Delete(Path.Combine(dir, "Game/UI/Old.prefab"), true);
+                File.AppendAllText(Path.Combine(dir, "Game/Effects/UI_Effect_Choose_Weapon.prefab/UI_Effect_Choose_Weapon.prefab"), "  Glow\n");
                 StartToMenu();
                 var third = Downloaded();
                 Assert.Equal(new[] { all[0], all[2] }, third.Keys);

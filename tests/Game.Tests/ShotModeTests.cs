@@ -1,8 +1,6 @@
 // The Shot mode (J17), behind the activation gate: GameSceneManager.ChangeScene(ShotScene, ShotView),
 // then the lobby's buttons and the gun's keys, as a player holding the phone upright (gyro 90 0 0).
 using System;
-using System.Diagnostics;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -21,29 +19,15 @@ namespace Game.Tests
 
         static ShotGame Game => MonoSingleton<ShotGameBase>.Instance as ShotGame;
 
-        /// <summary>Runs frames (paced: in real time) until done, at most the given seconds.</summary>
-        static bool Until(Func<bool> done, float seconds, bool paced = false)
-        {
-            var clock = Stopwatch.StartNew();
-            float end = Time.time + seconds;
-            while (!done() && (paced ? clock.Elapsed.TotalSeconds < seconds : Time.time < end))
-            {
-                EngineLoop.Run(0.1f, paced);
-            }
-            return done();
-        }
-
         /// <summary>Boots to the main menu, connects a gun (the gun layer's search), then enters the mode.</summary>
         static void EnterShot(bool gun = true)
         {
             Boot();
             Run("gyro 90 0 0");
-            Assert.True(Until(() => Found("MainView(Clone)") != null && ArGunImpl.Instance.GunIDs != null, 20, true), "no menu");
+            Assert.True(Until(() => Found("MainView(Clone)") != null && ArGunImpl.Instance.GunIDs != null, 20), "no menu");
             if (gun)
             {
-                Run("gun add AR_GUN_1");
-                typeof(ArGunImpl).GetMethod("StartSearchBLE", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ArGunImpl.Instance, null);
-                Assert.True(Until(() => ArGunImpl.Instance.ConnectedArGun != null, 20, true), "no gun");
+                ConnectGun();
             }
             MonoSingleton<GameSceneManager>.Instance.ChangeScene(SceneType.ShotScene, ViewType.ShotView);
             Run("wait 0.2");
@@ -65,13 +49,13 @@ namespace Game.Tests
             Assert.Equal("人数 1", Label("Game/BottomRight/Member/Label"));
             Assert.Equal("玩家" + Game.Player.netId.Value, Label("Game/TopRight/Player/SelfPlayerLabel"));
             Assert.Equal("30/30", Label("Game/BottomLeft/Bullet/BulletLabel"));
-            Assert.True(Until(() => Game.EnemyRoot.childCount > 0, 3));
+            WaitFor(() => Game.EnemyRoot.childCount > 0, 3);
             Assert.Equal("波次 1/3", Label("Game/Top/Wave/Label"));
             Assert.Contains("Game/Left/PlayerList/Grid/ShotPlayerHpItem(Clone)/Icon: sprite touxiang1", Screen());
 
             // Key1 held: the enemy coming at the player dies, the score rises by its row's Score.
             Run("gun key 1 down");
-            Assert.True(Until(() => Label("Game/TopRight/Score/Label") != "得分 0", 10));
+            WaitFor(() => Label("Game/TopRight/Score/Label") != "得分 0", 10);
             Assert.Equal("得分 20", Label("Game/TopRight/Score/Label"));
             Assert.NotEqual(Vector3.zero, Found(View + "Game/Center/Zhunxin").transform.localPosition);
             Run("gun key 1 up", "wait 0.2");
@@ -99,7 +83,7 @@ namespace Game.Tests
 
             // Firing on clears the waves with the gate's score: a win, ranked results.
             Run("gun key 1 down");
-            Assert.True(Until(ResultShown, 60), "no result");
+            WaitFor(ResultShown, 60);
             Run("gun key 1 up", "wait 0.1");
             string screen = Screen();
             Assert.Contains("PopupView(Clone)/Label: label \"胜利!\"", screen);
@@ -123,12 +107,12 @@ namespace Game.Tests
         {
             EnterShot(false);
             Run("click Center/StartHost", "wait 0.1");
-            Assert.True(Until(() => Label("Game/Top/Hp/HpLabel") != "100/100", 15));
+            WaitFor(() => Label("Game/Top/Hp/HpLabel") != "100/100", 15);
             Assert.Equal("92/100", Label("Game/Top/Hp/HpLabel"));
             Assert.Equal(0.92f, Found(View + "Game/Top/Hp/HpSlider").GetComponent<UISlider>().value, 3);
             Assert.NotNull(Found("UiEffectRoot/UI_Effect_zhanjian_jiguang_hong_SG(Clone)"));
 
-            Assert.True(Until(ResultShown, 120), "no result");
+            WaitFor(ResultShown, 120);
             string screen = Screen();
             Assert.Contains("PopupView(Clone)/Label: label \"你阵亡了\"", screen);
             Assert.Contains("ShotResultInfoItem(Clone)/ScoreLabel: label \"得分 0\"", screen);
@@ -141,7 +125,7 @@ namespace Game.Tests
             Assert.Equal("得分 0", Label("Game/TopRight/Score/Label"));
             Assert.Equal("人数 1", Label("Game/BottomRight/Member/Label"));
             Assert.Equal("波次 0/0", Label("Game/Top/Wave/Label"));
-            Assert.True(Until(() => Game.EnemyRoot.childCount > 0, 3));
+            WaitFor(() => Game.EnemyRoot.childCount > 0, 3);
             Assert.Equal("波次 1/3", Label("Game/Top/Wave/Label"));
         }
 
@@ -150,11 +134,11 @@ namespace Game.Tests
         {
             EnterShot();
             Run("click Center/StartHost");
-            Assert.True(Until(() => Game.EnemyRoot.childCount == 2, 10), "no second row");
-            Assert.True(Until(() => Game.EnemyRoot.childCount == 1, 5), "the first enemy stays");
+            WaitFor(() => Game.EnemyRoot.childCount == 2, 10);
+            WaitFor(() => Game.EnemyRoot.childCount == 1, 5);
             Assert.Equal("得分 0", Label("Game/TopRight/Score/Label"));
             Run("gun key 1 down");
-            Assert.True(Until(ResultShown, 60), "no result");
+            WaitFor(ResultShown, 60);
             Run("gun key 1 up", "wait 0.1");
             string screen = Screen();
             int score = int.Parse(Regex.Match(screen, "ShotResultInfoItem\\(Clone\\)/ScoreLabel: label \"得分 (\\d+)\"").Groups[1].Value);

@@ -237,12 +237,7 @@ namespace Game.Tests
         public void ARoomFoundOnTheLanIsJoinedOnTheSidePicked()
         {
             Open();
-            // A free broadcast port, apart from other rooms on this machine.
-            int broadcastPort;
-            using (var udp = new System.Net.Sockets.UdpClient(0))
-            {
-                broadcastPort = ((System.Net.IPEndPoint)udp.Client.LocalEndPoint).Port;
-            }
+            int broadcastPort = FreeUdpPort();
             Game.Broadcaster.GetComponent<TankClientDiscovery>().broadcastPort = broadcastPort;
             NetworkDiscovery otherPhone = new GameObject("OtherPhone").AddComponent<NetworkDiscovery>();
             otherPhone.broadcastPort = broadcastPort;

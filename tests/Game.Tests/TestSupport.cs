@@ -1,9 +1,11 @@
-// Test support: the player run as a process on commands, and a clean engine for tests that run in process.
+// Test support: the player run as a process on commands, the server stand-in as a process, and a clean engine for tests that run in process.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -52,6 +54,57 @@ namespace Game.Tests
             var screens = Output.Split("--- screen ---\n").Skip(1).Select(s => s.Substring(0, s.IndexOf("---\n", StringComparison.Ordinal))).ToArray();
             Assert.True(n < screens.Length, "only " + screens.Length + " screens printed:\n" + Output + Errors);
             return screens[n];
+        }
+    }
+
+    /// <summary>The server stand-in (stubs/GameServer) on its fixed ports, run with the given options; waits while another run holds them.</summary>
+    public sealed class Server : IDisposable
+    {
+        Process m_Process;
+        readonly List<string> m_Lines = new List<string>();
+
+        public Server(params string[] args)
+        {
+            var clock = Stopwatch.StartNew();
+            while (true)
+            {
+                var info = new ProcessStartInfo("dotnet")
+                {
+                    RedirectStandardInput = true,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                    UseShellExecute = false,
+                };
+                foreach (string a in args.Prepend(Path.Combine(AppContext.BaseDirectory, "GameServer.dll")))
+                {
+                    info.ArgumentList.Add(a);
+                }
+                m_Process = Process.Start(info);
+                m_Process.OutputDataReceived += (s, e) => { lock (m_Lines) { if (e.Data != null) { m_Lines.Add(e.Data); } } };
+                m_Process.BeginOutputReadLine();
+                m_Process.BeginErrorReadLine();
+                while (!m_Process.HasExited && !Log.Contains("[server] listening"))
+                {
+                    Thread.Sleep(50);
+                }
+                if (!m_Process.HasExited)
+                {
+                    return;
+                }
+                Assert.True(clock.Elapsed.TotalSeconds < 120, "the server ports stay busy");
+                Thread.Sleep(1000);
+            }
+        }
+
+        public string Log
+        {
+            get { lock (m_Lines) { return string.Join("\n", m_Lines); } }
+        }
+
+        public void Dispose()
+        {
+            m_Process.Kill();
+            m_Process.WaitForExit();
         }
     }
 
@@ -116,6 +169,26 @@ namespace Game.Tests
             {
                 Assert.True(t < seconds, "not within " + seconds + " s:\n" + StandInPlayer.Screen());
                 Run("wait 0.1");
+            }
+        }
+
+        /// <summary>Runs paced frames (servers answer in real time) until done, at most the given seconds.</summary>
+        protected static bool Until(Func<bool> done, float seconds = 15)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done() && !Application.QuitRequested && clock.Elapsed.TotalSeconds < seconds)
+            {
+                EngineLoop.Run(0.1f, true);
+            }
+            return done();
+        }
+
+        /// <summary>A free UDP port: a room broadcast on it stays apart from other players' rooms on this machine.</summary>
+        protected static int FreeUdpPort()
+        {
+            using (var udp = new System.Net.Sockets.UdpClient(0))
+            {
+                return ((System.Net.IPEndPoint)udp.Client.LocalEndPoint).Port;
             }
         }
 

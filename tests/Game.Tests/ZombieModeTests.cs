@@ -217,12 +217,7 @@ namespace Game.Tests
         public void FindRoomsListsZombieRoomsBroadcastOnTheLanAndJoinStartsTheClient()
         {
             Open();
-            // A free broadcast port, apart from other players' rooms on this machine.
-            int broadcastPort;
-            using (var udp = new System.Net.Sockets.UdpClient(0))
-            {
-                broadcastPort = ((System.Net.IPEndPoint)udp.Client.LocalEndPoint).Port;
-            }
+            int broadcastPort = FreeUdpPort();
             Game.Broadcaster.GetComponent<ZombieClientDiscovery>().broadcastPort = broadcastPort;
             foreach (int port in new[] { 7777, ZombieNetworkMgr.PORT1 + 1 })
             {
