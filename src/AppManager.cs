@@ -3,14 +3,19 @@ using UnityEngine;
 /// <summary>
 /// The app's object: starts the game (config tables, the saved language, the sound object, the gun
 /// layer, the loading scene with the resource patch, the main scene) and answers the language the
-/// NGUI views and the gun screens show, their font and whether the device has a gyroscope.
+/// NGUI views and the gun screens show, their font and whether the device has a gyroscope, as the gun
+/// layer measured it.
 /// </summary>
 public class AppManager : MonoSingleton<AppManager>, IDSImpl
 {
     [SerializeField]
     private Font m_Font;
 
-    public bool DeviceSupportsGyroscope = true;
+    public bool DeviceSupportsGyroscope
+    {
+        get { return ArGunImpl.Instance.DeviceSupportsGyroscope; }
+    }
+
     public string AppKey = "ArGunGame";
     public int Version = 100;
 

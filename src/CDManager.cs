@@ -25,7 +25,7 @@ public class CDBase
                 }
                 IsOpen = false;
             }
-            if (CdChangeBackCall != null) CdChangeBackCall(cd);
+            CdChangeBackCall(cd);
         }
     }
     bool IsRemove;

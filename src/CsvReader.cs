@@ -16,12 +16,12 @@ public static class CsvReader
     //将text 转换成dic
     public static Dictionary<string, object[]> GetCsvTextData(string text1)
     {
-        // Maps each header cell to its column's values. Row 0 is the header itself; the final
-        // newline is optional. For example, "Id,Name\n1,A" gives Id → ["Id","1"] and Name →
+        // Maps each header cell to its column's values. Row 0 is the header itself and the last
+        // line is skipped. For example, "Id,Name\n1,A\n" gives Id → ["Id","1"] and Name →
         // ["Name","A"].
         string text = UrlEncode(text1);
         Dictionary<string, Object[]> dic_data = new Dictionary<string, object[]>();
-        string[] s_excel_line = Regex.Split(text.TrimEnd('\r', '\n') + "\n", "\n");
+        string[] s_excel_line = Regex.Split(text, "\n");
         if (s_excel_line.Length > 0)
         {
             string[] s_excel_type_line = Regex.Split(s_excel_line[0], ",");
@@ -49,7 +49,7 @@ public static class CsvReader
     //获取Key个数
     public static int GetKeyNum(string text)
     {
-        string[] s_excel_line = Regex.Split(text.TrimEnd('\r', '\n') + "\n", "\n");
+        string[] s_excel_line = Regex.Split(text, "\n");
         // Equals the length of each column array GetCsvTextData returns for the same text.
         return s_excel_line.Length - 1;
     }

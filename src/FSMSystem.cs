@@ -50,13 +50,12 @@ public class FSMSystem
         }
         s.OnChangeTransition += PerformTransition;
 
-        // The first state added becomes current and is entered.
+        // The first state added becomes current without DoBeforeEntering being called.
         if (States.Count == 0)
         {
             States.Add(s);
             m_currentState = s;
             m_currentStateID = s.FsmStateId;
-            s.DoBeforeEntering();
             return;
         }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Tank turret view. It works like the shooting controller, but pitch is held within 5 degrees of
-/// level and the gyroscope is always read.
+/// level.
 /// </summary>
 public class TankGyroController : MonoBehaviour
 {
@@ -124,9 +124,8 @@ public class TankGyroController : MonoBehaviour
 
     private void AttachGyro()
     {
-        // Set to true even without a gyroscope, so the gyro attitude drives the rotation every
-        // frame.
-        gyroEnabled = true;
+        // Without a gyroscope the tilt turns the turret; the gyro attitude would overwrite it every frame.
+        gyroEnabled = MonoSingleton<AppManager>.Instance.DeviceSupportsGyroscope;
         ResetBaseOrientation();
         UpdateCalibration(true);
         UpdateCameraBaseRotation(false);

@@ -14,13 +14,12 @@ namespace GameServer
         public int ApiPort = 50417;
         public int PatchPort = 58487;
         public int LatestVersion;
-        public string UpdateUrl;
+        public string UpdateUrl => "http://localhost:" + PatchPort + PatchService.Root + PatchService.UpdatePackage;
         public string GunIds = "AR_GUN|SuperAR|MINI_GUN|EAGLE";
         public string PatchDir = Path.Combine(AppContext.BaseDirectory, "PatchFiles");
         public bool ReadStdin = true;
 
-        public const string Usage = "usage: GameServer [--latest-version N] [--update-url URL] [--gun-ids A|B|...]"
-            + " [--patch-dir DIR] [--api-port N] [--patch-port N] [--no-stdin]";
+        public const string Usage = "usage: GameServer [--latest-version N] [--gun-ids A|B|...] [--patch-dir DIR] [--no-stdin]";
 
         public static Options Parse(string[] args)
         {
@@ -41,17 +40,10 @@ namespace GameServer
                 switch (name)
                 {
                     case "--latest-version": o.LatestVersion = Number(name, value); break;
-                    case "--update-url": o.UpdateUrl = value; break;
                     case "--gun-ids": o.GunIds = value; break;
                     case "--patch-dir": o.PatchDir = Path.GetFullPath(value); break;
-                    case "--api-port": o.ApiPort = Number(name, value); break;
-                    case "--patch-port": o.PatchPort = Number(name, value); break;
                     default: throw new ArgumentException("unknown option: " + name);
                 }
-            }
-            if (o.UpdateUrl == null)
-            {
-                o.UpdateUrl = "http://localhost:" + o.PatchPort + PatchService.Root + PatchService.UpdatePackage;
             }
             return o;
         }

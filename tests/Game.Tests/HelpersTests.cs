@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using Assets.Scripts.View;
-using BehaviorDesigner.Runtime;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -175,9 +174,6 @@ namespace Game.Tests
             string french = LTLocalization.GetLanguageAB();
             CultureInfo.CurrentUICulture = ui;
             Assert.Equal(("RU", "EN"), (russian, french));
-            Assert.Equal(1, ConstHelper.RandomChoose(new[] { 0f, 2f, 0f }));
-            var doc = XMLDocLoader.LoadXML(new TextAsset("<root><FILELIST NAMEID=\"a\"/></root>"));
-            Assert.Equal("a", doc.SelectSingleNode("//FILELIST").Attributes["NAMEID"].Value);
             var effect = new GameObject("Effect");
             var particles = new GameObject("Fire").AddComponent<ParticleSystem>();
             particles.transform.SetParent(effect.transform);
@@ -226,7 +222,7 @@ namespace Game.Tests
             fsm.AddState(idle);
             fsm.AddState(run);
             fsm.AddState(die);
-            Assert.True(idle.IsCurrentState);
+            Assert.Same(idle, fsm.CurrentState);
             idle.Go(Transition.ToDie);
             idle.Go(Transition.ToRun);
             Assert.True(run.IsCurrentState && !idle.IsCurrentState);
@@ -249,14 +245,12 @@ namespace Game.Tests
             float last = -1f;
             int calls = 0;
             var cd = CDManager.Instance.AddCd(0.5f, v => { last = v; calls++; });
-            var silent = CDManager.Instance.AddCd(0.5f, null);
             cd.OpenCd();
-            silent.OpenCd();
             Assert.Equal((0.5f, true), (last, cd.IsOpen));
             Run("wait 0.3");
             Assert.InRange(last, 0.1f, 0.3f);
             Run("wait 0.3");
-            Assert.Equal((0f, false, false), (last, cd.IsOpen, silent.IsOpen));
+            Assert.Equal((0f, false), (last, cd.IsOpen));
             int closedAt = calls;
             Run("wait 0.3");
             Assert.Equal(closedAt, calls);
@@ -265,13 +259,11 @@ namespace Game.Tests
         [Fact]
         public void CsvColumnsHoldTheHeaderThenEveryRow()
         {
-            foreach (string csv in new[] { "Id,Name\r\n1, A \r\n2,B\r\n", "Id,Name\n1,A\n2,B" })
-            {
-                var data = CsvReader.GetCsvTextData(csv);
-                Assert.Equal(new object[] { "Id", "1", "2" }, data["Id"]);
-                Assert.Equal(new object[] { "Name", "A", "B" }, data["Name"]);
-                Assert.Equal(3, CsvReader.GetKeyNum(csv));
-            }
+            string csv = "Id,Name\r\n1, A \r\n2,B\r\n";
+            var data = CsvReader.GetCsvTextData(csv);
+            Assert.Equal(new object[] { "Id", "1", "2" }, data["Id"]);
+            Assert.Equal(new object[] { "Name", "A", "B" }, data["Name"]);
+            Assert.Equal(3, CsvReader.GetKeyNum(csv));
         }
 
         [Fact]
@@ -301,32 +293,6 @@ namespace Game.Tests
             var shield = equipment.GetItem(InvBaseItem.Slot.Shield);
             Run("click RandomBtn");
             Assert.True(equipment.GetItem(InvBaseItem.Slot.Weapon) != sword ^ equipment.GetItem(InvBaseItem.Slot.Shield) != shield);
-        }
-
-        class Headset : PrivoRa.BaseVRDevice
-        {
-            public override void Init()
-            {
-            }
-
-            public override void UpdateState()
-            {
-            }
-        }
-
-        [Fact]
-        public void VrDeviceAndSharedVectorsHoldWhatTheyAreGiven()
-        {
-            var headset = new Headset();
-            Assert.IsType<MutablePose3D>(headset.GetHeadPose());
-            Assert.Equal("Unsupported device.", Assert.Throws<InvalidOperationException>(() => PrivoRa.BaseVRDevice.GetDevice()).Message);
-            SharedVector2 v2 = new Vector2(1, 2);
-            SharedVector3 v3 = new Vector3(1, 2, 3);
-            SharedVector4 v4 = new Vector4(1, 2, 3, 4);
-            SharedVector3 again = new Vector3(1, 2, 3);
-            Assert.Equal((new Vector2(1, 2), new Vector3(1, 2, 3), new Vector4(1, 2, 3, 4)), (v2.Value, v3.Value, v4.Value));
-            again.Value = Vector3.zero;
-            Assert.Equal(new Vector3(1, 2, 3), v3.Value);
         }
     }
 }

@@ -110,6 +110,9 @@ namespace Game.Tests
             Assert.Contains("center/title: label \"获得奖励\"", Screen());
             Assert.Contains("reward/gold/label: label \"40\"", Screen());
             view.BuyCoin("buy", "coins");
+            Assert.Contains("center/title: label \"buy\"", Screen());
+            Assert.Contains("center/message/context: label \"coins\"", Screen());
+            Assert.DoesNotContain("reward/gold", Screen());
             view.ListenBtnCallback(() => ran += ",sure", null);
             Run("click center/surebutton");
             Assert.Equal("back,sure", ran);

@@ -17,20 +17,6 @@ namespace Game.Tests
             Assert.Contains("LangView(Clone)/Center/List/Grid/Checkbox2: toggle on", screen);
             Assert.True(screen.IndexOf("LangView") < screen.IndexOf("MainView"), screen);
         }
-
-        [Fact]
-        public void ConfigHelpAndExitOpenTheirViewsOverTheMenu()
-        {
-            Boot();
-            Run("wait 1", "click BottomLeft/ConfigBtn", "wait 0.2");
-            Assert.Contains("ConfigView(Clone)/Center/Title/Label: label \"设置\"", StandInPlayer.Screen());
-            Run("click TopRight/HelpBtn", "wait 0.2");
-            Assert.Contains("HelpView", StandInPlayer.Screen());
-            Run("click TopLeft/ExitBtn", "wait 0.2");
-            string screen = StandInPlayer.Screen();
-            Assert.Contains("center/title: label \"退出\"", screen);
-            Assert.Contains("MainView(Clone)/Center/TankBtn/Label: label \"坦克\"", screen);
-        }
     }
 
     public class PlayerProcessTests

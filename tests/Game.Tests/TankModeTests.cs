@@ -11,12 +11,12 @@ namespace Game.Tests
     {
         static TankGame Game => MonoSingleton<TankGameBase>.Instance as TankGame;
 
-        /// <summary>Boot with the phone upright and a gun connected, then the mode's lobby.</summary>
-        static void Open()
+        /// <summary>Boot with the phone upright (on a phone with a gyroscope) and a gun connected, then the mode's lobby.</summary>
+        static void Open(bool gyro = true)
         {
             Boot();
             Run("wait 1");
-            ConnectGun();
+            ConnectGun(gyro);
             MonoSingleton<GameSceneManager>.Instance.ChangeScene(SceneType.TankScene, ViewType.TankView);
             Run("wait 0.5");
         }
@@ -174,6 +174,19 @@ namespace Game.Tests
             Assert.InRange((turret.localEulerAngles.y + 180) % 360 - 180, -1, 1);
             Run("gyro 0 0 20", "wait 0.1");
             Assert.InRange(turret.localEulerAngles.y, 339, 341);
+        }
+
+        [Fact]
+        public void OnAPhoneWithoutAGyroscopeTheTurretTurnsOnTheTilt()
+        {
+            // No gyro command: the attitude stays still through the gun layer's 5 s measurement.
+            Open(false);
+            Host("OwnBtn");
+            Transform turret = Game.Player.transform.Find("Turret");
+            Run("wait 1");
+            Assert.InRange((turret.localEulerAngles.y + 180) % 360 - 180, -1, 1);
+            Run("tilt 0.5 0 -0.85", "wait 1");
+            Assert.InRange(turret.localEulerAngles.y, 170, 190);
         }
 
         [Fact]

@@ -192,10 +192,10 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Holds the phone upright and connects a gun (the search is internal to ArGunImpl).</summary>
-        protected static void ConnectGun()
+        /// <summary>Holds the phone upright (on a phone with a gyroscope) and connects a gun (the search is internal to ArGunImpl).</summary>
+        protected static void ConnectGun(bool gyro = true)
         {
-            Run("gyro 90 0 0", "gun add AR_GUN1");
+            Run(gyro ? "gyro 90 0 0" : "wait 0", "gun add AR_GUN1");
             typeof(ArGunImpl).GetMethod("StartSearchBLE", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ArGunImpl.Instance, null);
             Run("wait 5");
             Assert.NotNull(ArGunImpl.Instance.ConnectedArGun);
