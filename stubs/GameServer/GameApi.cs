@@ -105,7 +105,7 @@ namespace GameServer
                     Add(answer, "updateFlag", update ? 1 : 0);
                     if (update)
                     {
-                        Add(answer, "verUrl", m_Options.UpdateUrl);
+                        Add(answer, "verUrl", Options.UpdateUrl);
                     }
                     Add(answer, "GunIDs", m_Options.GunIds);
                     break;

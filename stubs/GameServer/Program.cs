@@ -11,10 +11,10 @@ namespace GameServer
 {
     internal sealed class Options
     {
-        public int ApiPort = 50417;
-        public int PatchPort = 58487;
+        public const int ApiPort = 50417;
+        public const int PatchPort = 58487;
         public int LatestVersion;
-        public string UpdateUrl => "http://localhost:" + PatchPort + PatchService.Root + PatchService.UpdatePackage;
+        public static readonly string UpdateUrl = "http://localhost:" + PatchPort + PatchService.Root + PatchService.UpdatePackage;
         public string GunIds = "AR_GUN|SuperAR|MINI_GUN|EAGLE";
         public string PatchDir = Path.Combine(AppContext.BaseDirectory, "PatchFiles");
         public bool ReadStdin = true;
@@ -76,8 +76,8 @@ namespace GameServer
                 Console.Error.WriteLine(Options.Usage);
                 return 2;
             }
-            HttpHost api = new HttpHost(options.ApiPort, new GameApi(options).Handle);
-            HttpHost patch = new HttpHost(options.PatchPort, patches.Handle);
+            HttpHost api = new HttpHost(Options.ApiPort, new GameApi(options).Handle);
+            HttpHost patch = new HttpHost(Options.PatchPort, patches.Handle);
             try
             {
                 api.Start();
@@ -85,7 +85,7 @@ namespace GameServer
             }
             catch (HttpListenerException e)
             {
-                Console.Error.WriteLine("[server] cannot listen on ports " + options.ApiPort + ", " + options.PatchPort + ": " + e.Message);
+                Console.Error.WriteLine("[server] cannot listen on ports " + Options.ApiPort + ", " + Options.PatchPort + ": " + e.Message);
                 api.Stop();
                 patch.Stop();
                 return 1;
@@ -112,8 +112,8 @@ namespace GameServer
                     reader.IsBackground = true;
                     reader.Start();
                 }
-                Console.WriteLine("[server] listening api=http://localhost:" + options.ApiPort + GameApi.Root
-                    + " patch=http://localhost:" + options.PatchPort + PatchService.Root
+                Console.WriteLine("[server] listening api=http://localhost:" + Options.ApiPort + GameApi.Root
+                    + " patch=http://localhost:" + Options.PatchPort + PatchService.Root
                     + " latest-version=" + options.LatestVersion + " bundles=" + patches.BundleCount);
                 stop.Wait();
             }
