@@ -161,9 +161,9 @@ public class BarcodeCam : MonoBehaviour {
 		// isScanf stops further requests while one is pending. Only WaitingToNextScan clears it,
 		// after a failed code.
 		if (result != null && !isScanf) {
-			isScanf = true;
 			if ( ! string.IsNullOrEmpty( result.Text))
 			{
+				isScanf = true;
 
 				Dictionary<string, string> dic = new Dictionary<string, string>() {
 				{"OPType",((int)MESSAGE_ID.REQ_SHOP).ToString() },

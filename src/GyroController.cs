@@ -55,6 +55,7 @@ public class GyroController : MonoBehaviour
     /// </summary>
     private void AttachGyro()
     {
+        Input.gyro.enabled = true;
         ResetBaseOrientation();
         UpdateCalibration(true);
         UpdateCameraBaseRotation(false);

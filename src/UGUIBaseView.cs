@@ -49,6 +49,7 @@ public abstract class UGUIBaseView
         }
         else
         {
+            IsOpened = false;
             GameObject.Destroy(UiGameObject);
         }
     }

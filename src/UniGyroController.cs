@@ -212,7 +212,7 @@ public class UniGyroController : MonoBehaviour {
     }
 
     private void DetachGyro() {
-        gyroEnabled = true;
+        gyroEnabled = false;
     }
 
     private Quaternion GetRotFix() {

@@ -47,7 +47,7 @@ public class XCModeSelectView : UGUIBaseView
         {
             // The view closes before the handler runs. The handler gets true for health mode and
             // is skipped when no handler was stored.
-            UGUIViewManager.Instance.CloseView(UGUIViewType);
+            CloseView(true);
             if (XiaoCManager.Instance.OnLoginSuccessHandler != null)
             {
                 XiaoCManager.Instance.OnLoginSuccessHandler(!XiaoCManager.Instance.IsNormalMode);

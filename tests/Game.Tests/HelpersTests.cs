@@ -139,6 +139,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGyroCameraTurnsTheGyroscopeOnWithoutTheGunLayer()
+        {
+            Run("gyro 90 0 0");
+            var cam = MainCamera(Vector3.zero);
+            new GameObject("SceneRoot");
+            cam.gameObject.AddComponent<GyroController>();
+            Run("gyro 60 0 0", "wait 1");
+            Near(new Vector3(0, -0.5f, 0.866f), cam.transform.forward);
+        }
+
+        [Fact]
         public void WithoutAGyroTheTurretFollowsTheTilt()
         {
             Boot();
