@@ -8,8 +8,8 @@ public class MsgLogin : Message
 
     public override bool ProcessResponse(Dictionary<string, string> _parameters)
     {
-        // Throws if "mobileNumber" is missing from the response.
-        string tel = Convert.ToString(_parameters["mobileNumber"]);
+        // An error result comes with no keys, so "mobileNumber" may be missing.
+        string tel = _parameters.ContainsKey("mobileNumber") ? Convert.ToString(_parameters["mobileNumber"]) : string.Empty;
 
         return base.ProcessResponse(_parameters);
     }

@@ -134,7 +134,8 @@ public class NetManager : MonoBehaviour
 
 				if(www.responseHeaders.ContainsKey("SET-COOKIE"))
 				{
-					char[] separator = {';'};
+					// Several Set-Cookie headers come joined by ", ", so a comma also ends a token.
+					char[] separator = {';', ','};
 					string[] cookieString = www.responseHeaders["SET-COOKIE"].Split(separator);
 					
 					foreach (string cookie in cookieString)
@@ -142,11 +143,7 @@ public class NetManager : MonoBehaviour
 						if (String.IsNullOrEmpty(cookie))
 							continue;
 						
-						// Trim returns a new string that is dropped here, so tokens after the
-						// first keep their leading space and their names will not compare equal.
-						cookie.Trim();
-						
-						string[] tokenData = cookie.Split('=');
+						string[] tokenData = cookie.Trim().Split('=');
 						
 						if(tokenData[0].Equals("ASP.NET_SessionId"))
 						{

@@ -77,9 +77,10 @@ namespace Game.Tests
             Run("wait 1");
             var results = new List<string>();
             MessageManager.Instance.Send(ShopRequest("200", results));
+            MessageManager.Instance.Send(new MsgLogin(m => { results.Add("login:" + m.Result); return true; }, new Dictionary<string, string> { { "mobileNumber", "13800000000" } }));
             MessageManager.Instance.Send(ShopRequest("201", results));
-            Assert.True(Until(() => results.Count == 2));
-            Assert.Equal(new[] { "200:NETWORK_ERROR", "201:NETWORK_ERROR" }, results);
+            Assert.True(Until(() => results.Count == 3));
+            Assert.Equal(new[] { "200:NETWORK_ERROR", "login:NETWORK_ERROR", "201:NETWORK_ERROR" }, results);
 
             using (var server = new Server())
             {
