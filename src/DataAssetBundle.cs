@@ -295,8 +295,12 @@ public class DataAssetBundle
 
     public void ReleaseResource(string resourceName)
     {
-        // Drops the extension as BindResource does; an unknown name makes dataRes null.
+        // Drops the extension as BindResource does; a name not in the bundle releases nothing.
         DataSharedResource dataRes = GetResourceData(resourceName.Contains(".") ? resourceName.Substring(0, resourceName.LastIndexOf(".")) : resourceName);
+        if (dataRes == null)
+        {
+            return;
+        }
         dataRes.Release();
         //判断是否还被引用
         if (dataRes.iRefCnt <= 0)

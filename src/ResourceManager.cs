@@ -322,6 +322,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 		if (m_dicCachedMap[resourceName] == null)
 		{
 			Debug.LogError(resourceName + " be not loaded");
+			return null;
 		}
 
 		return Instantiate<GameObject>(m_dicCachedMap[resourceName]);
@@ -700,25 +701,17 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 
         List<DataSequenceLoader> loaderSet = null;
 
-		// The callback fires only when the last loader queued for it finishes, so dependency
-		// bundles and the target bundle all complete before the caller is told; the resource
-		// passed is that of whichever bundle finished last.
-		if (m_BundleSeqLoadSet.TryGetValue(info.m_LoadedCallBackMethod, out loaderSet))
+		// Every callback that asked for this bundle has a loader for it in its set. A callback
+		// fires only when the last loader queued for it finishes, so dependency bundles and the
+		// target bundle all complete before the caller is told; the resource passed is that of
+		// whichever bundle finished last.
+		foreach (ResourceLoadedDelegate callBack in new List<ResourceLoadedDelegate>(m_BundleSeqLoadSet.Keys))
 		{
-			bool bRemove = loaderSet.Remove(info);
-			if (bRemove && loaderSet.Count == 0)
+			if (m_BundleSeqLoadSet.TryGetValue(callBack, out loaderSet) && loaderSet.RemoveAll(loader => loader.m_strFileID == strFileID) > 0 && loaderSet.Count == 0)
 			{
-				m_BundleSeqLoadSet.Remove(info.m_LoadedCallBackMethod);
-				info.m_LoadedCallBackMethod(strFileID, strResourceName, res);
-				// Cleared after the call so this loader cannot invoke the same callback a second
-				// time.
-				info.m_LoadedCallBackMethod = null;
+				m_BundleSeqLoadSet.Remove(callBack);
+				callBack(strFileID, strResourceName, res);
 			}
-
-		}
-		else
-		{
-			Debug.LogError("OnBundleSeqLoadComplete resouce does not exist : " + strFileID + " " + strResourceName);
 		}
     }
     #endregion
@@ -807,6 +800,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 			if (!File.Exists(strBuilder.ToString()))
 			{
 				Debug.Log(strBuilder.ToString() + " is not exist");
+				this.OnBundleSeqLoadComplete(strFileID, strResourceName, null);
 				yield break;
 			}
 
@@ -823,13 +817,14 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 
             // The SHA1 of the stored file must match the hash registered through AddChecksum under
             // the same file ID; a missing entry yields an empty or null expected value, so the
-            // load stops here and no callback is fired.
+            // load stops here and the request is answered with no resource.
             if (!strClientChecksum.Equals(strServerChecksum))
             {
                 file.Close();
 
                 Debug.LogError("CompareChecksum error : " + strBuilder.ToString());
                 Debug.LogError("CompareChecksum strClientChecksum : " + strClientChecksum + " strServerChecksum : " + strServerChecksum);
+                this.OnBundleSeqLoadComplete(strFileID, strResourceName, null);
 
                 base.StopCoroutine("LoadAssetBundleFile");
                 yield break;
@@ -862,6 +857,10 @@ public class ResourceManager : MonoSingleton<ResourceManager>
                 if (obj == null)
                 {
                     Debug.LogError(" abReq.assetBundle.Load() error " + strResourceName + " fileID " + strFileID);
+                    // The bundle is unloaded and forgotten, so a later request loads it again.
+                    assetBundle.Unload(true);
+                    this.RemoveResourceFromCache(strFileID);
+                    this.OnBundleSeqLoadComplete(strFileID, strResourceName, null);
                 }
                 else
                 {
@@ -934,11 +933,11 @@ public class ResourceManager : MonoSingleton<ResourceManager>
     private void AddLoadingSequence(string strFileID, string strResourceName, System.Type type, bool isShared, bool isStatic, ResourceLoadedDelegate callBackMethod)
     {
         // Only one pending load per file ID is kept; a second request for a bundle already in
-        // flight is dropped here, so its callback is never added to that bundle's loader set.
-        if (m_BundleLoadingList.ContainsKey(strFileID)) return;
+        // flight only adds a loader to its callback's set, which that load answers too.
+        bool isLoading = m_BundleLoadingList.ContainsKey(strFileID);
 
         DataSequenceLoader newInfo = new DataSequenceLoader(strFileID, strResourceName, type, isShared, isStatic, callBackMethod);
-        m_BundleLoadingList.Add(strFileID, newInfo);
+        if (!isLoading) m_BundleLoadingList.Add(strFileID, newInfo);
 
         List<DataSequenceLoader> loaderSet = null;
 		if (!m_BundleSeqLoadSet.TryGetValue(callBackMethod, out loaderSet))
@@ -952,7 +951,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 			loaderSet.Add(newInfo);
 		}
 
-		LoadAssetBundleByFileID(strFileID, strResourceName, type, isShared, isStatic, callBackMethod);
+		if (!isLoading) LoadAssetBundleByFileID(strFileID, strResourceName, type, isShared, isStatic, callBackMethod);
     }
 
     private string GetFileIDFromBundleResourcePath(string strPath)

@@ -111,6 +111,7 @@ namespace Game.Tests
             Assert.NotNull(go.transform.Find("Spark"));
             DataAssetBundle effect = resources.CacheResources.Single(b => b != shaders);
             Assert.False(effect.bAllReleased);
+            effect.ReleaseResource("Missing.prefab");
             UnityEngine.Object.Destroy(go);
             Run("wait 0.1");
             Assert.True(effect.bAllReleased);
@@ -118,6 +119,33 @@ namespace Game.Tests
             resources.RemoveResource(Effect);
             Assert.Null(resources.LoadFromCache(Effect, "UI_Effect_Choose_Weapon"));
             Assert.NotNull(resources.LoadFromCache("Assets/BundleResources/Shaders/ShaderList.prefab", "ShaderList"));
+        }
+
+        [Fact]
+        public void EveryCallerOfABundleIsAnswered_AndAFailedLoadCanBeAskedForAgain()
+        {
+            string dir = CopyPatchFiles();
+            // A bundle without the asset of its name.
+            Directory.CreateDirectory(Path.Combine(dir, "Game/Effects/Odd.prefab"));
+            File.WriteAllText(Path.Combine(dir, "Game/Effects/Odd.prefab/Other.prefab"), "Other\n");
+            ResourceManager resources;
+            using (new Server("--patch-dir", dir))
+            {
+                StartToMenu();
+                resources = MonoSingleton<ResourceManager>.Instance;
+            }
+            var answers = new List<string>();
+            ResourceLoadedDelegate Answer(string caller) => (id, name, res) => answers.Add(caller + " " + res?.name);
+            // Two callers ask for the same bundle in one frame.
+            resources.PreRequestLoadBundle(FileIdType.Effects, "UI_Effect_Choose_Weapon", Answer("first"));
+            resources.PreRequestLoadBundle(FileIdType.Effects, "UI_Effect_Choose_Weapon", Answer("second"));
+            for (int i = 0; i < 2; i++)
+            {
+                resources.PreRequestLoadBundle(FileIdType.Effects, "Missing", Answer("missing"));
+                resources.PreRequestLoadBundle(FileIdType.Effects, "Odd", Answer("odd"));
+                Run("wait 0.1");
+            }
+            Assert.Equal(new[] { "first UI_Effect_Choose_Weapon", "second UI_Effect_Choose_Weapon", "missing ", "odd ", "missing ", "odd " }, answers);
         }
     }
 }
