@@ -118,7 +118,14 @@ public class PatchManager : MonoSingleton<PatchManager> {
             MemoryStream ms = new MemoryStream (headerList);
             XmlReader xr = XmlReader.Create (ms);
             XmlDocument doc = new XmlDocument ();
-            doc.Load (xr);
+            try {
+                doc.Load (xr);
+            } catch (Exception e) {
+                Debug.LogError ("Error loading " + e);
+                OnAllBundleDownLoadComplete ();
+                req.Dispose ();
+                yield break;
+            }
 
             if (doc != null) {
                 MonoSingleton<ResourceManager>.Instance.ClearChecksumList ();
@@ -226,6 +233,9 @@ public class PatchManager : MonoSingleton<PatchManager> {
                 doc.Load(xr);
             } catch (Exception e) {
                 Debug.LogError("Error loading " + e);
+                OnAllBundleDownLoadComplete();
+                req.Dispose();
+                yield break;
             }
 
             if (doc != null) {
@@ -447,7 +457,10 @@ public class PatchManager : MonoSingleton<PatchManager> {
         m_dicRecentResourceInfo.Clear ();
         m_dicAdditionalUpdateResourceInfo.Clear ();
         patchFileList.Clear();
+        m_listStrLocalFileList.Clear();
+        m_listStrServerFileList.Clear();
         m_CurrentDownloadedFileSize = 0;
+        m_iCurrentBundleIndex = 0;
     }
 
     void RemoveUnuseFiles() {
