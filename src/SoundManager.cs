@@ -489,10 +489,11 @@ public class SoundManager : MonoBehaviour
 
                 string bgmName = string.Empty;
                 AudioClip audioClip = m_audioFadeOut.clip;
-                if (audioClip != null)
+                if (audioClip != null && audioClip != m_audioFadeIn.clip)
                 {
                     bgmName = audioClip.name;
-                    // The faded-out clip is dropped from the cache and unloaded once it stops.
+                    // The faded-out clip is dropped from the cache and unloaded once it stops,
+                    // unless the fade-in source plays the same clip.
                     RemoveAudioBGMRes(bgmName);
                 }
                 break;

@@ -102,7 +102,7 @@ public class SoundName
     public const string Shot_promote = "Shot_promote";
     public const string Shot_readygo = "Shot_readygo";
     public const string Shot_enemy_create = "Shot_enemy_create";
-    public const string Shot_enemy_Death = "Zombie_enemy_Death";
+    public const string Shot_enemy_Death = "Shot_enemy_Death";
 
     //僵尸
     public const string Zombie_bg = "Zombie_bg";

@@ -145,6 +145,12 @@ namespace Game.Tests
                 Assert.InRange(sound.audioSrcBGMList[0].volume, 0.2f, 0.3f);
                 Run("wait 0.6");
                 Assert.Equal(SoundManager.BgmVolume, sound.audioSrcBGMList[0].volume);
+                // The same music fading out and in again: the clip that goes on playing stays loaded.
+                sound.OnPlayBGMFadeOut(1f);
+                sound.OnPlayBGMFadeIn("killerBg", 1f);
+                Run("wait 1.1");
+                Assert.True(sound.audioSrcBGMList[1].isPlaying);
+                Assert.Same(Resources.Load<AudioClip>("Musics/killerBg"), sound.audioSrcBGMList[1].clip);
                 sound.PlayAudioEffect("10001-ui-dianji", "Sound_ui_016", "Sound_ui_003");
                 Run("wait 0.5");
                 Assert.DoesNotContain("oneshot Sound_ui_016", output.ToString());
