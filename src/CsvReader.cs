@@ -31,10 +31,10 @@ public static class CsvReader
                 for (int i = 0; i < s_excel_line.Length - 1; i++)
                 {
                     string[] dd = Regex.Split(s_excel_line[i], ",");
-                    if (dd.Length > 0)
+                    if (dd.Length > i1)
                     {
-                        // Every row read needs at least as many comma-separated cells as the
-                        // header.
+                        // A blank line or a row with fewer cells than the header leaves the
+                        // missing cells null.
                         objects[i] = dd[i1].Replace("\r", string.Empty).Trim();
                     }
                 }

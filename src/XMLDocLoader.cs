@@ -11,8 +11,8 @@ public static class XMLDocLoader
     /// </summary>
     public static XmlDocument LoadXML(TextAsset xmlFile)
     {
-        // Reads from the asset's bytes, so it works inside the packaged build. Parse exceptions do
-        // not reach the caller, and the document is returned anyway.
+        // Reads from the asset's bytes, so it works inside the packaged build. A parse exception
+        // reaches the caller.
         MemoryStream stream = new MemoryStream(xmlFile.bytes);
         XmlReader reader = XmlReader.Create(stream);
         XmlDocument doc = new XmlDocument();
@@ -22,6 +22,7 @@ public static class XMLDocLoader
         }
         catch (Exception)
         {
+            throw;
         }
         finally
         {

@@ -264,6 +264,8 @@ namespace Game.Tests
             Assert.Equal(new object[] { "Id", "1", "2" }, data["Id"]);
             Assert.Equal(new object[] { "Name", "A", "B" }, data["Name"]);
             Assert.Equal(3, CsvReader.GetKeyNum(csv));
+            // A short row and a blank line before the last line leave their missing cells empty.
+            Assert.Equal(new object[] { "Name", null, null, "B" }, CsvReader.GetCsvTextData("Id,Name\n1\n\n2,B\n")["Name"]);
         }
 
         [Fact]
