@@ -701,10 +701,28 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 
         List<DataSequenceLoader> loaderSet = null;
 
-		// Every callback that asked for this bundle has a loader for it in its set. A callback
-		// fires only when the last loader queued for it finishes, so dependency bundles and the
-		// target bundle all complete before the caller is told; the resource passed is that of
-		// whichever bundle finished last.
+		// The callback fires only when the last loader queued for it finishes, so dependency
+		// bundles and the target bundle all complete before the caller is told; the resource
+		// passed is that of whichever bundle finished last.
+		if (m_BundleSeqLoadSet.TryGetValue(info.m_LoadedCallBackMethod, out loaderSet))
+		{
+			bool bRemove = loaderSet.Remove(info);
+			if (bRemove && loaderSet.Count == 0)
+			{
+				m_BundleSeqLoadSet.Remove(info.m_LoadedCallBackMethod);
+				info.m_LoadedCallBackMethod(strFileID, strResourceName, res);
+				// Cleared after the call so this loader cannot invoke the same callback a second
+				// time.
+				info.m_LoadedCallBackMethod = null;
+			}
+
+		}
+		else
+		{
+			Debug.LogError("OnBundleSeqLoadComplete resouce does not exist : " + strFileID + " " + strResourceName);
+		}
+		// A caller that asked for this bundle while it was loading has a loader for it in its
+		// own set, and is answered the same way.
 		foreach (ResourceLoadedDelegate callBack in new List<ResourceLoadedDelegate>(m_BundleSeqLoadSet.Keys))
 		{
 			if (m_BundleSeqLoadSet.TryGetValue(callBack, out loaderSet) && loaderSet.RemoveAll(loader => loader.m_strFileID == strFileID) > 0 && loaderSet.Count == 0)
