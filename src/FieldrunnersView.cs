@@ -226,9 +226,9 @@ public class FieldrunnersView : BaseView
 			string[] ary = d.Split(':');
 			if(ary.Length == 3 && ary[0] == "NetworkManager" && NetworkManager.singleton != null && NetworkManager.singleton.client == null)
 			{
-				// The host IP is read from the fourth colon-separated field of the sender address;
-				// an address with fewer fields would throw here.
-				string[] ipPort = data.FromAddress.Split(':');
+				// The host IP is read from the fourth colon-separated field of this result's sender
+				// address; an address with fewer fields would throw here.
+				string[] ipPort = bResult.serverAddress.Split(':');
 				string hostIp = ipPort[3];
 				// Convert.ToInt32 throws on a port field that is not a number, which ends the loop
 				// for the remaining results.

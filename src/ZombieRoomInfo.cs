@@ -37,11 +37,12 @@ public class ZombieRoomInfo : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only the port is compared, so entries at two addresses with the same port count as equal.
+    /// Both the address and the port must match, so rooms at two addresses with the same port
+    /// stay apart.
     /// </summary>
     public bool Compare(string networkAddress,int networkPort)
     {
-        return this.networkPort == networkPort;
+        return this.networkAddress == networkAddress && this.networkPort == networkPort;
     }
 
     protected virtual void OnClickHandler(GameObject go)

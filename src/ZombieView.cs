@@ -171,7 +171,7 @@ public class ZombieView:BaseView
 			string packetStr = ZombieClientDiscovery.BytesToString(info.broadcastData);
 			string[] packet = packetStr.Split(':');
 			if(packet.Length == 3 && packet[0] == "NetworkManager" && NetworkManager.singleton != null && NetworkManager.singleton.client == null) {
-				var extras = data.FromAddress.Split(':');
+				var extras = info.serverAddress.Split(':');
 				string ip=extras[3];
 				// The third payload field is the port. Convert.ToInt32 throws on text that is not
 				// a number.

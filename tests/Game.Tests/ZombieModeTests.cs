@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -245,6 +248,34 @@ namespace Game.Tests
             Assert.NotNull(NetworkManager.singleton.client);
             Assert.Equal(7788, NetworkManager.singleton.networkPort);
             Assert.Equal("127.0.0.1", NetworkManager.singleton.networkAddress);
+        }
+
+        [Theory]
+        [InlineData(SceneType.ZombieScene, ViewType.ZombieView)]
+        [InlineData(SceneType.Fieldrunners, ViewType.FieldrunnersView)]
+        public void RoomsOfHostsAtOtherAddressesAreListedEachAtItsOwnAddressEvenOnTheSamePort(SceneType scene, ViewType view)
+        {
+            Open(scene, view);
+            var discovery = Game.Broadcaster.GetComponent<ZombieClientDiscovery>();
+            discovery.broadcastPort = FreeUdpPort();
+            Run("click Center/DiscoveryBtn");
+            // Three other hosts broadcast in turn, as NetworkDiscovery does: key, version, subversion, text.
+            var hosts = new[] { ("127.0.0.2", 7788), ("127.0.0.3", 7788), ("127.0.0.4", 7789) };
+            for (int i = 0; i < hosts.Length; i++)
+            {
+                using (var host = new UdpClient(new IPEndPoint(IPAddress.Parse(hosts[i].Item1), 0)))
+                {
+                    byte[] packet = new[] { 2222, 1, 1 }.SelectMany(BitConverter.GetBytes).Concat(Encoding.Unicode.GetBytes("NetworkManager:localhost:" + hosts[i].Item2)).ToArray();
+                    host.Send(packet, packet.Length, new IPEndPoint(IPAddress.Loopback, discovery.broadcastPort));
+                }
+                WaitFor(() =>
+                {
+                    Thread.Sleep(20);
+                    return discovery.broadcastsReceived.Count > i;
+                }, 10);
+            }
+            string[] rows = StandInPlayer.Screen().Split('\n').Where(l => l.Contains("ZombieRoomInfoItem(Clone)/IpLabel: ")).ToArray();
+            Assert.Equal(new[] { "127.0.0.2(7788)", "127.0.0.3(7788)", "127.0.0.4(7789)" }, rows.Select(l => l.Split('"')[1]));
         }
     }
 }
