@@ -40,6 +40,7 @@ public class FieldrunnersView : BaseView
 	private GameObject ResultPanel;
 	private GameObject ToLobbyBtn;
 	private UIGrid ResultGrid;
+	private vp_Timer.Handle CombMsgTimer = new vp_Timer.Handle();
 
 	public FieldrunnersView()
 	{
@@ -428,9 +429,8 @@ public class FieldrunnersView : BaseView
 		Singleton<NotificationCenter_Ref<ZombiePlayerHpData[]>>.Instance.UnregisterObserver(NotifyType.ShowPlayerHp, OnShowPlayerHp);
 		Singleton<NotificationCenter_Val<Vector2>>.Instance.UnregisterObserver(NotifyType.ShakeZhunxin, OnShakeZhunxin);
 		Singleton<NotificationCenter_Ref<string>>.Instance.UnregisterObserver(NotifyType.ZombieCombKill, OnZombieCombKill);
-		// Cancelling all timers stops a pending combo-hide callback from touching CombMsg after
-		// the view is closed.
-		vp_Timer.CancelAll();
+		// Cancelling the combo-hide timer stops it from touching CombMsg after the view is closed.
+		CombMsgTimer.Cancel();
 		base.CloseView(dispose);
 	}
 
@@ -438,13 +438,13 @@ public class FieldrunnersView : BaseView
 	{
 		CombMsg.SetActive(true);
 		CombMsgLabel.text = argus;
-		// Any earlier hide timer is cancelled so each new combo message stays up for the full
+		// The earlier hide timer is cancelled so each new combo message stays up for the full
 		// BroadingDelta.
-		vp_Timer.CancelAll();
+		CombMsgTimer.Cancel();
 		vp_Timer.In(ZombieGame.BroadingDelta, delegate()
 			{
 				CombMsg.SetActive(false);
-			});
+			}, CombMsgTimer);
 	}
 
 	private void OnUpdateBullet(int[] argus)

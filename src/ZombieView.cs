@@ -33,6 +33,7 @@ public class ZombieView:BaseView
 	private GameObject Huandan;
 	private GameObject meizidantixing;
 	private GameObject Danjiatishi;
+	private vp_Timer.Handle CombMsgTimer = new vp_Timer.Handle();
 	public ZombieView ():base(){
 	}
 	override protected void Init(){
@@ -353,21 +354,21 @@ public class ZombieView:BaseView
 		Singleton<NotificationCenterNoArg>.Instance.UnregisterObserver(NotifyType.HuandanOk, OnHuandanOk);
 		Singleton<NotificationCenterNoArg>.Instance.UnregisterObserver(NotifyType.NoBullet, OnNoBullet);
 		// Cancels the pending streak-hide timer before the view goes away.
-		vp_Timer.CancelAll ();
+		CombMsgTimer.Cancel ();
 		base.CloseView (dispose);
 	}
 	/// <summary>
-	/// Shows the streak text and hides it after BroadingDelta. CancelAll drops every pending
-	/// vp_Timer, so a newer message restarts the hide delay instead of being hidden early by the
-	/// older timer.
+	/// Shows the streak text and hides it after BroadingDelta. The view's own pending hide timer
+	/// is cancelled, so a newer message restarts the hide delay instead of being hidden early by
+	/// the older timer.
 	/// </summary>
 	void OnZombieCombKill(string argus){
 		CombMsg.SetActive (true);
 		CombMsgLabel.text = argus;
-		vp_Timer.CancelAll ();
+		CombMsgTimer.Cancel ();
 		vp_Timer.In (ZombieGame.BroadingDelta, () => {
 			CombMsg.SetActive(false);
-		});
+		}, CombMsgTimer);
 	}
 	void OnUpdateBullet(int[] argus){
 		BulletLabel.text = string.Format ("{0}/{1}", argus [0], argus [1]);

@@ -99,6 +99,15 @@ namespace Game.Tests
             WaitFor(() => Shown("Score/Label") == "label \"击杀 1\"", 20);
             Run("gun key 1 up");
             Assert.Matches("label \"2[0-9]/30\"", Shown("Bullet/BulletLabel"));
+            // The streak message hides by its own timer and leaves other pending timers to run.
+            bool otherRan = false;
+            vp_Timer.In(1, () => otherRan = true);
+            Game.Player.OnKill(1);
+            Assert.Equal("label \"猎鹰 双杀!\"", Shown("Bottom/CombMsg/Label"));
+            Run("wait 1.1");
+            Assert.True(otherRan);
+            Run("wait 2");
+            Assert.Null(Shown("Bottom/CombMsg/Label"));
             Run("click TopLeft/ExitBtn", "wait 0.1");
             Assert.Equal("label \"已退出战斗\"", Shown("PopupView(Clone)/Label"));
             Assert.Equal("label \"创建房间\"", Shown("FieldrunnersView(Clone)/Lobby/Center/StartHost/Label"));
@@ -130,6 +139,8 @@ namespace Game.Tests
             Open();
             Run("click Center/StartHost", "wait 0.2");
             ZombiePlayerController player = Game.Player;
+            bool otherRan = false;
+            vp_Timer.In(4, () => otherRan = true);
             player.OnKill(1);
             Assert.Null(Shown("Bottom/CombMsg/Label"));
             player.OnKill(1);
@@ -149,9 +160,10 @@ namespace Game.Tests
             }
             Assert.Equal("sprite 3", Shown("UI_Effect_lianji(Clone)/lianji_bg/0"));
 
-            // Past the gate's 3 s both counts start again.
+            // Past the gate's 3 s both counts start again; a timer of another kind still ran.
             Run("wait 3.5");
             Assert.Null(Shown("Bottom/CombMsg/Label"));
+            Assert.True(otherRan);
             player.OnKill(1);
             Assert.Null(Shown("Bottom/CombMsg/Label"));
             player.OnHit();

@@ -1,5 +1,6 @@
 // Stand-in for vp_Timer (UFPS timer): In runs a callback after a delay of game time, from the
-// Update of a timer object kept across scene loads; CancelAll drops every pending callback.
+// Update of a timer object kept across scene loads; CancelAll drops every pending callback, a
+// Handle given to In cancels only the callback it was given with.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +11,21 @@ public class vp_Timer : MonoBehaviour
     private static vp_Timer s_Host;
     private readonly List<KeyValuePair<float, Callback>> m_Pending = new List<KeyValuePair<float, Callback>>();
 
-    public static void In(float delay, Callback callback)
+    public class Handle
+    {
+        internal Callback m_Callback;
+
+        public void Cancel()
+        {
+            if (s_Host != null && m_Callback != null)
+            {
+                s_Host.m_Pending.RemoveAll(p => ReferenceEquals(p.Value, m_Callback));
+            }
+            m_Callback = null;
+        }
+    }
+
+    public static void In(float delay, Callback callback, Handle timerHandle = null)
     {
         if (s_Host == null)
         {
@@ -19,6 +34,10 @@ public class vp_Timer : MonoBehaviour
             s_Host = go.AddComponent<vp_Timer>();
         }
         s_Host.m_Pending.Add(new KeyValuePair<float, Callback>(Time.time + delay, callback));
+        if (timerHandle != null)
+        {
+            timerHandle.m_Callback = callback;
+        }
     }
 
     public static void CancelAll()
