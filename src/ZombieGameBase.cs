@@ -145,9 +145,8 @@ public abstract class ZombieGameBase : MonoSingleton<ZombieGameBase>
     {
         Debug.Log(" 蓝牙枪按下");
 
-        // Presses are ignored only when the round is both not started and paused; in any other
-        // state they still reach the handlers.
-        if (!isStart && isPause)
+        // Presses are ignored while no round runs or the game is paused.
+        if (!isStart || isPause)
         {
             return;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -172,6 +173,20 @@ namespace Game.Tests
             Assert.Equal("sprite 2", Shown("UI_Effect_lianji(Clone)/lianji_bg/0"));
             player.OnKill(1);
             Assert.Equal("label \"猎鹰 双杀!\"", Shown("Bottom/CombMsg/Label"));
+        }
+
+        [Fact]
+        public void GunKeysInTheLobbyAreIgnoredUntilARoundStarts()
+        {
+            Open();
+            ConnectGun();
+            var log = new StringWriter();
+            TextWriter errors = Console.Error;
+            Console.SetError(log);
+            Run("gun key 8 down", "gun key 8 up", "gun key 2 down", "gun key 2 up", "gun key 1 down", "gun key 1 up", "wait 0.1");
+            Console.SetError(errors);
+            Assert.DoesNotContain(log.ToString().Split('\n'), l => l.StartsWith("Exception: "));
+            Assert.Equal("label \"创建房间\"", Shown("Lobby/Center/StartHost/Label"));
         }
 
         [Fact]
