@@ -330,8 +330,9 @@ public class FieldrunnersView : BaseView
 
 		for(int i = 0;i<needClosePy.Count;i++)
 		{
-			// GameObject.Destroy is deferred to the end of the frame, so childCount still includes
-			// these rows until then.
+			// GameObject.Destroy is deferred to the end of the frame, so the row leaves the list
+			// first.
+			needClosePy[i].transform.parent = null;
 			GameObject.Destroy(needClosePy[i].gameObject);
 		}
 		// Repositioning here lays out the remaining rows once the removals are processed.

@@ -44,6 +44,7 @@ public class ZombiePlayerGun1001 : ZombiePlayerGunBase
     protected override void Zombie()
     {
         base.Zombie();
+        if (player == null) return;
 
         // Each pellet lands at a random point within a sphere of radius AtkRange around endPos,
         // e.g. AtkRange 2 spreads them up to 2 units away.

@@ -16,6 +16,7 @@ public class ZombiePlayerGun1002 : ZombiePlayerGunBase
     protected override void Zombie()
     {
         base.Zombie();
+        if (player == null) return;
         player.CallCmdCreateBullet(data, endPos, gunPoint.position);
     }
     public override Transform GunPoint(int gunPointId = 0)

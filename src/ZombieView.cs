@@ -250,7 +250,7 @@ public class ZombieView:BaseView
 
 		// Removals are collected first and destroyed afterwards, so the loop over children never
 		// runs while rows are being destroyed. Unity's Destroy takes effect at the end of the
-		// frame.
+		// frame, so each row leaves the list first.
 		List<ZombiePlayerHpInfo> destroyQueue = new List<ZombiePlayerHpInfo>();
 		for (int i = 0; i < PlayerList.transform.childCount; i++) {
 			var isFind = false;
@@ -268,6 +268,7 @@ public class ZombieView:BaseView
 		}
 
 		for (int i = 0; i < destroyQueue.Count; i++) {
+			destroyQueue[i].transform.parent = null;
 			UnityEngine.Object.Destroy(destroyQueue[i].gameObject);
 		}
 		// Repositions once more after the removals.

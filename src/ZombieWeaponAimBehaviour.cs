@@ -109,9 +109,9 @@ public class ZombieWeaponAimBehaviour : MonoBehaviour
     {
         for (int i = 0; i < _aimObjs.Length; ++i)
         {
-            // Uses each object's current right axis, so a rotated object spreads along its own
-            // direction.
-            _aimObjs[i].localPosition = _originPoses[i] + _aimObjs[i].right * distance;
+            // Uses each object's own right axis in its parent's space, so a rotated object spreads
+            // along its own direction whatever the parent's rotation.
+            _aimObjs[i].localPosition = _originPoses[i] + _aimObjs[i].localRotation * Vector3.right * distance;
         }
     }
 

@@ -65,6 +65,7 @@ public class ZombieWeaponMgr : MonoBehaviour
         {
             Object.Destroy(currWeaponGo);
             currWeaponGo = null;
+            currWeapon = null;
         }
     }
     private int currWeaponIndex;
