@@ -40,6 +40,7 @@ public class FieldrunnersView : BaseView
 	private GameObject ResultPanel;
 	private GameObject ToLobbyBtn;
 	private UIGrid ResultGrid;
+	private vp_Timer.Handle CombMsgTimer = new vp_Timer.Handle();
 
 	public FieldrunnersView()
 	{
@@ -226,9 +227,9 @@ public class FieldrunnersView : BaseView
 			string[] ary = d.Split(':');
 			if(ary.Length == 3 && ary[0] == "NetworkManager" && NetworkManager.singleton != null && NetworkManager.singleton.client == null)
 			{
-				// The host IP is read from the fourth colon-separated field of the sender address;
-				// an address with fewer fields would throw here.
-				string[] ipPort = data.FromAddress.Split(':');
+				// The host IP is read from the fourth colon-separated field of this result's sender
+				// address; an address with fewer fields would throw here.
+				string[] ipPort = bResult.serverAddress.Split(':');
 				string hostIp = ipPort[3];
 				// Convert.ToInt32 throws on a port field that is not a number, which ends the loop
 				// for the remaining results.
@@ -329,8 +330,9 @@ public class FieldrunnersView : BaseView
 
 		for(int i = 0;i<needClosePy.Count;i++)
 		{
-			// GameObject.Destroy is deferred to the end of the frame, so childCount still includes
-			// these rows until then.
+			// GameObject.Destroy is deferred to the end of the frame, so the row leaves the list
+			// first.
+			needClosePy[i].transform.parent = null;
 			GameObject.Destroy(needClosePy[i].gameObject);
 		}
 		// Repositioning here lays out the remaining rows once the removals are processed.
@@ -428,9 +430,8 @@ public class FieldrunnersView : BaseView
 		Singleton<NotificationCenter_Ref<ZombiePlayerHpData[]>>.Instance.UnregisterObserver(NotifyType.ShowPlayerHp, OnShowPlayerHp);
 		Singleton<NotificationCenter_Val<Vector2>>.Instance.UnregisterObserver(NotifyType.ShakeZhunxin, OnShakeZhunxin);
 		Singleton<NotificationCenter_Ref<string>>.Instance.UnregisterObserver(NotifyType.ZombieCombKill, OnZombieCombKill);
-		// Cancelling all timers stops a pending combo-hide callback from touching CombMsg after
-		// the view is closed.
-		vp_Timer.CancelAll();
+		// Cancelling the combo-hide timer stops it from touching CombMsg after the view is closed.
+		CombMsgTimer.Cancel();
 		base.CloseView(dispose);
 	}
 
@@ -438,13 +439,13 @@ public class FieldrunnersView : BaseView
 	{
 		CombMsg.SetActive(true);
 		CombMsgLabel.text = argus;
-		// Any earlier hide timer is cancelled so each new combo message stays up for the full
+		// The earlier hide timer is cancelled so each new combo message stays up for the full
 		// BroadingDelta.
-		vp_Timer.CancelAll();
+		CombMsgTimer.Cancel();
 		vp_Timer.In(ZombieGame.BroadingDelta, delegate()
 			{
 				CombMsg.SetActive(false);
-			});
+			}, CombMsgTimer);
 	}
 
 	private void OnUpdateBullet(int[] argus)

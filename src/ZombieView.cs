@@ -33,6 +33,7 @@ public class ZombieView:BaseView
 	private GameObject Huandan;
 	private GameObject meizidantixing;
 	private GameObject Danjiatishi;
+	private vp_Timer.Handle CombMsgTimer = new vp_Timer.Handle();
 	public ZombieView ():base(){
 	}
 	override protected void Init(){
@@ -171,7 +172,7 @@ public class ZombieView:BaseView
 			string packetStr = ZombieClientDiscovery.BytesToString(info.broadcastData);
 			string[] packet = packetStr.Split(':');
 			if(packet.Length == 3 && packet[0] == "NetworkManager" && NetworkManager.singleton != null && NetworkManager.singleton.client == null) {
-				var extras = data.FromAddress.Split(':');
+				var extras = info.serverAddress.Split(':');
 				string ip=extras[3];
 				// The third payload field is the port. Convert.ToInt32 throws on text that is not
 				// a number.
@@ -249,7 +250,7 @@ public class ZombieView:BaseView
 
 		// Removals are collected first and destroyed afterwards, so the loop over children never
 		// runs while rows are being destroyed. Unity's Destroy takes effect at the end of the
-		// frame.
+		// frame, so each row leaves the list first.
 		List<ZombiePlayerHpInfo> destroyQueue = new List<ZombiePlayerHpInfo>();
 		for (int i = 0; i < PlayerList.transform.childCount; i++) {
 			var isFind = false;
@@ -267,6 +268,7 @@ public class ZombieView:BaseView
 		}
 
 		for (int i = 0; i < destroyQueue.Count; i++) {
+			destroyQueue[i].transform.parent = null;
 			UnityEngine.Object.Destroy(destroyQueue[i].gameObject);
 		}
 		// Repositions once more after the removals.
@@ -353,21 +355,21 @@ public class ZombieView:BaseView
 		Singleton<NotificationCenterNoArg>.Instance.UnregisterObserver(NotifyType.HuandanOk, OnHuandanOk);
 		Singleton<NotificationCenterNoArg>.Instance.UnregisterObserver(NotifyType.NoBullet, OnNoBullet);
 		// Cancels the pending streak-hide timer before the view goes away.
-		vp_Timer.CancelAll ();
+		CombMsgTimer.Cancel ();
 		base.CloseView (dispose);
 	}
 	/// <summary>
-	/// Shows the streak text and hides it after BroadingDelta. CancelAll drops every pending
-	/// vp_Timer, so a newer message restarts the hide delay instead of being hidden early by the
-	/// older timer.
+	/// Shows the streak text and hides it after BroadingDelta. The view's own pending hide timer
+	/// is cancelled, so a newer message restarts the hide delay instead of being hidden early by
+	/// the older timer.
 	/// </summary>
 	void OnZombieCombKill(string argus){
 		CombMsg.SetActive (true);
 		CombMsgLabel.text = argus;
-		vp_Timer.CancelAll ();
+		CombMsgTimer.Cancel ();
 		vp_Timer.In (ZombieGame.BroadingDelta, () => {
 			CombMsg.SetActive(false);
-		});
+		}, CombMsgTimer);
 	}
 	void OnUpdateBullet(int[] argus){
 		BulletLabel.text = string.Format ("{0}/{1}", argus [0], argus [1]);

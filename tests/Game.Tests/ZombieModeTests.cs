@@ -1,6 +1,10 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -96,6 +100,15 @@ namespace Game.Tests
             WaitFor(() => Shown("Score/Label") == "label \"击杀 1\"", 20);
             Run("gun key 1 up");
             Assert.Matches("label \"2[0-9]/30\"", Shown("Bullet/BulletLabel"));
+            // The streak message hides by its own timer and leaves other pending timers to run.
+            bool otherRan = false;
+            vp_Timer.In(1, () => otherRan = true);
+            Game.Player.OnKill(1);
+            Assert.Equal("label \"猎鹰 双杀!\"", Shown("Bottom/CombMsg/Label"));
+            Run("wait 1.1");
+            Assert.True(otherRan);
+            Run("wait 2");
+            Assert.Null(Shown("Bottom/CombMsg/Label"));
             Run("click TopLeft/ExitBtn", "wait 0.1");
             Assert.Equal("label \"已退出战斗\"", Shown("PopupView(Clone)/Label"));
             Assert.Equal("label \"创建房间\"", Shown("FieldrunnersView(Clone)/Lobby/Center/StartHost/Label"));
@@ -127,6 +140,8 @@ namespace Game.Tests
             Open();
             Run("click Center/StartHost", "wait 0.2");
             ZombiePlayerController player = Game.Player;
+            bool otherRan = false;
+            vp_Timer.In(4, () => otherRan = true);
             player.OnKill(1);
             Assert.Null(Shown("Bottom/CombMsg/Label"));
             player.OnKill(1);
@@ -146,9 +161,10 @@ namespace Game.Tests
             }
             Assert.Equal("sprite 3", Shown("UI_Effect_lianji(Clone)/lianji_bg/0"));
 
-            // Past the gate's 3 s both counts start again.
+            // Past the gate's 3 s both counts start again; a timer of another kind still ran.
             Run("wait 3.5");
             Assert.Null(Shown("Bottom/CombMsg/Label"));
+            Assert.True(otherRan);
             player.OnKill(1);
             Assert.Null(Shown("Bottom/CombMsg/Label"));
             player.OnHit();
@@ -157,6 +173,20 @@ namespace Game.Tests
             Assert.Equal("sprite 2", Shown("UI_Effect_lianji(Clone)/lianji_bg/0"));
             player.OnKill(1);
             Assert.Equal("label \"猎鹰 双杀!\"", Shown("Bottom/CombMsg/Label"));
+        }
+
+        [Fact]
+        public void GunKeysInTheLobbyAreIgnoredUntilARoundStarts()
+        {
+            Open();
+            ConnectGun();
+            var log = new StringWriter();
+            TextWriter errors = Console.Error;
+            Console.SetError(log);
+            Run("gun key 8 down", "gun key 8 up", "gun key 2 down", "gun key 2 up", "gun key 1 down", "gun key 1 up", "wait 0.1");
+            Console.SetError(errors);
+            Assert.DoesNotContain(log.ToString().Split('\n'), l => l.StartsWith("Exception: "));
+            Assert.Equal("label \"创建房间\"", Shown("Lobby/Center/StartHost/Label"));
         }
 
         [Fact]
@@ -245,6 +275,34 @@ namespace Game.Tests
             Assert.NotNull(NetworkManager.singleton.client);
             Assert.Equal(7788, NetworkManager.singleton.networkPort);
             Assert.Equal("127.0.0.1", NetworkManager.singleton.networkAddress);
+        }
+
+        [Theory]
+        [InlineData(SceneType.ZombieScene, ViewType.ZombieView)]
+        [InlineData(SceneType.Fieldrunners, ViewType.FieldrunnersView)]
+        public void RoomsOfHostsAtOtherAddressesAreListedEachAtItsOwnAddressEvenOnTheSamePort(SceneType scene, ViewType view)
+        {
+            Open(scene, view);
+            var discovery = Game.Broadcaster.GetComponent<ZombieClientDiscovery>();
+            discovery.broadcastPort = FreeUdpPort();
+            Run("click Center/DiscoveryBtn");
+            // Three other hosts broadcast in turn, as NetworkDiscovery does: key, version, subversion, text.
+            var hosts = new[] { ("127.0.0.2", 7788), ("127.0.0.3", 7788), ("127.0.0.4", 7789) };
+            for (int i = 0; i < hosts.Length; i++)
+            {
+                using (var host = new UdpClient(new IPEndPoint(IPAddress.Parse(hosts[i].Item1), 0)))
+                {
+                    byte[] packet = new[] { 2222, 1, 1 }.SelectMany(BitConverter.GetBytes).Concat(Encoding.Unicode.GetBytes("NetworkManager:localhost:" + hosts[i].Item2)).ToArray();
+                    host.Send(packet, packet.Length, new IPEndPoint(IPAddress.Loopback, discovery.broadcastPort));
+                }
+                WaitFor(() =>
+                {
+                    Thread.Sleep(20);
+                    return discovery.broadcastsReceived.Count > i;
+                }, 10);
+            }
+            string[] rows = StandInPlayer.Screen().Split('\n').Where(l => l.Contains("ZombieRoomInfoItem(Clone)/IpLabel: ")).ToArray();
+            Assert.Equal(new[] { "127.0.0.2(7788)", "127.0.0.3(7788)", "127.0.0.4(7789)" }, rows.Select(l => l.Split('"')[1]));
         }
     }
 }
