@@ -243,10 +243,9 @@ public class ShotGame : ShotGameBase
     public void ShowPlayerHp()
     {
         ShotPlayerController[] players = PlayerRoot.GetComponentsInChildren<ShotPlayerController>();
-        ShotPlayerHpData[] playersHp = new ShotPlayerHpData[players.Length];
-        // Only the first four players are filled; any further slots stay null and the sort below
-        // then throws on them.
+        // Only the first four players are reported.
         int count = players.Length >= 4 ? 4 : players.Length;
+        ShotPlayerHpData[] playersHp = new ShotPlayerHpData[count];
         for(int i=0; i<count; ++i)
         {
             ShotPlayerHpData data = new ShotPlayerHpData();

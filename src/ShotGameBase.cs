@@ -130,9 +130,8 @@ public abstract class ShotGameBase : MonoSingleton<ShotGameBase>
     {
         Debug.Log(" 蓝牙枪按下");
 
-        // Blocks input only when not started and paused at once; a stopped, unpaused game still
-        // passes keys through.
-        if (!isStart && isPause)
+        // Keys are dropped while no round runs or the game is paused.
+        if (!isStart || isPause)
             return;
 
         // A press on Key1 starts firing and its release stops it; Key8 and Key2 act on press only.

@@ -44,8 +44,8 @@ public class ShotRoomInfo : MonoBehaviour
 
 	public bool Compare(string networkAddress, int networkPort)
 	{
-		// Only the port is compared, so the address argument plays no part in the match.
-		return this.networkPort == networkPort;
+		// The same room is the same address and port.
+		return this.networkAddress == networkAddress && this.networkPort == networkPort;
 	}
 
     protected virtual void OnClickHandler(GameObject go)

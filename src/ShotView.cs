@@ -207,8 +207,8 @@ public class ShotView : BaseView
 
     /// <summary>
     /// Each broadcast payload is expected as three colon-separated fields, the first
-    /// "NetworkManager" and the third the port. The sender address is taken from the fourth colon
-    /// field of FromAddress.
+    /// "NetworkManager" and the third the port; any other payload is skipped. The sender address
+    /// is taken from the fourth colon field of FromAddress.
     /// </summary>
     private void OnDiscoveryRoom(DiscoveryData data)
     {
@@ -217,10 +217,8 @@ public class ShotView : BaseView
             NetworkBroadcastResult result = data.Result[key];
             string str = ShotClientDiscovery.BytesToString(result.broadcastData);
             string[] strs = str.Split(':');
-            // This log indexes strs[1] and strs[2] before the length check below, so it runs on
-            // every payload.
-            Debug.Log("Game at [" + strs[1] + "];#data string#" + str + "###" + data.FromAddress.Split(':')[3] + "###" + Convert.ToInt32(strs[2]));
-            if (strs.Length == 3 && strs[0] == "NetworkManager")
+            Debug.Log("Game at #data string#" + str + "###" + data.FromAddress.Split(':')[3]);
+            if (strs.Length == 3 && strs[0] == "NetworkManager" && int.TryParse(strs[2], out _))
             {
                 if (NetworkManager.singleton != null)
                 {

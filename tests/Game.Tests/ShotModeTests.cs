@@ -94,6 +94,9 @@ namespace Game.Tests
             Assert.True(score >= MonoSingleton<ConfigManager>.Instance.ShotGateTable.Datas[0].Score);
             Assert.True(Game.Player.IsWin);
             Assert.DoesNotContain(View + "Game/", screen);
+            // Out of the round the gun's keys do nothing: Key8 switches no weapon.
+            Run("gun key 8 down", "gun key 8 up", "wait 0.1");
+            Assert.Equal(0, Game.Player.WeaponId);
 
             Run("click ResultPanel/TopLeft/ToLobbyBtn", "wait 0.2");
             Assert.Contains(View + "Lobby/Center/StartHost/Label", Screen());
@@ -148,6 +151,46 @@ namespace Game.Tests
             // Kills less than 5 s apart count on the combo counter.
             Assert.InRange(Game.ComboHit, 2, 4);
             Assert.Contains("UI_Effect_lianji(Clone)/lianji_bg/0: sprite " + Game.ComboHit, screen);
+        }
+
+        [Fact]
+        public void WithFivePlayersTheHpListShowsFour()
+        {
+            EnterShot(false);
+            Run("click Center/StartHost", "wait 0.1");
+            for (int i = 0; i < 4; i++)
+            {
+                UnityEngine.Networking.NetworkServer.Spawn(UnityEngine.Object.Instantiate(UnityEngine.Networking.NetworkManager.singleton.playerPrefab));
+            }
+            Run("wait 1.1");
+            Assert.Equal("人数 5", Label("Game/BottomRight/Member/Label"));
+            Assert.Equal(4, Regex.Matches(Screen(), "ShotPlayerHpItem\\(Clone\\)/PlayerLabel").Count);
+            Assert.DoesNotContain("玩家0", Screen());
+        }
+
+        /// <summary>A broadcast as the discovery's client hears it from another phone (by the stand-in's delivery).</summary>
+        static void Hear(ShotClientDiscovery discovery, string from, string data)
+        {
+            discovery.broadcastsReceived["::ffff:" + from] = new UnityEngine.Networking.NetworkBroadcastResult { serverAddress = "::ffff:" + from, broadcastData = System.Text.Encoding.Unicode.GetBytes(data) };
+            EngineLoop.Post(() => discovery.OnReceivedBroadcast("::ffff:" + from, data));
+            Run("wait 0.1");
+        }
+
+        [Fact]
+        public void RoomsOnTwoHostsWithTheSamePortAreBothListed_PastBroadcastsThatAreNoRooms()
+        {
+            EnterShot(false);
+            ShotClientDiscovery discovery = Game.Broadcaster.GetComponent<ShotClientDiscovery>();
+            discovery.broadcastPort = FreeUdpPort();
+            Run("click Center/DiscoveryBtn", "wait 0.1");
+            Hear(discovery, "192.168.1.5", "HELLO");
+            Hear(discovery, "192.168.1.6", "NetworkManager:192.168.1.6:port");
+            Hear(discovery, "192.168.1.7", "NetworkManager:192.168.1.7:7777");
+            Hear(discovery, "192.168.1.8", "NetworkManager:192.168.1.8:7777");
+            string screen = Screen();
+            Assert.Equal(2, Regex.Matches(screen, "ShotRoomInfoItem\\(Clone\\)/IpLabel").Count);
+            Assert.Contains("ShotRoomInfoItem(Clone)/IpLabel: label \"192.168.1.7(7777)\"", screen);
+            Assert.Contains("ShotRoomInfoItem(Clone)/IpLabel: label \"192.168.1.8(7777)\"", screen);
         }
 
         [Fact]
