@@ -54,6 +54,10 @@ public class ShotPlayerGun1001 : ShotPlayerGunBase
 	protected override void Shot()
 	{
 		base.Shot();
+		if (player == null)
+		{
+			return;
+		}
 		// The bullet spawns at the muzzle and travels toward the aimed point that the base Shot
 		// has just set.
 		player.CallCmdCreateBullet(data, endPos, gunPoint.position);

@@ -18,6 +18,10 @@ public class ShotPlayerGun1002 : ShotPlayerGunBase
 	protected override void Shot()
 	{
 		base.Shot();
+		if (player == null)
+		{
+			return;
+		}
 		// endPos is only set after base.Shot runs, so the base call has to come first.
 		player.CallCmdCreateBullet(data, endPos, gunPoint.position);
 	}

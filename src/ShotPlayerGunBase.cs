@@ -233,7 +233,8 @@ public class ShotPlayerGunBase : NetworkBehaviour, ShotIWeapon
 	public virtual void Switch()
     {
 		StopHuandan();
-		// A reload cut short by a switch still sends HuandanOk and refreshes the HUD.
+		// A reload cut short by a switch sends HuandanOk and refreshes the HUD now, not again later.
+		CancelInvoke("OnHuandanOk");
 		OnHuandanOk();
 
 		isSwitching = true;

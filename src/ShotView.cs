@@ -310,7 +310,7 @@ public class ShotView : BaseView
         }
         ShotPlayerHpInfo hpinfo2;
         // Rows to remove are collected first and destroyed after the scan. Object.Destroy is
-        // deferred to end of frame, so childCount still includes them at the Reposition below.
+        // deferred to end of frame, so they leave the list first to be out of the Reposition below.
         List<ShotPlayerHpInfo> removeInfoList = new List<ShotPlayerHpInfo>();
         bool contain1;
         for (int i = 0; i < PlayerList.transform.childCount; i++)
@@ -332,6 +332,7 @@ public class ShotView : BaseView
         }
         for (int i = 0; i < removeInfoList.Count; i++)
         {
+            removeInfoList[i].transform.parent = null;
             UnityEngine.Object.Destroy(removeInfoList[i].gameObject);
         }
         PlayerList.Reposition();
