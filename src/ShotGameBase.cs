@@ -130,8 +130,9 @@ public abstract class ShotGameBase : MonoSingleton<ShotGameBase>
     {
         Debug.Log(" 蓝牙枪按下");
 
-        // Keys are dropped while no round runs or the game is paused.
-        if (!isStart || isPause)
+        // Presses are dropped while no round runs or the game is paused; a release still stops
+        // the fire held when the round ended.
+        if ((!isStart || isPause) && keyPressStruct.PressFalg)
             return;
 
         // A press on Key1 starts firing and its release stops it; Key8 and Key2 act on press only.
