@@ -427,11 +427,10 @@ public class TankGame : TankGameBase
     public void ShowPlayerHp()
     {
         TankPlayerController[] playerArr = PlayerRoot.GetComponentsInChildren<TankPlayerController>();
-        TankPlayerHpData[] objs = new TankPlayerHpData[playerArr.Length];
 
-        // At most four players are filled in; any slots past four stay null while the sort still
-        // reads all of objs.
+        // At most four players are reported.
         int count = playerArr.Length >= 4 ? 4 : playerArr.Length;
+        TankPlayerHpData[] objs = new TankPlayerHpData[count];
 
         TankPlayerHpData single;
         for (int i = 0; i < count; i++)

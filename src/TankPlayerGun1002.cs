@@ -89,12 +89,12 @@ public class TankPlayerGun1002 : TankPlayerGunBase
     public void Huandan()
     {
         StopHuandan();
-        // The magazine is refilled to full capacity without subtracting from the GunBullet pool.
-        // The pool is only decremented per shot.
+        // The magazine is refilled from the GunBullet pool (which counts the rounds in it) up to its
+        // capacity. The pool is only decremented per shot.
         if (bullet < bulletCapacity)
         {
             Debug.Log("换弹！");
-            bullet = bulletCapacity;
+            bullet = GetBullet();
             tempTotal = Singleton<TankModel>.Instance.GunBullet;
             anim.Stop();
             anim.Play("Huandan");

@@ -33,9 +33,8 @@ public class TankRoomInfo : MonoBehaviour
     }
     public bool Compare(string networkAddress, int networkPort)
     {
-        // Only the port is compared, so two rooms on different hosts with the same port count as
-        // equal.
-        return this.networkPort == networkPort;
+        // The same room is the same address and port.
+        return this.networkAddress == networkAddress && this.networkPort == networkPort;
     }
     protected virtual void OnClickHandler(GameObject go)
     {

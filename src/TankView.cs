@@ -269,12 +269,11 @@ public class TankView : BaseView
             string[] sArray = readStr.Split(':');
 
                 UnityEngine.Networking.NetworkManager nm = NetworkManager.singleton;
-                if (sArray.Length == 3 && sArray[0] == "NetworkManager" && nm!=null && nm.client==null)
+                if (sArray.Length == 3 && sArray[0] == "NetworkManager" && int.TryParse(sArray[2], out _) && nm!=null && nm.client==null)
             {
                 // The address is taken from the fourth colon-separated part of FromAddress. A
                 // sender string with fewer than four parts throws an index error here.
                 string networkAddress = data.FromAddress.Split(':')[3];
-                // Convert.ToInt32 throws on a non-numeric port field.
                 int networkPort = Convert.ToInt32(sArray[2]);
                 // A room is listed once per address and port pair. The port must fall in the
                 // half-open range [PORT1, PORT2).

@@ -129,6 +129,9 @@ namespace Game.Tests
             Assert.Equal("label \"击杀 5\"", Shown("TankResultInfoItem(Clone)/ScoreLabel"));
             Assert.True(Game.Player.NetworkIsWin);
             Assert.Null(Shown("Game/Top/Hp/HpLabel"));
+            // Out of the round the gun's keys do nothing: Key8 switches no weapon.
+            Run("gun key 8 down", "gun key 8 up", "wait 0.1");
+            Assert.Equal(1001, Game.Player.WeaponId);
 
             Run("click TopLeft/ToLobbyBtn", "wait 0.1");
             Assert.Equal("label \"创建房间\"", Shown("Lobby/Center/StartHost/Label"));
@@ -137,6 +140,37 @@ namespace Game.Tests
             Run("click Lobby/TopLeft/BackBtn", "wait 0.5");
             Assert.Equal("label \"坦克\"", Shown("MainView(Clone)/Center/TankBtn/Label"));
             Assert.Null(Shown("StartHost/Label"));
+        }
+
+        [Fact]
+        public void TheMachineGunReloadsNoMoreRoundsThanItsPoolHolds()
+        {
+            Open();
+            Host("OwnBtn");
+            // 268 of the machine gun's 300 rounds are spent.
+            Singleton<TankModel>.Instance.GunBullet = 32;
+            Run("gun key 8 down", "gun key 8 up", "wait 0.6");
+            Assert.Equal("label \"30/32\"", Shown("Bullet/BulletLabel"));
+            Run("gun key 1 down", "wait 1", "gun key 1 up", "gun key 2 down", "gun key 2 up", "wait 2.1");
+            int left = Singleton<TankModel>.Instance.GunBullet;
+            Assert.InRange(left, 1, 29);
+            Assert.Equal("label \"" + left + "/" + left + "\"", Shown("Bullet/BulletLabel"));
+        }
+
+        [Fact]
+        public void WithFiveTanksTheHpBoardShowsFour()
+        {
+            Open();
+            Host("OwnBtn");
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject tank = UnityEngine.Object.Instantiate(NetworkManager.singleton.playerPrefab, new Vector3(10 * i + 10, 0, 0), Quaternion.identity);
+                NetworkServer.Spawn(tank);
+                tank.GetComponent<TankPlayerController>().CallCmdUpdateGroup(ETankGroup.Own, tank.GetComponent<TankPlayerController>().netId.Value);
+            }
+            Run("wait 1.1");
+            Assert.Equal("label \"人数 5\"", Shown("Member/Label"));
+            Assert.Equal(4, StandInPlayer.Screen().Split('\n').Count(l => l.Contains("TankPlayerHpItem(Clone)/PlayerLabel")));
         }
 
         [Fact]
@@ -268,6 +302,30 @@ namespace Game.Tests
             Assert.NotNull(NetworkManager.singleton.client);
             Assert.Equal("127.0.0.1", NetworkManager.singleton.networkAddress);
             Assert.Equal(7797, NetworkManager.singleton.networkPort);
+        }
+
+        /// <summary>A broadcast as the discovery's client hears it from another phone (by the stand-in's delivery).</summary>
+        static void Hear(TankClientDiscovery discovery, string from, string data)
+        {
+            discovery.broadcastsReceived["::ffff:" + from] = new NetworkBroadcastResult { serverAddress = "::ffff:" + from, broadcastData = System.Text.Encoding.Unicode.GetBytes(data) };
+            EngineLoop.Post(() => discovery.OnReceivedBroadcast("::ffff:" + from, data));
+            Run("wait 0.1");
+        }
+
+        [Fact]
+        public void RoomsOnTwoHostsWithTheSamePortAreBothListed_PastABroadcastWithNoPort()
+        {
+            Open();
+            TankClientDiscovery discovery = Game.Broadcaster.GetComponent<TankClientDiscovery>();
+            discovery.broadcastPort = FreeUdpPort();
+            Run("click Center/DiscoveryBtn", "wait 0.1");
+            Hear(discovery, "192.168.1.6", "NetworkManager:192.168.1.6:port");
+            Hear(discovery, "192.168.1.7", "NetworkManager:192.168.1.7:" + TankNetworkMgr.PORT1);
+            Hear(discovery, "192.168.1.8", "NetworkManager:192.168.1.8:" + TankNetworkMgr.PORT1);
+            string[] rooms = StandInPlayer.Screen().Split('\n').Where(l => l.Contains("TankRoomInfoItem(Clone)/IpLabel")).ToArray();
+            Assert.Equal(2, rooms.Length);
+            Assert.EndsWith("label \"192.168.1.7(" + TankNetworkMgr.PORT1 + ")\"", rooms[0]);
+            Assert.EndsWith("label \"192.168.1.8(" + TankNetworkMgr.PORT1 + ")\"", rooms[1]);
         }
     }
 }
