@@ -87,7 +87,7 @@ public class TankGame : TankGameBase
             {
                 g1 = playerArr[i].group;
             }
-            else if (playerArr[i].netId.Value == netid2)
+            if (playerArr[i].netId.Value == netid2)
             {
                 g2 = playerArr[i].group;
             }

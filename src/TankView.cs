@@ -356,7 +356,8 @@ public class TankView : BaseView
             }     
         }
         // Removals are collected first and destroyed afterwards, so the child loop is not changed
-        // while it runs. Destroy is deferred, so the Reposition below still sees the old children.
+        // while it runs. Destroy is deferred, so the rows leave the list first to be out of the
+        // Reposition below.
         List<TankPlayerHpInfo> waitForRemove = new List<TankPlayerHpInfo>();
         for (int j = 0; j < PlayerList.transform.childCount; j++)
         {
@@ -377,6 +378,7 @@ public class TankView : BaseView
         }
         foreach (TankPlayerHpInfo nodeDataInfo in waitForRemove)
         {
+            nodeDataInfo.transform.parent = null;
             UnityEngine.Object.Destroy(nodeDataInfo.gameObject);
         }
         PlayerList.Reposition();
