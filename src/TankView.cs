@@ -269,12 +269,11 @@ public class TankView : BaseView
             string[] sArray = readStr.Split(':');
 
                 UnityEngine.Networking.NetworkManager nm = NetworkManager.singleton;
-                if (sArray.Length == 3 && sArray[0] == "NetworkManager" && nm!=null && nm.client==null)
+                if (sArray.Length == 3 && sArray[0] == "NetworkManager" && int.TryParse(sArray[2], out _) && nm!=null && nm.client==null)
             {
                 // The address is taken from the fourth colon-separated part of FromAddress. A
                 // sender string with fewer than four parts throws an index error here.
                 string networkAddress = data.FromAddress.Split(':')[3];
-                // Convert.ToInt32 throws on a non-numeric port field.
                 int networkPort = Convert.ToInt32(sArray[2]);
                 // A room is listed once per address and port pair. The port must fall in the
                 // half-open range [PORT1, PORT2).
@@ -357,7 +356,8 @@ public class TankView : BaseView
             }     
         }
         // Removals are collected first and destroyed afterwards, so the child loop is not changed
-        // while it runs. Destroy is deferred, so the Reposition below still sees the old children.
+        // while it runs. Destroy is deferred, so the rows leave the list first to be out of the
+        // Reposition below.
         List<TankPlayerHpInfo> waitForRemove = new List<TankPlayerHpInfo>();
         for (int j = 0; j < PlayerList.transform.childCount; j++)
         {
@@ -378,6 +378,7 @@ public class TankView : BaseView
         }
         foreach (TankPlayerHpInfo nodeDataInfo in waitForRemove)
         {
+            nodeDataInfo.transform.parent = null;
             UnityEngine.Object.Destroy(nodeDataInfo.gameObject);
         }
         PlayerList.Reposition();
