@@ -208,7 +208,7 @@ public class ShotView : BaseView
     /// <summary>
     /// Each broadcast payload is expected as three colon-separated fields, the first
     /// "NetworkManager" and the third the port; any other payload is skipped. The sender address
-    /// is taken from the fourth colon field of FromAddress.
+    /// is taken from the fourth colon field of each result's serverAddress.
     /// </summary>
     private void OnDiscoveryRoom(DiscoveryData data)
     {
@@ -226,7 +226,7 @@ public class ShotView : BaseView
                     // results are ignored once connected or hosting.
                     if (NetworkManager.singleton.client == null)
                     {
-                        string networkAddress = data.FromAddress.Split(':')[3];
+                        string networkAddress = result.serverAddress.Split(':')[3];
                         int networkPort = Convert.ToInt32(strs[2]);
                         // The same address and port is listed only once, even though broadcasts
                         // repeat.

@@ -27,6 +27,7 @@ public class TankView : BaseView
     UILabel BulletLabel;
     UILabel ChartLabel;
     UILabel CombMsgLabel;
+    vp_Timer.Handle CombMsgTimer = new vp_Timer.Handle();
     GameObject CombMsg;
 
 
@@ -271,9 +272,9 @@ public class TankView : BaseView
                 UnityEngine.Networking.NetworkManager nm = NetworkManager.singleton;
                 if (sArray.Length == 3 && sArray[0] == "NetworkManager" && int.TryParse(sArray[2], out _) && nm!=null && nm.client==null)
             {
-                // The address is taken from the fourth colon-separated part of FromAddress. A
-                // sender string with fewer than four parts throws an index error here.
-                string networkAddress = data.FromAddress.Split(':')[3];
+                // The address is taken from the fourth colon-separated part of this result's sender
+                // address. A sender string with fewer than four parts throws an index error here.
+                string networkAddress = result.serverAddress.Split(':')[3];
                 int networkPort = Convert.ToInt32(sArray[2]);
                 // A room is listed once per address and port pair. The port must fall in the
                 // half-open range [PORT1, PORT2).
@@ -566,9 +567,8 @@ public class TankView : BaseView
         Singleton<NotificationCenterNoArg>.Instance.UnregisterObserver(NotifyType.Huandan, this.OnHuandan);
         Singleton<NotificationCenterNoArg>.Instance.UnregisterObserver(NotifyType.HuandanOk, this.OnHuandanOk);
         Singleton<NotificationCenterNoArg>.Instance.UnregisterObserver(NotifyType.NoBullet, this.OnNoBullet);
-        // CancelAll stops every vp_Timer, including the pending timer that hides the combo
-        // message.
-        vp_Timer.CancelAll();
+        // Cancelling the combo-hide timer stops it from touching CombMsg after the view is closed.
+        CombMsgTimer.Cancel();
 		base.CloseView(dispose);
 	}
 
@@ -576,10 +576,9 @@ public class TankView : BaseView
     {
         this.CombMsg.SetActive(true);
         this.CombMsgLabel.text = argus;
-        // Cancelling every timer means each new combo message restarts the hide delay. It also
-        // cancels any other vp_Timer that is still pending.
-        vp_Timer.CancelAll();
-        vp_Timer.In(TankGame.BroadingDelta, () => { CombMsg.SetActive(false); });
+        // Cancelling the earlier hide timer means each new combo message restarts the hide delay.
+        CombMsgTimer.Cancel();
+        vp_Timer.In(TankGame.BroadingDelta, () => { CombMsg.SetActive(false); }, CombMsgTimer);
     }
 
     public void ShowChart(int v)

@@ -168,14 +168,6 @@ namespace Game.Tests
             Assert.DoesNotContain("玩家0", Screen());
         }
 
-        /// <summary>A broadcast as the discovery's client hears it from another phone (by the stand-in's delivery).</summary>
-        static void Hear(ShotClientDiscovery discovery, string from, string data)
-        {
-            discovery.broadcastsReceived["::ffff:" + from] = new UnityEngine.Networking.NetworkBroadcastResult { serverAddress = "::ffff:" + from, broadcastData = System.Text.Encoding.Unicode.GetBytes(data) };
-            EngineLoop.Post(() => discovery.OnReceivedBroadcast("::ffff:" + from, data));
-            Run("wait 0.1");
-        }
-
         [Fact]
         public void RoomsOnTwoHostsWithTheSamePortAreBothListed_PastBroadcastsThatAreNoRooms()
         {
@@ -187,10 +179,12 @@ namespace Game.Tests
             Hear(discovery, "192.168.1.6", "NetworkManager:192.168.1.6:port");
             Hear(discovery, "192.168.1.7", "NetworkManager:192.168.1.7:7777");
             Hear(discovery, "192.168.1.8", "NetworkManager:192.168.1.8:7777");
+            Hear(discovery, "192.168.1.9", "NetworkManager:192.168.1.9:7778");
             string screen = Screen();
-            Assert.Equal(2, Regex.Matches(screen, "ShotRoomInfoItem\\(Clone\\)/IpLabel").Count);
+            Assert.Equal(3, Regex.Matches(screen, "ShotRoomInfoItem\\(Clone\\)/IpLabel").Count);
             Assert.Contains("ShotRoomInfoItem(Clone)/IpLabel: label \"192.168.1.7(7777)\"", screen);
             Assert.Contains("ShotRoomInfoItem(Clone)/IpLabel: label \"192.168.1.8(7777)\"", screen);
+            Assert.Contains("ShotRoomInfoItem(Clone)/IpLabel: label \"192.168.1.9(7778)\"", screen);
         }
 
         [Fact]

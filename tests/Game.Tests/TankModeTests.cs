@@ -100,6 +100,12 @@ namespace Game.Tests
             Assert.Single(Game.EffectRoot.GetComponentsInChildren<TankBaoxiang>());
             Hunt(2, 8);
             Assert.Equal("label \"猎鹰 双杀!\"", Shown("Bottom/CombMsg/Label"));
+            // Another streak message cancels only the hide timer: another pending timer still runs.
+            bool otherRan = false;
+            vp_Timer.In(0.5f, () => otherRan = true);
+            Singleton<NotificationCenter_Ref<string>>.Instance.ExecuteRegisteredFunc(NotifyType.TankCombKill, "猎鹰 三杀!");
+            Run("wait 0.6");
+            Assert.True(otherRan);
             Assert.Equal("sprite 2", Shown("UI_Effect_lianji(Clone)/lianji_bg/0"));
             Assert.Equal("sprite 02", Shown("Player/Icon"));
             Assert.Equal("label \"下士\"", Shown("Player/SelfPlayerLabel"));
@@ -304,14 +310,6 @@ namespace Game.Tests
             Assert.Equal(7797, NetworkManager.singleton.networkPort);
         }
 
-        /// <summary>A broadcast as the discovery's client hears it from another phone (by the stand-in's delivery).</summary>
-        static void Hear(TankClientDiscovery discovery, string from, string data)
-        {
-            discovery.broadcastsReceived["::ffff:" + from] = new NetworkBroadcastResult { serverAddress = "::ffff:" + from, broadcastData = System.Text.Encoding.Unicode.GetBytes(data) };
-            EngineLoop.Post(() => discovery.OnReceivedBroadcast("::ffff:" + from, data));
-            Run("wait 0.1");
-        }
-
         [Fact]
         public void RoomsOnTwoHostsWithTheSamePortAreBothListed_PastABroadcastWithNoPort()
         {
@@ -322,10 +320,12 @@ namespace Game.Tests
             Hear(discovery, "192.168.1.6", "NetworkManager:192.168.1.6:port");
             Hear(discovery, "192.168.1.7", "NetworkManager:192.168.1.7:" + TankNetworkMgr.PORT1);
             Hear(discovery, "192.168.1.8", "NetworkManager:192.168.1.8:" + TankNetworkMgr.PORT1);
+            Hear(discovery, "192.168.1.9", "NetworkManager:192.168.1.9:" + (TankNetworkMgr.PORT1 + 1));
             string[] rooms = StandInPlayer.Screen().Split('\n').Where(l => l.Contains("TankRoomInfoItem(Clone)/IpLabel")).ToArray();
-            Assert.Equal(2, rooms.Length);
+            Assert.Equal(3, rooms.Length);
             Assert.EndsWith("label \"192.168.1.7(" + TankNetworkMgr.PORT1 + ")\"", rooms[0]);
             Assert.EndsWith("label \"192.168.1.8(" + TankNetworkMgr.PORT1 + ")\"", rooms[1]);
+            Assert.EndsWith("label \"192.168.1.9(" + (TankNetworkMgr.PORT1 + 1) + ")\"", rooms[2]);
         }
     }
 }

@@ -192,6 +192,14 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A broadcast as a discovery's client hears it from another phone (by the stand-in's delivery).</summary>
+        protected static void Hear(UnityEngine.Networking.NetworkDiscovery discovery, string from, string data)
+        {
+            discovery.broadcastsReceived["::ffff:" + from] = new UnityEngine.Networking.NetworkBroadcastResult { serverAddress = "::ffff:" + from, broadcastData = System.Text.Encoding.Unicode.GetBytes(data) };
+            EngineLoop.Post(() => discovery.OnReceivedBroadcast("::ffff:" + from, data));
+            Run("wait 0.1");
+        }
+
         /// <summary>Holds the phone upright (on a phone with a gyroscope) and connects a gun (the search is internal to ArGunImpl).</summary>
         protected static void ConnectGun(bool gyro = true)
         {
