@@ -217,7 +217,7 @@ public class ShotView : BaseView
             NetworkBroadcastResult result = data.Result[key];
             string str = ShotClientDiscovery.BytesToString(result.broadcastData);
             string[] strs = str.Split(':');
-            Debug.Log("Game at #data string#" + str + "###" + data.FromAddress.Split(':')[3]);
+            Debug.Log("Game at #data string#" + str + "###" + result.serverAddress.Split(':')[3]);
             if (strs.Length == 3 && strs[0] == "NetworkManager" && int.TryParse(strs[2], out _))
             {
                 if (NetworkManager.singleton != null)
