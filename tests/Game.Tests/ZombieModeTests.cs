@@ -1,10 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Text;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -286,21 +283,10 @@ namespace Game.Tests
             var discovery = Game.Broadcaster.GetComponent<ZombieClientDiscovery>();
             discovery.broadcastPort = FreeUdpPort();
             Run("click Center/DiscoveryBtn");
-            // Three other hosts broadcast in turn, as NetworkDiscovery does: key, version, subversion, text.
-            var hosts = new[] { ("127.0.0.2", 7788), ("127.0.0.3", 7788), ("127.0.0.4", 7789) };
-            for (int i = 0; i < hosts.Length; i++)
-            {
-                using (var host = new UdpClient(new IPEndPoint(IPAddress.Parse(hosts[i].Item1), 0)))
-                {
-                    byte[] packet = new[] { 2222, 1, 1 }.SelectMany(BitConverter.GetBytes).Concat(Encoding.Unicode.GetBytes("NetworkManager:localhost:" + hosts[i].Item2)).ToArray();
-                    host.Send(packet, packet.Length, new IPEndPoint(IPAddress.Loopback, discovery.broadcastPort));
-                }
-                WaitFor(() =>
-                {
-                    Thread.Sleep(20);
-                    return discovery.broadcastsReceived.Count > i;
-                }, 10);
-            }
+            // Three other hosts broadcast in turn.
+            Hear(discovery, "127.0.0.2", "NetworkManager:localhost:7788");
+            Hear(discovery, "127.0.0.3", "NetworkManager:localhost:7788");
+            Hear(discovery, "127.0.0.4", "NetworkManager:localhost:7789");
             string[] rows = StandInPlayer.Screen().Split('\n').Where(l => l.Contains("ZombieRoomInfoItem(Clone)/IpLabel: ")).ToArray();
             Assert.Equal(new[] { "127.0.0.2(7788)", "127.0.0.3(7788)", "127.0.0.4(7789)" }, rows.Select(l => l.Split('"')[1]));
         }
