@@ -36,7 +36,7 @@ public class NetManager : MonoBehaviour
 	public string m_strServerName = "Dev";	
 	public SERVER_TYPE ServerType = SERVER_TYPE.release;
 	public string DeviceID = string.Empty;
-    private uint ss = 0;
+    private uint m_uiLastMessageSeq = 0;
 
 	public static NetManager Instance
 	{
@@ -98,7 +98,7 @@ public class NetManager : MonoBehaviour
 
         // Only the most recent sequence number is kept; sending again before a reply arrives
         // overwrites it.
-        ss = _uiMessageSeq;
+        m_uiLastMessageSeq = _uiMessageSeq;
 
 		string jsonString = requestDataClass.ToString();
 		string strEncryptData = Encrypt(jsonString);
