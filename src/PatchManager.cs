@@ -419,13 +419,13 @@ public class PatchManager : MonoSingleton<PatchManager> {
             }
 
             FileStream fs = new FileStream (docPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
-            BinaryWriter reader = new BinaryWriter (fs);
-            reader.Write (req.bytes);
+            BinaryWriter writer = new BinaryWriter (fs);
+            writer.Write (req.bytes);
             m_CurrentDownloadedFileSize += fs.Length;
-            reader.Flush ();
+            writer.Flush ();
             fs.Flush ();
 
-            reader.Close ();
+            writer.Close ();
             fs.Close ();
 
             OnBundleDownLoadComplete (fileID);
