@@ -113,9 +113,9 @@ public class PatchManager : MonoSingleton<PatchManager> {
             Singleton<NotificationCenter_Ref<string>>.Instance.ExecuteRegisteredFunc (NotifyType.NetError, req.error);
             req.Dispose ();
         } else if (req.isDone) {
-            byte[] headerList = req.bytes;
+            byte[] xmlBytes = req.bytes;
 
-            MemoryStream ms = new MemoryStream (headerList);
+            MemoryStream ms = new MemoryStream (xmlBytes);
             XmlReader xr = XmlReader.Create (ms);
             XmlDocument doc = new XmlDocument ();
             try {
@@ -223,9 +223,9 @@ public class PatchManager : MonoSingleton<PatchManager> {
             Singleton<NotificationCenter_Ref<string>>.Instance.ExecuteRegisteredFunc(NotifyType.NetError, req.error);
             req.Dispose();
         } else if (req.isDone) {
-            byte[] headerList = req.bytes;
+            byte[] xmlBytes = req.bytes;
 
-            MemoryStream ms = new MemoryStream(headerList);
+            MemoryStream ms = new MemoryStream(xmlBytes);
             XmlReader xr = XmlReader.Create(ms);
             XmlDocument doc = new XmlDocument();
 
