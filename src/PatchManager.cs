@@ -32,25 +32,25 @@ public class PatchManager : MonoSingleton<PatchManager> {
 
         string xmlstr = string.Empty;
 
-        string updateUrl = "http://localhost:58487/";
-        string gameUrl = "http://localhost:58487/ralvevikPatch/";
+        string gameUrl = "http://localhost:58487/";
+        string updateUrl = "http://localhost:58487/ralvevikPatch/";
 
         switch (NetManager.Instance.ServerType) {
         case NetManager.SERVER_TYPE.develop: 
-            updateUrl = "http://192.168.1.185:9090/";
-            gameUrl = "http://192.168.1.185:9090/VallaTixPatch/";
+            gameUrl = "http://192.168.1.185:9090/";
+            updateUrl = "http://192.168.1.185:9090/VallaTixPatch/";
 
             break;
         case NetManager.SERVER_TYPE.release: 
-            updateUrl = "http://203.0.113.74:8088/";
             gameUrl = "http://203.0.113.74:8088/";
+            updateUrl = "http://203.0.113.74:8088/";
             break;
         }
 
         xmlstr = "<?xml version = '1.0' encoding = 'UTF-8' standalone = 'yes' ?>\r\n" +
             "                    <list>\r\n" +
-            "                         <GameSvrAddress url = '" + updateUrl + "' />\r\n" +
-            "                         <UpdateSvrAddress url = '" + gameUrl + "' />\r\n" +
+            "                         <GameSvrAddress url = '" + gameUrl + "' />\r\n" +
+            "                         <UpdateSvrAddress url = '" + updateUrl + "' />\r\n" +
             "                         <GameVersion version = '1.1.0' />\r\n" +
             "                    </list>";
 
