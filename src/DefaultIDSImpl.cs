@@ -5,6 +5,6 @@ public class DefaultIDSImpl : IDSImpl
 {
     public int GetIDS()
     {
-        return 2;
+        return (int)IDS.EN;
     }
 }

@@ -48,7 +48,7 @@ public class VersionUpdate : UGUIBaseView
         bleLoding.SetIDSRT(IDSSetting.GetUIIDS(17));
         Dictionary<string , string> dict = new Dictionary<string,string>
             {
-                { "OPType", (201).ToString() },
+                { "OPType", ((int)OPType.CheckVersion).ToString() },
                 { "appKey", ArGunImpl.Instance.AppKey },
                 { "Ver", ArGunImpl.Instance.CurrentVersion.ToString() },
                 { "platform", "1" }
