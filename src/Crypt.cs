@@ -90,8 +90,8 @@ public class Crypt
         Bw.Close();
         outstandby = Msm.ToArray();
         outstream = new byte[16 + outstandby.Length];
-        System.Array.Copy((System.Array)Aes256.IV, (System.Array)outstream, 16);
-        System.Array.Copy((System.Array)outstandby, 0, (System.Array)outstream, 16, outstandby.Length);
+        System.Array.Copy(Aes256.IV, outstream, 16);
+        System.Array.Copy(outstandby, 0, outstream, 16, outstandby.Length);
         return System.BitConverter.ToString(outstream).Replace("-", string.Empty);
     }
 
@@ -120,8 +120,8 @@ public class Crypt
         Bw.Close();
         outstandby = Msm.ToArray();
         outstream = new byte[16 + outstandby.Length];
-        System.Array.Copy((System.Array)Aes256.IV, (System.Array)outstream, 16);
-        System.Array.Copy((System.Array)outstandby, 0, (System.Array)outstream, 16, outstandby.Length);
+        System.Array.Copy(Aes256.IV, outstream, 16);
+        System.Array.Copy(outstandby, 0, outstream, 16, outstandby.Length);
         return outstream;
     }
 
@@ -158,7 +158,7 @@ public class Crypt
         Aes256.Key = m_Key256;
         byte[] outstream;
         byte[] vtmp = new byte[16];
-        System.Array.Copy((System.Array)instandby, (System.Array)vtmp, 16);
+        System.Array.Copy(instandby, vtmp, 16);
         Aes256.IV = vtmp;
         System.Security.Cryptography.ICryptoTransform Decrypt;
         System.IO.MemoryStream Msm;
@@ -183,7 +183,7 @@ public class Crypt
         Aes256.Key = m_Key256;
         byte[] outstream;
         byte[] vtmp = new byte[16];
-        System.Array.Copy((System.Array)instandby, (System.Array)vtmp, 16);
+        System.Array.Copy(instandby, vtmp, 16);
         Aes256.IV = vtmp;
         System.Security.Cryptography.ICryptoTransform Decrypt;
         System.IO.MemoryStream Msm;
