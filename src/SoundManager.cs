@@ -166,12 +166,12 @@ public class SoundManager : MonoBehaviour
         {
             return;
         }
-        AudioClip audioSrc = LoadAudioEftRes(strName);
-        if (audioSrc == null)
+        AudioClip audioClip = LoadAudioEftRes(strName);
+        if (audioClip == null)
         {
             return;
         }
-        AudioSource.PlayClipAtPoint(audioSrc, vecPos, fVolume);
+        AudioSource.PlayClipAtPoint(audioClip, vecPos, fVolume);
     }
 
     public void StopAudioEffect()
@@ -189,15 +189,15 @@ public class SoundManager : MonoBehaviour
         {
             return null;
         }
-        AudioClip audioSrc = LoadAudioEftRes(strName);
-        if (audioSrc == null)
+        AudioClip audioClip = LoadAudioEftRes(strName);
+        if (audioClip == null)
         {
             return null;
         }
         // Cancels pending chained sounds and cuts both effect sources before playing.
         StopAudioEffect();
-        audioSrcPlayAndStop.PlayOneShot(audioSrc, fVolume);
-        return audioSrc;
+        audioSrcPlayAndStop.PlayOneShot(audioClip, fVolume);
+        return audioClip;
     }
 
     public AudioClip PlayAudioEffect(string strName, float fVolume = 1.0f)
@@ -206,13 +206,13 @@ public class SoundManager : MonoBehaviour
         {
             return null;
         }
-        AudioClip audioSrc = LoadAudioEftRes(strName);
-        if (audioSrc == null)
+        AudioClip audioClip = LoadAudioEftRes(strName);
+        if (audioClip == null)
         {
             return null;
         }
-        audioSrcOnlyPlay.PlayOneShot(audioSrc, fVolume);
-        return audioSrc;
+        audioSrcOnlyPlay.PlayOneShot(audioClip, fVolume);
+        return audioClip;
     }
 
     public AudioClip PlayAudioLoopEffect(string strName)
@@ -221,16 +221,16 @@ public class SoundManager : MonoBehaviour
         {
             return null;
         }
-        AudioClip audioSrc = LoadAudioEftRes(strName);
-        if (audioSrc == null)
+        AudioClip audioClip = LoadAudioEftRes(strName);
+        if (audioClip == null)
         {
             return null;
         }
         // Uses the shared only-play source, so a later StopAudioEffect also ends this loop.
-        audioSrcOnlyPlay.clip = audioSrc;
+        audioSrcOnlyPlay.clip = audioClip;
         audioSrcOnlyPlay.loop = true;
         audioSrcOnlyPlay.Play();
-        return audioSrc;
+        return audioClip;
     }
 
     public AudioClip PlayAudioEffect(string audio1, string audio2, float fVolume = 1.0f)
@@ -240,16 +240,16 @@ public class SoundManager : MonoBehaviour
             return null;
         }
 
-        AudioClip audioSrc1 = LoadAudioEftRes(audio1);
-        if (audioSrc1 == null)
+        AudioClip audioClip1 = LoadAudioEftRes(audio1);
+        if (audioClip1 == null)
         {
             return null;
         }
         StopAudioEffect();
-        audioSrcOnlyPlay.PlayOneShot(audioSrc1, fVolume);
+        audioSrcOnlyPlay.PlayOneShot(audioClip1, fVolume);
 
         // audio2 starts after audio1's clip length, e.g. a 1.2 s clip delays it by 1.2 s.
-        float dur1 = audioSrc1.length;
+        float dur1 = audioClip1.length;
 
         //延迟执行audio2，播放完audio1再播放audio2
         if (!string.IsNullOrEmpty(audio2))
@@ -262,7 +262,7 @@ public class SoundManager : MonoBehaviour
             StartCoroutine(funcName, arglist);
         }
 
-        return audioSrc1;
+        return audioClip1;
     }
 
     public AudioClip PlayAudioEffect(string audio1, string audio2, string audio3, float fVolume = 1.0f)
@@ -271,20 +271,20 @@ public class SoundManager : MonoBehaviour
         {
             return null;
         }
-        AudioClip audioSrc1 = LoadAudioEftRes(audio1);
-        if (audioSrc1 == null)
+        AudioClip audioClip1 = LoadAudioEftRes(audio1);
+        if (audioClip1 == null)
         {
             return null;
         }
-        float dur1 = audioSrc1.length;
+        float dur1 = audioClip1.length;
 
         // audio2 is loaded only to learn its length for timing audio3; it is not added to the
         // cache.
-        AudioClip audioSrc2 = GetAudioFromResources(audio2);
+        AudioClip audioClip2 = GetAudioFromResources(audio2);
         // audio3 waits for both clips, e.g. 1.2 s + 0.8 s = 2.0 s; a missing audio2 counts as 0 s.
-        float dur2 = dur1 + (audioSrc2 != null ? audioSrc2.length : 0f);
+        float dur2 = dur1 + (audioClip2 != null ? audioClip2.length : 0f);
 
-        audioSrcOnlyPlay.PlayOneShot(audioSrc1, fVolume);
+        audioSrcOnlyPlay.PlayOneShot(audioClip1, fVolume);
 
         //延迟执行audio2，播放完audio1再播放audio2
         if (!string.IsNullOrEmpty(audio2))
@@ -305,7 +305,7 @@ public class SoundManager : MonoBehaviour
             arglist.Add(fVolume);
             StartCoroutine(funcName, arglist);
         }
-        return audioSrc1;
+        return audioClip1;
     }
 
     private IEnumerator PlayAudioEffectCor(ArrayList args)
@@ -361,14 +361,14 @@ public class SoundManager : MonoBehaviour
 
     public void PlayBGM(string strName, float fVolume, bool bLoop)
     {
-        AudioClip audioSrc = LoadAudioBGMRes(strName);
-        if (audioSrc == null)
+        AudioClip audioClip = LoadAudioBGMRes(strName);
+        if (audioClip == null)
         {
             return;
         }
         // Plays on whatever m_audioFadeIn was last chosen; before the first fade-in it is
         // unassigned.
-        m_audioFadeIn.clip = audioSrc;
+        m_audioFadeIn.clip = audioClip;
         m_audioFadeIn.Stop();
         m_audioFadeIn.loop = bLoop;
         m_audioFadeIn.volume = fVolume;
