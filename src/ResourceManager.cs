@@ -228,12 +228,12 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 		RequestLoadSharedBundle("Assets/BundleResources/Shaders/ShaderList.prefab", "ShaderList", typeof(GameObject), true, cbMethod);		// shader 담은 번들 
     }
 
-	public void RequestLoadBundle(FileIdType effectType, string strResourceName, ResourceLoadedDelegate callBackMethod)
+	public void RequestLoadBundle(FileIdType fileIdType, string strResourceName, ResourceLoadedDelegate callBackMethod)
 	{
 		// "#" marks an empty resource slot and is skipped like a blank name.
 		if (strResourceName.Equals("#")) return;
 
-		string filePath = ConstHelper.GetPrefabFileId(effectType, strResourceName);
+		string filePath = ConstHelper.GetPrefabFileId(fileIdType, strResourceName);
 
 		// The resource name is the path between the last "Assets/" and the last ".prefab", as
 		// Resources.Load expects. Example: "Assets/Resources/Fx/Hit.prefab" gives
@@ -261,13 +261,13 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 	/// Test용
 	/// Resources폴더의 prefab을 읽어 오도록 수정
 	/// </summary>
-	/// <param name="field"></param>
+	/// <param name="fileIdType"></param>
 	/// <param name="resName"></param>
 	/// <param name="isKeepTransf"></param>
 	/// <returns></returns>
-	public GameObject InstBundleRes(FileIdType field, string resName, bool isKeepTransf = false)
+	public GameObject InstBundleRes(FileIdType fileIdType, string resName, bool isKeepTransf = false)
 	{
-		string prefabFileId = ConstHelper.GetPrefabFileId(field, resName);
+		string prefabFileId = ConstHelper.GetPrefabFileId(fileIdType, resName);
 		string replacedFileId = prefabFileId.Replace("Assets/", string.Empty).Replace(".prefab", string.Empty);
 
 		GameObject prefab = Resources.Load<GameObject>(replacedFileId);
@@ -305,9 +305,9 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 		}
 	}
 
-	public GameObject InstantiateBundleResource(FileIdType effectType, string strResourceName)
+	public GameObject InstantiateBundleResource(FileIdType fileIdType, string strResourceName)
 	{
-		string filePath = ConstHelper.GetPrefabFileId(effectType, strResourceName);
+		string filePath = ConstHelper.GetPrefabFileId(fileIdType, strResourceName);
 
 		int start = filePath.LastIndexOf("Assets/");
 		string bundleResourcePath = filePath.Substring(start + "Assets/".Length);
@@ -331,9 +331,9 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 	private Dictionary<string, GameObject> m_dicCachedMap = new Dictionary<string, GameObject>();
 	#endregion
 
-	public void PreRequestLoadBundle(FileIdType effectType, string strResourceName, ResourceLoadedDelegate callBackMethod)
+	public void PreRequestLoadBundle(FileIdType fileIdType, string strResourceName, ResourceLoadedDelegate callBackMethod)
 	{
-		string filePath = ConstHelper.GetPrefabFileId(effectType, strResourceName);
+		string filePath = ConstHelper.GetPrefabFileId(fileIdType, strResourceName);
 		RequestLoadBundle(filePath, strResourceName, typeof(GameObject), false, callBackMethod);
 	}
 
