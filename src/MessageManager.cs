@@ -32,8 +32,8 @@ public class MessageManager : MonoBehaviour
         // The newest instance to wake becomes the singleton. Instance stays null until some
         // instance has woken.
         _instance = this;
-        ArGunDontDestroy netWorkDontDestory =  gameObject.GetComponent<ArGunDontDestroy>();
-        if(!netWorkDontDestory)
+        ArGunDontDestroy dontDestroy =  gameObject.GetComponent<ArGunDontDestroy>();
+        if(!dontDestroy)
         {
             gameObject.AddComponent<ArGunDontDestroy>();
         }
