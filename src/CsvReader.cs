@@ -8,18 +8,18 @@ public static class CsvReader
     public static string UrlEncode(string input)
     {
         // Round-trips the text through UTF-8. Despite the name, no URL escaping is applied.
-        var gb2312 = new UTF8Encoding();
-        var result = gb2312.GetString(gb2312.GetBytes(input));
+        var utf8 = new UTF8Encoding();
+        var result = utf8.GetString(utf8.GetBytes(input));
         return result;
     }
 
     //将text 转换成dic
-    public static Dictionary<string, object[]> GetCsvTextData(string text1)
+    public static Dictionary<string, object[]> GetCsvTextData(string csvText)
     {
         // Maps each header cell to its column's values. Row 0 is the header itself and the last
         // line is skipped. For example, "Id,Name\n1,A\n" gives Id → ["Id","1"] and Name →
         // ["Name","A"].
-        string text = UrlEncode(text1);
+        string text = UrlEncode(csvText);
         Dictionary<string, Object[]> dic_data = new Dictionary<string, object[]>();
         string[] s_excel_line = Regex.Split(text, "\n");
         if (s_excel_line.Length > 0)
@@ -30,12 +30,12 @@ public static class CsvReader
                 Object[] objects = new Object[s_excel_line.Length - 1];
                 for (int i = 0; i < s_excel_line.Length - 1; i++)
                 {
-                    string[] dd = Regex.Split(s_excel_line[i], ",");
-                    if (dd.Length > i1)
+                    string[] cells = Regex.Split(s_excel_line[i], ",");
+                    if (cells.Length > i1)
                     {
                         // A blank line or a row with fewer cells than the header leaves the
                         // missing cells null.
-                        objects[i] = dd[i1].Replace("\r", string.Empty).Trim();
+                        objects[i] = cells[i1].Replace("\r", string.Empty).Trim();
                     }
                 }
                 // Duplicate header names make Add throw.
