@@ -653,17 +653,17 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 	/// <returns></returns>
     public string GetFileNameFromFileID(string strFileID)
     {
-		string stringPointer = ".";
+		string separator = ".";
 		string fileName = string.Empty;
         
         // The name is cut at the first ".", then after the last "/". Example: "a/b/Magic1.rim"
         // gives "Magic1". A path with a "." in a folder name is cut too early, and one with no "."
         // makes Substring throw.
-        int index = strFileID.IndexOf(stringPointer); // "."
+        int index = strFileID.IndexOf(separator); // "."
         fileName = strFileID.Substring(0, index);
 
-        stringPointer = "/";
-        index = fileName.LastIndexOf(stringPointer); // "/"
+        separator = "/";
+        index = fileName.LastIndexOf(separator); // "/"
         fileName = fileName.Substring(index + 1);
 
         return fileName;
@@ -871,8 +871,8 @@ public class ResourceManager : MonoSingleton<ResourceManager>
             // 필요정보
             if (!isShared)
             {
-                Object obj = assetBundle.LoadAsset(strResourceName);
-                if (obj == null)
+                Object asset = assetBundle.LoadAsset(strResourceName);
+                if (asset == null)
                 {
                     Debug.LogError(" abReq.assetBundle.Load() error " + strResourceName + " fileID " + strFileID);
                     // The bundle is unloaded and forgotten, so a later request loads it again.
@@ -883,7 +883,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
                 else
                 {
                     bundle = this.GetAssetBundleFromCache(strFileID);
-                    bundle.OnLoadingComplete(obj);
+                    bundle.OnLoadingComplete(asset);
                     bundle.SetSharedAssetBundle(assetBundle);
                 }
             }
@@ -892,15 +892,15 @@ public class ResourceManager : MonoSingleton<ResourceManager>
             {
                 // Shared bundles load every asset at once, since dependents reference them rather
                 // than a single named asset.
-                Object[] obj = assetBundle.LoadAllAssets();
-                if (obj == null)
+                Object[] assets = assetBundle.LoadAllAssets();
+                if (assets == null)
                 {
                     Debug.LogError(strResourceName + " Not found");
                 }
                 else
                 {
                     bundle = this.GetAssetBundleFromCache(strFileID);
-                    bundle.OnLoadingComplete(obj);
+                    bundle.OnLoadingComplete(assets);
                     bundle.SetSharedAssetBundle(assetBundle);
                 }
             }
