@@ -157,9 +157,9 @@ public class Crypt
         byte[] instandby = StringToByteArray(TargetStr);
         Aes256.Key = m_Key256;
         byte[] outstream;
-        byte[] vtmp = new byte[16];
-        System.Array.Copy(instandby, vtmp, 16);
-        Aes256.IV = vtmp;
+        byte[] iv = new byte[16];
+        System.Array.Copy(instandby, iv, 16);
+        Aes256.IV = iv;
         System.Security.Cryptography.ICryptoTransform Decrypt;
         System.IO.MemoryStream Msm;
         System.Security.Cryptography.CryptoStream Csm;
@@ -182,9 +182,9 @@ public class Crypt
         byte[] instandby = TargetStream;
         Aes256.Key = m_Key256;
         byte[] outstream;
-        byte[] vtmp = new byte[16];
-        System.Array.Copy(instandby, vtmp, 16);
-        Aes256.IV = vtmp;
+        byte[] iv = new byte[16];
+        System.Array.Copy(instandby, iv, 16);
+        Aes256.IV = iv;
         System.Security.Cryptography.ICryptoTransform Decrypt;
         System.IO.MemoryStream Msm;
         System.Security.Cryptography.CryptoStream Csm;
