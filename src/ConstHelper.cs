@@ -41,12 +41,10 @@ public static class ConstHelper
 
     public static string GetMusicFileId(MusicType musicType, string musicName)
     {
-        var idStr = string.Empty;
         // The enum name becomes the extension: musicName "a" gives
         // Assets/BundleResources/Musics/a.<enum name>.
-        idStr = string.Format("{0}{1}.{2}", kMusicFileIdPrefix, musicName,
+        return string.Format("{0}{1}.{2}", kMusicFileIdPrefix, musicName,
             musicType.ToString());
-        return idStr;
     }
 
     public static string GetPrefabFileId(FileIdType fileIdType, string prefabName)

@@ -9,8 +9,7 @@ public static class CsvReader
     {
         // Round-trips the text through UTF-8. Despite the name, no URL escaping is applied.
         var utf8 = new UTF8Encoding();
-        var result = utf8.GetString(utf8.GetBytes(input));
-        return result;
+        return utf8.GetString(utf8.GetBytes(input));
     }
 
     //将text 转换成dic

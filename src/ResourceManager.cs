@@ -636,8 +636,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
             byte[] hashValue = mySHA1.ComputeHash(fileStream);
             fileStream.Close();
 
-            string strHash = System.BitConverter.ToString(hashValue);
-            return strHash;
+            return System.BitConverter.ToString(hashValue);
         }
 
         return null;
