@@ -200,7 +200,6 @@ public class Crypt
 
     public static byte[] StringToByteArray(string hex)
 	{
-        string strHex = hex;
-        return Enumerable.Range(0, hex.Length).Where(x => x % 2 == 0).Select(x => Convert.ToByte(strHex.Substring(x, 2), 16)).ToArray();
+        return Enumerable.Range(0, hex.Length).Where(x => x % 2 == 0).Select(x => Convert.ToByte(hex.Substring(x, 2), 16)).ToArray();
     }
 }
