@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 
-namespace PrivoRa {
+namespace Gvr.Internal {
 	/// <summary>
 	/// VR device abstraction. The current device is accessible by calling 'BaseVRDevice.GetDevice()'.
 	/// </summary>
@@ -34,4 +34,4 @@ namespace PrivoRa {
 		private static BaseVRDevice device = null;
 	}
 
-}  // namespace
+}  // namespace Gvr.Internal
