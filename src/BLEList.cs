@@ -21,7 +21,7 @@ public class BLEList : UGUIBaseView
     {
         foreach(KeyValuePair<int,ArGunInfo> gun in ArGunImpl.Instance.GunDic)
         {
-            GameObject item = GameObject.Instantiate(gunItemPrefab) as GameObject;
+            GameObject item = GameObject.Instantiate(gunItemPrefab);
             item.transform.SetParent(grid.transform, false);
             item.transform.localScale = Vector3.one;
             GunItemBehaviour gunItem = item.AddComponent<GunItemBehaviour>();

@@ -50,7 +50,7 @@ public class UGUIViewManager
     {
         if (PopupViewInstance == null)
         {
-            PopupViewInstance = GameObject.Instantiate(PopupViewPrefab) as GameObject;
+            PopupViewInstance = GameObject.Instantiate(PopupViewPrefab);
             PopupViewInstance.transform.parent = UiRooTransform;
             PopupViewInstance.transform.localScale = Vector3.one;
             PopupViewInstance.transform.localPosition = Vector3.zero;
