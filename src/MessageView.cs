@@ -111,7 +111,7 @@ public class MessageView : BaseView
         if (!isbutton)
         {
             sureButton.transform.Find("label").GetComponent<UILabel>().text = "返回";
-            cancelButton.transform.transform.gameObject.SetActive(false);
+            cancelButton.gameObject.SetActive(false);
             // With a single button it sits centred, on the same row as the pair at x = ±195.
             sureButton.transform.localPosition = Vector3.down * 110;
         }
@@ -139,7 +139,7 @@ public class MessageView : BaseView
         // re-enables it.
         _messageLabel.enabled = false;
         titleLabel.text = GetUIInfo(1400);
-        cancelButton.transform.transform.gameObject.SetActive(false);
+        cancelButton.gameObject.SetActive(false);
         // A single centred confirm button, as in ShowMessage without buttons.
         sureButton.transform.localPosition = Vector3.down * 110;
 
