@@ -73,11 +73,11 @@ public class ConfigView : BaseView {
 
 	protected override void SetIDS ()
 	{
-		base.SetUIIDS ("Center/Title/Label", 35, new string[0]);
-		base.SetUIIDS ("Center/YuyanLabel", 14, new string[0]);
-		base.SetUIIDS ("Center/SoundSwith/Label", 33, new string[0]);
-		base.SetUIIDS ("Center/VibrateSwith/Label", 34, new string[0]);
-		base.SetUIIDS ("Center/HuandanSwith/Label", 156, new string[0]);	
+		base.SetUIIDS ("Center/Title/Label", 35);
+		base.SetUIIDS ("Center/YuyanLabel", 14);
+		base.SetUIIDS ("Center/SoundSwith/Label", 33);
+		base.SetUIIDS ("Center/VibrateSwith/Label", 34);
+		base.SetUIIDS ("Center/HuandanSwith/Label", 156);	
 	}
 
 	void SoundSwithHandler ()
@@ -129,7 +129,7 @@ public class ConfigView : BaseView {
 		// Relabel this view and the main view at once so neither keeps showing the old language.
 		SetIDS ();
 		
-		MainView mv = Singleton<ViewManager>.Instance.GetView (global::ViewType.MainView) as MainView;
+		MainView mv = Singleton<ViewManager>.Instance.GetView (ViewType.MainView) as MainView;
 		mv.UpdateLang ();
 	}
 
