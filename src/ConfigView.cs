@@ -45,28 +45,28 @@ public class ConfigView : BaseView {
 		SoundSwithHandler ();
 		VibrateSwithHandler ();
 		HuandanSwithHandler ();
-		IDS_Type t;
+		IDS_Type idsType;
 		// The item order here sets the popup order; OnSelectLang maps the chosen text back to a
 		// language by comparing against these stored strings.
-		this.idsText1 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.CN,out t);
+		this.idsText1 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.CN,out idsType);
 		langPopup.AddItem (this.idsText1);
-		this.idsText2 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.EN,out t);
+		this.idsText2 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.EN,out idsType);
 		langPopup.AddItem (this.idsText2);
-		this.idsText3 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.KR,out t);
+		this.idsText3 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.KR,out idsType);
 		langPopup.AddItem (this.idsText3);
-		this.idsText4 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.RU,out t);
+		this.idsText4 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.RU,out idsType);
 		langPopup.AddItem (this.idsText4);
-		this.idsText5 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.SP,out t);
+		this.idsText5 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.SP,out idsType);
 		langPopup.AddItem (this.idsText5);
-		this.idsText6 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.JP,out t);
+		this.idsText6 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.JP,out idsType);
 		langPopup.AddItem (this.idsText6);
-		this.idsText7 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.PN,out t);
+		this.idsText7 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.PN,out idsType);
 		langPopup.AddItem (this.idsText7);
-		this.idsText8 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.RO,out t);
+		this.idsText8 = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, IDS.RO,out idsType);
 		langPopup.AddItem (this.idsText8);
 		// Entry 36 in the current language equals one of the added items, so this preselects it.
 		// The handler is attached only afterwards, so this assignment cannot run OnSelectLang.
-		this.langPopup.value = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, AppManager.Instance.IDS,out t);
+		this.langPopup.value = ConfigManager.Instance.MultiLanguageDataTable.GetLanguageData (36, AppManager.Instance.IDS,out idsType);
 		EventDelegate.Add (this.langPopup.onChange, new EventDelegate.Callback (OnSelectLang));
 		SetIDS ();
 	}
@@ -129,8 +129,8 @@ public class ConfigView : BaseView {
 		// Relabel this view and the main view at once so neither keeps showing the old language.
 		SetIDS ();
 		
-		MainView mv = Singleton<ViewManager>.Instance.GetView (ViewType.MainView) as MainView;
-		mv.UpdateLang ();
+		MainView mainView = Singleton<ViewManager>.Instance.GetView (ViewType.MainView) as MainView;
+		mainView.UpdateLang ();
 	}
 
 	protected override void OnClickHandler (GameObject go)
