@@ -126,9 +126,9 @@ public abstract class BaseView
     }
 
 
-    protected void SetUIIDS(string widgetath, int langID, params string[] argus)
+    protected void SetUIIDS(string widgetPath, int langID, params string[] argus)
     {
-        MultiLangHelper.SetUIIDS(UiTransform, widgetath, langID, argus);
+        MultiLangHelper.SetUIIDS(UiTransform, widgetPath, langID, argus);
     }
 
     protected void SetUIIDS(UILabel lbl, int langID, params string[] argus)

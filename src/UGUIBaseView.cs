@@ -83,9 +83,9 @@ public abstract class UGUIBaseView
 
     protected abstract void SetIDS();
 
-    protected void SetUIIDS(string widgetath, int langID,params object[] argus)
+    protected void SetUIIDS(string widgetPath, int langID,params object[] argus)
     {
-        Text lbl = UiTransform.Find(widgetath).GetComponent<Text>();
+        Text lbl = UiTransform.Find(widgetPath).GetComponent<Text>();
         SetUIIDS(lbl, langID, argus);
     }
 
