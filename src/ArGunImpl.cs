@@ -53,11 +53,11 @@ public class ArGunImpl : MonoBehaviour, ArGun.ISearch, ArGun.IConnect {
 	private int WantToConId=-1;
 
 	/// <summary>
-	/// DelayTime and flag are only changed in ListenSearchingResult and are never reset, so the
+	/// DelayTime and autoOpenPending are only changed in ListenSearchingResult and are never reset, so the
 	/// list or connect view opens automatically at most once per component.
 	/// </summary>
 	private float DelayTime = 3f;
-	private bool flag = true;
+	private bool autoOpenPending = true;
 
     public string[] GunIDs = null;
 
@@ -126,10 +126,10 @@ public class ArGunImpl : MonoBehaviour, ArGun.ISearch, ArGun.IConnect {
     /// <summary>
     /// 切换相机状态
     /// </summary>
-    /// <param name="flag"></param>
-    public void ChangeCameraState(bool flag) {
-        uiCam.enabled = flag;
-        if (flag) {
+    /// <param name="enable"></param>
+    public void ChangeCameraState(bool enable) {
+        uiCam.enabled = enable;
+        if (enable) {
              uiCam.cullingMask = 1 << LayerMask.NameToLayer("UI");
         }
     }
@@ -427,10 +427,10 @@ public class ArGunImpl : MonoBehaviour, ArGun.ISearch, ArGun.IConnect {
             // The 3 s countdown runs only once at least one gun is known. When it ends, several
             // guns open the list view, and a single gun opens the Searching view and connects to
             // it.
-            if (Instance.GunDic.Count > 0 && flag) {
+            if (Instance.GunDic.Count > 0 && autoOpenPending) {
                 DelayTime -= Time.deltaTime;
                 if (DelayTime <= 0) {
-                    flag = false;
+                    autoOpenPending = false;
                     if (GunDic.Count > 1) {
 
                         BLEList list = UGUIViewManager.Instance.OpenView(UGUIViewType.List, true, true) as BLEList;
@@ -556,12 +556,12 @@ public class ArGunImpl : MonoBehaviour, ArGun.ISearch, ArGun.IConnect {
 
     }
 
-    public void ShowBLEState(bool flag) {
-        BleState.SetActive(flag);
+    public void ShowBLEState(bool show) {
+        BleState.SetActive(show);
 
         BleStateMonitor();
-        if (flag) {
-            ChangeCameraState(flag);
+        if (show) {
+            ChangeCameraState(show);
         }
     }
 
