@@ -26,18 +26,18 @@ public class EquipItems : MonoBehaviour
 			int end = 12;
 
 			// Loop through all entered items
-			for (int b = 0, d = itemIDs.Length; b < d; ++b)
+			for (int i = 0, count = itemIDs.Length; i < count; ++i)
 			{
-				int itemID = itemIDs[b];
-                InvBaseItem bi = InvDatabase.FindByID(itemID);
+				int itemID = itemIDs[i];
+                InvBaseItem baseItem = InvDatabase.FindByID(itemID);
 
-				if (bi != null)
+				if (baseItem != null)
 				{					
-					InvGameItem item = new InvGameItem(itemID, bi);
+					InvGameItem item = new InvGameItem(itemID, baseItem);
 					// The integer Random.Range excludes its upper bound, so quality falls in
 					// 0..11.
 					item.quality = (InvGameItem.Quality)Random.Range(0, end);
-					item.itemLevel = NGUITools.RandomRange(bi.minItemLevel, bi.maxItemLevel);
+					item.itemLevel = NGUITools.RandomRange(baseItem.minItemLevel, baseItem.maxItemLevel);
 					eq.Equip(item);
 				}
 			}
