@@ -34,12 +34,12 @@ public class UniGyroController : MonoBehaviour {
                 return LowPassFilterAccelerometer();
             }
             Quaternion q = GyroAttitude;
-            if (object.Equals(PreviourRotationRate, Quaternion.identity))
+            if (object.Equals(previousAttitude, Quaternion.identity))
             {
-                PreviourRotationRate = q;
+                previousAttitude = q;
             }
-            Quaternion eulerVelocity = Quaternion.Inverse(PreviourRotationRate) * q;
-            PreviourRotationRate = q;
+            Quaternion eulerVelocity = Quaternion.Inverse(previousAttitude) * q;
+            previousAttitude = q;
             
             Vector3 euler = eulerVelocity.eulerAngles;
           
@@ -74,7 +74,7 @@ public class UniGyroController : MonoBehaviour {
     readonly Quaternion landscapeRight = Quaternion.Euler(0, 0, 90);
     Quaternion referanceRotation = Quaternion.identity;
     readonly Quaternion upsideDown = Quaternion.Euler(0, 0, 180);
-    Quaternion PreviourRotationRate = Quaternion.identity;
+    Quaternion previousAttitude = Quaternion.identity;
     StringBuilder sb = new StringBuilder();
     Vector3 angle = Vector3.zero;
     bool gyroEnabled;
@@ -143,28 +143,28 @@ public class UniGyroController : MonoBehaviour {
     public Vector3 rotationRate;
     [Range(-1, 1)]
     public float xAxiu;
-    float x;
-    float y;
+    float pitch;
+    float yaw;
     float rotY;
     float rotX;
     void RotationHandle()
     {
         rotationRate = RotationRate;
 
-        x = transform.eulerAngles.x - GyroSettings.GyroControlOffset.x;
-        y = transform.eulerAngles.y - GyroSettings.GyroControlOffset.y;
+        pitch = transform.eulerAngles.x - GyroSettings.GyroControlOffset.x;
+        yaw = transform.eulerAngles.y - GyroSettings.GyroControlOffset.y;
 
-        if (x > 180)
+        if (pitch > 180)
         {
-            x = x - 360;
+            pitch = pitch - 360;
         }
-        if (y > 180)
+        if (yaw > 180)
         {
-            y = y - 360;
+            yaw = yaw - 360;
         }
 
-        float tmpX = -rotationRate.x + x;
-        float tmpY = -rotationRate.y + y;
+        float tmpX = -rotationRate.x + pitch;
+        float tmpY = -rotationRate.y + yaw;
 
 
         if ((rotationRate.y > 0 && tmpY < -GyroSettings.LeftRightLimitAngle) || (rotationRate.y < 0 && tmpY > GyroSettings.LeftRightLimitAngle))
@@ -176,7 +176,7 @@ public class UniGyroController : MonoBehaviour {
             rotY = rotationRate.y;
         }
 
-      if ((rotationRate.x < 0 && (tmpX > GyroSettings.UpDownLimitAngle + defaultEuler.x) && x > 0) || (rotationRate.x > 0  && (tmpX < defaultEuler.x- GyroSettings.UpDownLimitAngle) && x < 360))
+      if ((rotationRate.x < 0 && (tmpX > GyroSettings.UpDownLimitAngle + defaultEuler.x) && pitch > 0) || (rotationRate.x > 0  && (tmpX < defaultEuler.x- GyroSettings.UpDownLimitAngle) && pitch < 360))
         {
             rotX = 0;
         }
@@ -262,16 +262,16 @@ public class UniGyroController : MonoBehaviour {
     {
         rotationRate = LowPassFilterAccelerometer();
         
-        x = transform.eulerAngles.x;
-        y = transform.eulerAngles.y;
+        pitch = transform.eulerAngles.x;
+        yaw = transform.eulerAngles.y;
 
-        if (x > 180)
+        if (pitch > 180)
         {
-            x = x - 360;
+            pitch = pitch - 360;
         }
-        if (y > 180)
+        if (yaw > 180)
         {
-            y = y - 360;
+            yaw = yaw - 360;
         }
 
         rotY = rotationRate.y;
