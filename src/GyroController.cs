@@ -42,8 +42,7 @@ public class GyroController : MonoBehaviour
         // The sensor attitude is turned into Unity's left-handed frame, then placed relative to
         // the camera's start rotation.
         Quaternion ouput = cameraBase * (ConvertRotation(referanceRotation * GyroAttitude) * GetRotFix());
-        Quaternion euler = Quaternion.Euler(ouput.eulerAngles);
-        transform.rotation = euler;
+        transform.rotation = Quaternion.Euler(ouput.eulerAngles);
     }
 
 

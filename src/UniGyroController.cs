@@ -295,9 +295,7 @@ public class UniGyroController : MonoBehaviour {
         Vector3 mostValue = Vector3.Lerp(lowPassValue, result, LowPassFilterFactor);
         Vector3 lowPassDelta = mostValue - lowPassValue;
         lowPassValue = mostValue;
-        Vector3 deltaValue = new Vector3(mostValue.z > 0 ? lowPassDelta.y : -lowPassDelta.y, isRollGreatThan90 == true ? 0 : -lowPassDelta.x, 0);
-
-        return deltaValue;
+        return new Vector3(mostValue.z > 0 ? lowPassDelta.y : -lowPassDelta.y, isRollGreatThan90 == true ? 0 : -lowPassDelta.x, 0);
     }
     private Vector3 GetAmplifyAccelerometer()
     {
