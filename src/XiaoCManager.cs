@@ -58,8 +58,8 @@ public class XiaoCManager : MonoBehaviour
 
     public static void CreateXiaoCManager()
     {
-        GameObject temp = Instantiate(Resources.Load<GameObject>("XiaoCPlayer"));
+        GameObject xiaoCPlayer = Instantiate(Resources.Load<GameObject>("XiaoCPlayer"));
         // Drops the "(Clone)" suffix Unity adds to instantiated objects.
-        temp.name = "XiaoCPlayer";
+        xiaoCPlayer.name = "XiaoCPlayer";
     }
 }
