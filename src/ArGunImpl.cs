@@ -566,14 +566,13 @@ public class ArGunImpl : MonoBehaviour, ArGun.ISearch, ArGun.IConnect {
     }
 
     /// <summary>
-    /// Runs every frame from Update so the indicator follows ConnectedArGun. Note that
-    /// connectedState is true when nothing is connected.
+    /// Runs every frame from Update so the indicator follows ConnectedArGun.
     /// </summary>
     void BleStateMonitor() {
         if (BleState.activeSelf) {
-            bool connectedState = ConnectedArGun == null;
-            BleState_Break.SetActive(connectedState);
-            BleState_Connected.SetActive(!connectedState);
+            bool disconnected = ConnectedArGun == null;
+            BleState_Break.SetActive(disconnected);
+            BleState_Connected.SetActive(!disconnected);
         }
     }
 
