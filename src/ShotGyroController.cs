@@ -39,14 +39,14 @@ public class ShotGyroController : MonoBehaviour
     {
         // With a gyroscope this stays zero, so the tilt step adds nothing and
         // CameraRotationHandler sets the absolute rotation instead.
-        Vector3 zero = Vector3.zero;
+        Vector3 delta = Vector3.zero;
         if (!MonoSingleton<AppManager>.Instance.DeviceSupportsGyroscope)
         {
-            zero = LowPassFilterAccelerometer();
+            delta = LowPassFilterAccelerometer();
         }
         // The y delta is negated before AdjustX uses it as the yaw step.
-        zero = new Vector3(zero.x, 0f - zero.y, 0f);
-        AdjustX(zero);
+        delta = new Vector3(delta.x, 0f - delta.y, 0f);
+        AdjustX(delta);
         if (gyroEnabled)
         {
             CameraRotationHandler();
@@ -63,21 +63,21 @@ public class ShotGyroController : MonoBehaviour
     /// </summary>
     private Vector3 LowPassFilterAccelerometer()
     {
-        bool flag = false;
+        bool towardLevel = false;
         Vector3 amplifyAccelerometer = GetAmplifyAccelerometer();
         // When the new reading is smaller in size than the filtered value on the same side, the
         // device is tilting back toward level, so the yaw step is zeroed below. Only tilting
         // further away turns the view.
         if ((amplifyAccelerometer.x > 0f && lowPassValue.x > 0f && lowPassValue.x > amplifyAccelerometer.x) || (amplifyAccelerometer.x < 0f && lowPassValue.x < 0f && lowPassValue.x < amplifyAccelerometer.x))
         {
-            flag = true;
+            towardLevel = true;
         }
-        Vector3 vector = Vector3.Lerp(lowPassValue, amplifyAccelerometer, LowPassFilterFactor);
-        Vector3 vector2 = vector - lowPassValue;
-        lowPassValue = vector;
+        Vector3 filtered = Vector3.Lerp(lowPassValue, amplifyAccelerometer, LowPassFilterFactor);
+        Vector3 step = filtered - lowPassValue;
+        lowPassValue = filtered;
         // The sign of the pitch step flips with the filtered z, so pitch follows the same
         // direction whether the screen faces up or down.
-        return new Vector3((!(vector.z > 0f)) ? (0f - vector2.y) : vector2.y, flag ? 0f : (0f - vector2.x), 0f);
+        return new Vector3((!(filtered.z > 0f)) ? (0f - step.y) : step.y, towardLevel ? 0f : (0f - step.x), 0f);
     }
 
     /// <summary>
