@@ -86,7 +86,6 @@ public class ShotGyroController : MonoBehaviour
     /// </summary>
     private void AdjustX(Vector3 eulerAngles)
     {
-        Vector3 vector = eulerAngles;
         Transform transform = null;
         Vector3 eulerAngles2 = Vector3.zero;
         for (int i = 0; i < base.transform.childCount; i++)
@@ -103,27 +102,23 @@ public class ShotGyroController : MonoBehaviour
                 RectTransform component = child.GetComponent<RectTransform>();
                 if (!MonoSingleton<AppManager>.Instance.DeviceSupportsGyroscope)
                 {
-                    component.eulerAngles += new Vector3(vector.x, 0f, 0f);
+                    component.eulerAngles += new Vector3(eulerAngles.x, 0f, 0f);
                     component.eulerAngles = LimitAngle(component.eulerAngles);
                 }
                 else
                 {
-                    Vector3 vector2 = LimitAngle(eulerAngles);
-                    Quaternion rotation = Quaternion.Euler(new Vector3(vector2.x, 0f, 0f));
-                    component.rotation = rotation;
+                    component.rotation = Quaternion.Euler(new Vector3(LimitAngle(eulerAngles).x, 0f, 0f));
                 }
                 continue;
             }
             if (!MonoSingleton<AppManager>.Instance.DeviceSupportsGyroscope)
             {
-                child.eulerAngles += new Vector3(vector.x, 0f, 0f);
+                child.eulerAngles += new Vector3(eulerAngles.x, 0f, 0f);
                 child.eulerAngles = LimitAngle(child.eulerAngles);
             }
             else
             {
-                Vector3 vector3 = LimitAngle(eulerAngles);
-                Quaternion rotation2 = Quaternion.Euler(new Vector3(vector3.x, 0f, 0f));
-                child.rotation = rotation2;
+                child.rotation = Quaternion.Euler(new Vector3(LimitAngle(eulerAngles).x, 0f, 0f));
             }
             // Records the pitch of the last non-canvas child, which picks the animation frame
             // below. If no such child exists it stays zero and gives frame 10.
@@ -147,12 +142,10 @@ public class ShotGyroController : MonoBehaviour
         // mode adds yaw without limit, and gyro mode sets it outright.
         if (!MonoSingleton<AppManager>.Instance.DeviceSupportsGyroscope)
         {
-            base.transform.eulerAngles += new Vector3(0f, vector.y, 0f);
+            base.transform.eulerAngles += new Vector3(0f, eulerAngles.y, 0f);
             return;
         }
-        Vector3 vector4 = LimitAngle(eulerAngles);
-        Quaternion rotation3 = Quaternion.Euler(new Vector3(0f, vector4.y, 0f));
-        base.transform.rotation = rotation3;
+        base.transform.rotation = Quaternion.Euler(new Vector3(0f, LimitAngle(eulerAngles).y, 0f));
     }
 
     /// <summary>
