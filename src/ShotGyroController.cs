@@ -86,28 +86,28 @@ public class ShotGyroController : MonoBehaviour
     /// </summary>
     private void AdjustX(Vector3 eulerAngles)
     {
-        Transform transform = null;
-        Vector3 eulerAngles2 = Vector3.zero;
+        Transform model = null;
+        Vector3 childAngles = Vector3.zero;
         for (int i = 0; i < base.transform.childCount; i++)
         {
             Transform child = base.transform.GetChild(i);
             // The player model is skipped so that only the canvas and the other children pitch.
             if (child.name.Contains("ShotPlayerModel"))
             {
-                transform = child;
+                model = child;
                 continue;
             }
             if (base.transform.GetChild(i).name.Contains("Canvas"))
             {
-                RectTransform component = child.GetComponent<RectTransform>();
+                RectTransform canvas = child.GetComponent<RectTransform>();
                 if (!MonoSingleton<AppManager>.Instance.DeviceSupportsGyroscope)
                 {
-                    component.eulerAngles += new Vector3(eulerAngles.x, 0f, 0f);
-                    component.eulerAngles = LimitAngle(component.eulerAngles);
+                    canvas.eulerAngles += new Vector3(eulerAngles.x, 0f, 0f);
+                    canvas.eulerAngles = LimitAngle(canvas.eulerAngles);
                 }
                 else
                 {
-                    component.rotation = Quaternion.Euler(new Vector3(LimitAngle(eulerAngles).x, 0f, 0f));
+                    canvas.rotation = Quaternion.Euler(new Vector3(LimitAngle(eulerAngles).x, 0f, 0f));
                 }
                 continue;
             }
@@ -122,22 +122,22 @@ public class ShotGyroController : MonoBehaviour
             }
             // Records the pitch of the last non-canvas child, which picks the animation frame
             // below. If no such child exists it stays zero and gives frame 10.
-            eulerAngles2 = child.eulerAngles;
+            childAngles = child.eulerAngles;
         }
         // Frame index from pitch. Down 0 to 45 degrees maps 10 to 0; for example 22.5 gives 5. Up
         // 295 to 360 maps about 20 to 10; for example 327.5 gives 15.
-        int num = 1;
-        if (eulerAngles2.x >= 0f && eulerAngles2.x <= DownAngle)
+        int frame = 1;
+        if (childAngles.x >= 0f && childAngles.x <= DownAngle)
         {
-            num = (int)((DownAngle - eulerAngles2.x) * 10f / DownAngle);
-            Debug.Log("Down Angle:::" + eulerAngles2.x + ":::" + num);
+            frame = (int)((DownAngle - childAngles.x) * 10f / DownAngle);
+            Debug.Log("Down Angle:::" + childAngles.x + ":::" + frame);
         }
-        else if (eulerAngles2.x >= 360f - UpAngle && eulerAngles2.x < 360f)
+        else if (childAngles.x >= 360f - UpAngle && childAngles.x < 360f)
         {
-            num = 10 + (int)((360f - eulerAngles2.x) * 10f / UpAngle);
-            Debug.Log("Up Angle:::" + eulerAngles2.x + ":::" + num);
+            frame = 10 + (int)((360f - childAngles.x) * 10f / UpAngle);
+            Debug.Log("Up Angle:::" + childAngles.x + ":::" + frame);
         }
-        GetComponent<ShotPlayerController>().CallCmdPlayFrame(num);
+        GetComponent<ShotPlayerController>().CallCmdPlayFrame(frame);
         // Yaw goes on the root while pitch goes on the children, so the two axes never mix. Tilt
         // mode adds yaw without limit, and gyro mode sets it outright.
         if (!MonoSingleton<AppManager>.Instance.DeviceSupportsGyroscope)
