@@ -154,16 +154,16 @@ public class ShotGyroController : MonoBehaviour
     /// </summary>
     private Vector3 LimitAngle(Vector3 eulerAngles)
     {
-        Vector3 vector = eulerAngles;
-        if (vector.x < 360f - UpAngle && vector.x > 180f)
+        Vector3 limited = eulerAngles;
+        if (limited.x < 360f - UpAngle && limited.x > 180f)
         {
-            vector.x = 360f - UpAngle;
+            limited.x = 360f - UpAngle;
         }
-        else if (vector.x > DownAngle && vector.x < 180f)
+        else if (limited.x > DownAngle && limited.x < 180f)
         {
-            vector.x = DownAngle;
+            limited.x = DownAngle;
         }
-        return new Vector3(vector.x, vector.y, 0f);
+        return new Vector3(limited.x, limited.y, 0f);
     }
 
     public void PlayFrame(Animator anim, float frame)
@@ -202,8 +202,8 @@ public class ShotGyroController : MonoBehaviour
 
     private void Init()
     {
-        Quaternion quaternion = cameraBase * (ConvertRotation(referanceRotation * Input.gyro.attitude) * GetRotFix());
-        base.transform.eulerAngles = new Vector3(quaternion.eulerAngles.x, quaternion.eulerAngles.y, 0f);
+        Quaternion rotation = cameraBase * (ConvertRotation(referanceRotation * Input.gyro.attitude) * GetRotFix());
+        base.transform.eulerAngles = new Vector3(rotation.eulerAngles.x, rotation.eulerAngles.y, 0f);
         _camera = Camera.main.transform;
         // Requires an active object named SceneRoot and a main camera; Find returns null
         // otherwise, and the next access throws.
@@ -217,15 +217,15 @@ public class ShotGyroController : MonoBehaviour
         {
             // Only the heading is calibrated: z is removed so the start yaw becomes the reference.
             // A zero vector falls back to identity to avoid an undefined FromToRotation.
-            Vector3 vector = Input.gyro.attitude * -Vector3.forward;
-            vector.z = 0f;
-            if (vector == Vector3.zero)
+            Vector3 facing = Input.gyro.attitude * -Vector3.forward;
+            facing.z = 0f;
+            if (facing == Vector3.zero)
             {
                 calibration = Quaternion.identity;
             }
             else
             {
-                calibration = Quaternion.FromToRotation(baseOrientationRotationFix * Vector3.up, vector);
+                calibration = Quaternion.FromToRotation(baseOrientationRotationFix * Vector3.up, facing);
             }
         }
         else
@@ -287,16 +287,16 @@ public class ShotGyroController : MonoBehaviour
     /// </summary>
     private void MoveSceneWhenCameraRotate()
     {
-        float y = base.transform.eulerAngles.y - _cameraEulerAngleY;
-        _sceneRoot.RotateAround(base.transform.position, Vector3.up, y);
-        Vector3 vector = _sceneRoot.position * -1f;
+        float yawChange = base.transform.eulerAngles.y - _cameraEulerAngleY;
+        _sceneRoot.RotateAround(base.transform.position, Vector3.up, yawChange);
+        Vector3 shift = _sceneRoot.position * -1f;
         _sceneRoot.position = Vector3.zero;
-        Matrix4x4 matrix4x = default(Matrix4x4);
-        matrix4x.SetColumn(0, new Vector4(1f, 0f, 0f, 0f));
-        matrix4x.SetColumn(1, new Vector4(0f, 1f, 0f, 0f));
-        matrix4x.SetColumn(2, new Vector4(0f, 0f, 1f, 0f));
-        matrix4x.SetColumn(3, new Vector4(vector.x, vector.y, vector.z, 1f));
-        base.transform.position = matrix4x.MultiplyPoint(base.transform.position);
+        Matrix4x4 translation = default(Matrix4x4);
+        translation.SetColumn(0, new Vector4(1f, 0f, 0f, 0f));
+        translation.SetColumn(1, new Vector4(0f, 1f, 0f, 0f));
+        translation.SetColumn(2, new Vector4(0f, 0f, 1f, 0f));
+        translation.SetColumn(3, new Vector4(shift.x, shift.y, shift.z, 1f));
+        base.transform.position = translation.MultiplyPoint(base.transform.position);
         // Stores the yaw so the next call turns only by the change since this one.
         _cameraEulerAngleY = base.transform.eulerAngles.y;
     }
