@@ -81,7 +81,7 @@ public class ShotEnemySpawn : NetworkBehaviour
 
             }
             
-            this.IsKillAllEnemy();
+            this.CheckAllEnemyKilled();
             // Health broadcast and the all-dead check run at most once per HpTimeGap second, not
             // every frame.
             if(Time.time - hpTime >= HpTimeGap)
@@ -99,7 +99,7 @@ public class ShotEnemySpawn : NetworkBehaviour
         }
     }
 
-    private void IsKillAllEnemy()
+    private void CheckAllEnemyKilled()
     {
         // Zero means "not yet loaded"; a gate whose configured score is 0 is reloaded every frame
         // and can never end with a win or loss here.
