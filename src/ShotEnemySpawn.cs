@@ -202,7 +202,7 @@ public class ShotEnemySpawn : NetworkBehaviour
         for (int i = 0; i < monsters.Length; i++)
         {
             int monsterType = int.Parse(monsters[i]);
-            int pathType = int.Parse(paths[i]);
+            int pathId = int.Parse(paths[i]);
 
             // The monster id must be a ShotMonsterType value; its enum name is the prefab name
             // under Monsters/.
@@ -214,9 +214,9 @@ public class ShotEnemySpawn : NetworkBehaviour
 
             // Offset lies in a 0.2-radius circle shifted by -0.1 on both axes, e.g. (0.2, 0)
             // becomes (0.1, -0.1), so enemies on one path do not stack.
-            Vector2 radius = Random.insideUnitCircle*0.2f - 0.1f*Vector2.one;
+            Vector2 offset = Random.insideUnitCircle*0.2f - 0.1f*Vector2.one;
 
-            enemy.position = posList[pathType - 1] + new Vector3(radius.x, 0, radius.y);
+            enemy.position = posList[pathId - 1] + new Vector3(offset.x, 0, offset.y);
 
             NetworkServer.Spawn(enemy.gameObject);
         }
