@@ -85,7 +85,6 @@ public class ShotGame : ShotGameBase
 
     public ShotPlayerController GetPlayerByNetId(NetworkInstanceId netId)
     {
-        ShotPlayerController retPlayer = null;
         ShotPlayerController[] players = PlayerRoot.GetComponentsInChildren<ShotPlayerController>();
         for (int i = 0; i < players.Length; ++i)
         {
@@ -95,7 +94,7 @@ public class ShotGame : ShotGameBase
             }
         }
 
-        return retPlayer;
+        return null;
     }
 
 	protected override void OnStartGame()
