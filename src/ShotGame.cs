@@ -192,15 +192,15 @@ public class ShotGame : ShotGameBase
     public bool AllPlayerBeKilled()
     {
         ShotPlayerController[] players = PlayerRoot.GetComponentsInChildren<ShotPlayerController>();
-        int num = 0;
+        int deadCount = 0;
         for (int i = 0; i < players.Length; ++i) {
             if(players[i].GetComponent<ShotHealth>().IsDie)
             {
-                num++;
+                deadCount++;
             }
         }
         // True with no players at all, because 0 of 0 counts as everyone dead.
-        return players.Length == num;
+        return players.Length == deadCount;
     }
 
     public void ShowGameResult(bool isWin)
