@@ -8,7 +8,7 @@ public class ShotWeaponMgr : MonoBehaviour
 
 	private ShotIWeapon currWeapon;
 	private ShotWeaponData weaponData;
-	private ShotGateData data;
+	private ShotGateData gateData;
 
 	private int currWeaponIndex;
 
@@ -29,10 +29,10 @@ public class ShotWeaponMgr : MonoBehaviour
             UnityEngine.Object.Destroy(currWeaponGo);
         }
 
-		if (data == null)
+		if (gateData == null)
 		{
 			// The gate tables load once on the first AddWeapon, and CurrGate counts from 1.
-			data = MonoSingleton<ConfigManager>.Instance.ShotGateTable.Datas[Singleton<ShotModel>.Instance.CurrGate - 1];
+			gateData = MonoSingleton<ConfigManager>.Instance.ShotGateTable.Datas[Singleton<ShotModel>.Instance.CurrGate - 1];
 			weaponDatas = MonoSingleton<ConfigManager>.Instance.ShotWeaponTable.Datas;
 		}
 
