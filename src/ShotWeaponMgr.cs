@@ -90,10 +90,10 @@ public class ShotWeaponMgr : MonoBehaviour
 		}
 	}
 
-	public void CmdSwitch(NetworkInstanceId netId, int WeaponId)
+	public void CmdSwitch(NetworkInstanceId netId, int weaponIndex)
 	{
 		// The parameter is an index into the weapon table, not a weapon id.
-		currWeaponIndex = WeaponId;
+		currWeaponIndex = weaponIndex;
 
 		AddWeapon(netId);
 
