@@ -11,7 +11,7 @@ public class ShotPlayerGunBase : NetworkBehaviour, ShotIWeapon
 {
 	protected Transform gunPoint;
 
-	protected NetworkInstanceId netId;
+	protected NetworkInstanceId ownerNetId;
 
 	protected Animation anim;
 	protected ShotWeaponData data;
@@ -85,7 +85,7 @@ public class ShotPlayerGunBase : NetworkBehaviour, ShotIWeapon
 			return;
 		}
 
-		this.netId = netId;
+		ownerNetId = netId;
 
 		bullet--;
 		anim.Play("Attack");
@@ -181,7 +181,7 @@ public class ShotPlayerGunBase : NetworkBehaviour, ShotIWeapon
 
 		for (int i = 0; i < players.Length; ++i)
 		{
-			if (players[i].netId == netId)
+			if (players[i].netId == ownerNetId)
 			{
 				player = players[i];
 				break;
