@@ -88,7 +88,7 @@ public class ShotView : BaseView
     /// </summary>
     private void initData() {
         this.HpLabel.text = Singleton<ShotModel>.Instance.HpInfo;
-        this.ScoreLabel.text = GetUIInfo(92, Singleton<ShotModel>.Instance.CurrScore);
+        this.ScoreLabel.text = GetUIInfo((int)UIInfoID.ShotPlayerScore, Singleton<ShotModel>.Instance.CurrScore);
         // The cast to float avoids integer division; Hp 30 of MaxHp 100 gives 0.3 rather than 0.
         this.HpSlider.value = (float)Singleton<ShotModel>.Instance.Hp / Singleton<ShotModel>.Instance.MaxHp;
     }
@@ -137,11 +137,11 @@ public class ShotView : BaseView
     }
     private void OnSelfPlayerJoin(string netId)
     {
-        SelfPlayerLabel.text = GetUIInfo(59, netId);
+        SelfPlayerLabel.text = GetUIInfo((int)UIInfoID.PlayerNumber, netId);
     }
     private void OnMonsterBeKilled(int argus)
     {
-        this.ScoreLabel.text = GetUIInfo(92, Singleton<ShotModel>.Instance.CurrScore);
+        this.ScoreLabel.text = GetUIInfo((int)UIInfoID.ShotPlayerScore, Singleton<ShotModel>.Instance.CurrScore);
     }
     /// <summary>
     /// Rate is a 0..1 screen fraction; subtracting half the screen size centres it, so Rate (0.5,
