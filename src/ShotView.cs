@@ -308,26 +308,26 @@ public class ShotView : BaseView
                 PlayerList.repositionNow = true;
             }
         }
-        ShotPlayerHpInfo hpinfo2;
+        ShotPlayerHpInfo rowInfo;
         // Rows to remove are collected first and destroyed after the scan. Object.Destroy is
         // deferred to end of frame, so they leave the list first to be out of the Reposition below.
         List<ShotPlayerHpInfo> removeInfoList = new List<ShotPlayerHpInfo>();
-        bool contain1;
+        bool stillListed;
         for (int i = 0; i < PlayerList.transform.childCount; i++)
         {
-            contain1 = false;
-            hpinfo2 = PlayerList.transform.GetChild(i).GetComponent<ShotPlayerHpInfo>();
+            stillListed = false;
+            rowInfo = PlayerList.transform.GetChild(i).GetComponent<ShotPlayerHpInfo>();
             for (int j = 0; j < argus.Length; j++)
             {
-                if (hpinfo2.Data.NetId == argus[j].NetId)
+                if (rowInfo.Data.NetId == argus[j].NetId)
                 {
-                    contain1 = true;
+                    stillListed = true;
                     break;
                 }
             }
-            if (!contain1)
+            if (!stillListed)
             {
-                removeInfoList.Add(hpinfo2);
+                removeInfoList.Add(rowInfo);
             }
         }
         for (int i = 0; i < removeInfoList.Count; i++)
