@@ -215,10 +215,10 @@ public class ShotView : BaseView
         foreach (var key in data.Result.Keys)
         {
             NetworkBroadcastResult result = data.Result[key];
-            string str = ShotClientDiscovery.BytesToString(result.broadcastData);
-            string[] strs = str.Split(':');
-            Debug.Log("Game at #data string#" + str + "###" + result.serverAddress.Split(':')[3]);
-            if (strs.Length == 3 && strs[0] == "NetworkManager" && int.TryParse(strs[2], out _))
+            string payload = ShotClientDiscovery.BytesToString(result.broadcastData);
+            string[] fields = payload.Split(':');
+            Debug.Log("Game at #data string#" + payload + "###" + result.serverAddress.Split(':')[3]);
+            if (fields.Length == 3 && fields[0] == "NetworkManager" && int.TryParse(fields[2], out _))
             {
                 if (NetworkManager.singleton != null)
                 {
@@ -227,7 +227,7 @@ public class ShotView : BaseView
                     if (NetworkManager.singleton.client == null)
                     {
                         string networkAddress = result.serverAddress.Split(':')[3];
-                        int networkPort = Convert.ToInt32(strs[2]);
+                        int networkPort = Convert.ToInt32(fields[2]);
                         // The same address and port is listed only once, even though broadcasts
                         // repeat.
                         bool find = HasRoomInfo(networkAddress, networkPort);
@@ -248,7 +248,7 @@ public class ShotView : BaseView
                                 // Renumbers all rows from 1 after each insert so indices follow
                                 // grid order.
                                 SetRoomInfoIndex();
-                                Debug.Log("MyNetManager [" + strs[1] + "];[" + Convert.ToInt32(strs[2]) + "]");
+                                Debug.Log("MyNetManager [" + fields[1] + "];[" + Convert.ToInt32(fields[2]) + "]");
                             }
                         }
                     }
