@@ -230,8 +230,7 @@ public class ShotView : BaseView
                         int networkPort = Convert.ToInt32(fields[2]);
                         // The same address and port is listed only once, even though broadcasts
                         // repeat.
-                        bool find = HasRoomInfo(networkAddress, networkPort);
-                        if (!find)
+                        if (!HasRoomInfo(networkAddress, networkPort))
                         {
                             // Only ports from PORT1 inclusive to PORT2 exclusive are accepted as
                             // rooms.
