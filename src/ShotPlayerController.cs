@@ -186,8 +186,8 @@ public class ShotPlayerController : NetworkBehaviour
             return;
         }
         Singleton<ShotModel>.Instance.Hp = hp;
-        Vector3 p = cam.WorldToScreenPoint(from);
-        HitPlayerInfo info = new HitPlayerInfo { Rate = new Vector2(Mathf.Clamp01(p.x / Screen.width), Mathf.Clamp01(p.y / Screen.height)), Atk = atk, currentHealth = hp, netId = netId };
+        Vector3 screenPoint = cam.WorldToScreenPoint(from);
+        HitPlayerInfo info = new HitPlayerInfo { Rate = new Vector2(Mathf.Clamp01(screenPoint.x / Screen.width), Mathf.Clamp01(screenPoint.y / Screen.height)), Atk = atk, currentHealth = hp, netId = netId };
         Singleton<NotificationCenter_Val<HitPlayerInfo>>.Instance.ExecuteRegisteredFunc(NotifyType.PlayerBeHit, info);
     }
 
