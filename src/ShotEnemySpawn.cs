@@ -264,9 +264,7 @@ public class ShotEnemySpawn : NetworkBehaviour
 
     public override bool OnSerialize (NetworkWriter writer, bool forceAll)
     {
-        bool dirty = false;
-
-    return dirty;
+        return false;
     }
 
     public override void OnDeserialize (NetworkReader reader, bool initialState)
