@@ -81,7 +81,7 @@ public class ShotEnemySpawn : NetworkBehaviour
 
             }
             
-            this.IsKillAllEnemy();
+            this.CheckAllEnemyKilled();
             // Health broadcast and the all-dead check run at most once per HpTimeGap second, not
             // every frame.
             if(Time.time - hpTime >= HpTimeGap)
@@ -99,7 +99,7 @@ public class ShotEnemySpawn : NetworkBehaviour
         }
     }
 
-    private void IsKillAllEnemy()
+    private void CheckAllEnemyKilled()
     {
         // Zero means "not yet loaded"; a gate whose configured score is 0 is reloaded every frame
         // and can never end with a win or loss here.
@@ -202,7 +202,7 @@ public class ShotEnemySpawn : NetworkBehaviour
         for (int i = 0; i < monsters.Length; i++)
         {
             int monsterType = int.Parse(monsters[i]);
-            int pathType = int.Parse(paths[i]);
+            int pathId = int.Parse(paths[i]);
 
             // The monster id must be a ShotMonsterType value; its enum name is the prefab name
             // under Monsters/.
@@ -214,9 +214,9 @@ public class ShotEnemySpawn : NetworkBehaviour
 
             // Offset lies in a 0.2-radius circle shifted by -0.1 on both axes, e.g. (0.2, 0)
             // becomes (0.1, -0.1), so enemies on one path do not stack.
-            Vector2 radius = Random.insideUnitCircle*0.2f - 0.1f*Vector2.one;
+            Vector2 offset = Random.insideUnitCircle*0.2f - 0.1f*Vector2.one;
 
-            enemy.position = posList[pathType - 1] + new Vector3(radius.x, 0, radius.y);
+            enemy.position = posList[pathId - 1] + new Vector3(offset.x, 0, offset.y);
 
             NetworkServer.Spawn(enemy.gameObject);
         }
@@ -264,9 +264,7 @@ public class ShotEnemySpawn : NetworkBehaviour
 
     public override bool OnSerialize (NetworkWriter writer, bool forceAll)
     {
-        bool dirty = false;
-
-    return dirty;
+        return false;
     }
 
     public override void OnDeserialize (NetworkReader reader, bool initialState)

@@ -85,7 +85,6 @@ public class ShotGame : ShotGameBase
 
     public ShotPlayerController GetPlayerByNetId(NetworkInstanceId netId)
     {
-        ShotPlayerController retPlayer = null;
         ShotPlayerController[] players = PlayerRoot.GetComponentsInChildren<ShotPlayerController>();
         for (int i = 0; i < players.Length; ++i)
         {
@@ -95,7 +94,7 @@ public class ShotGame : ShotGameBase
             }
         }
 
-        return retPlayer;
+        return null;
     }
 
 	protected override void OnStartGame()
@@ -193,15 +192,15 @@ public class ShotGame : ShotGameBase
     public bool AllPlayerBeKilled()
     {
         ShotPlayerController[] players = PlayerRoot.GetComponentsInChildren<ShotPlayerController>();
-        int num = 0;
+        int deadCount = 0;
         for (int i = 0; i < players.Length; ++i) {
             if(players[i].GetComponent<ShotHealth>().IsDie)
             {
-                num++;
+                deadCount++;
             }
         }
         // True with no players at all, because 0 of 0 counts as everyone dead.
-        return players.Length == num;
+        return players.Length == deadCount;
     }
 
     public void ShowGameResult(bool isWin)

@@ -39,14 +39,14 @@ public class ShotGyroController : MonoBehaviour
     {
         // With a gyroscope this stays zero, so the tilt step adds nothing and
         // CameraRotationHandler sets the absolute rotation instead.
-        Vector3 zero = Vector3.zero;
+        Vector3 delta = Vector3.zero;
         if (!MonoSingleton<AppManager>.Instance.DeviceSupportsGyroscope)
         {
-            zero = LowPassFilterAccelerometer();
+            delta = LowPassFilterAccelerometer();
         }
         // The y delta is negated before AdjustX uses it as the yaw step.
-        zero = new Vector3(zero.x, 0f - zero.y, 0f);
-        AdjustX(zero);
+        delta = new Vector3(delta.x, 0f - delta.y, 0f);
+        AdjustX(delta);
         if (gyroEnabled)
         {
             CameraRotationHandler();
@@ -63,21 +63,21 @@ public class ShotGyroController : MonoBehaviour
     /// </summary>
     private Vector3 LowPassFilterAccelerometer()
     {
-        bool flag = false;
+        bool towardLevel = false;
         Vector3 amplifyAccelerometer = GetAmplifyAccelerometer();
         // When the new reading is smaller in size than the filtered value on the same side, the
         // device is tilting back toward level, so the yaw step is zeroed below. Only tilting
         // further away turns the view.
         if ((amplifyAccelerometer.x > 0f && lowPassValue.x > 0f && lowPassValue.x > amplifyAccelerometer.x) || (amplifyAccelerometer.x < 0f && lowPassValue.x < 0f && lowPassValue.x < amplifyAccelerometer.x))
         {
-            flag = true;
+            towardLevel = true;
         }
-        Vector3 vector = Vector3.Lerp(lowPassValue, amplifyAccelerometer, LowPassFilterFactor);
-        Vector3 vector2 = vector - lowPassValue;
-        lowPassValue = vector;
+        Vector3 filtered = Vector3.Lerp(lowPassValue, amplifyAccelerometer, LowPassFilterFactor);
+        Vector3 step = filtered - lowPassValue;
+        lowPassValue = filtered;
         // The sign of the pitch step flips with the filtered z, so pitch follows the same
         // direction whether the screen faces up or down.
-        return new Vector3((!(vector.z > 0f)) ? (0f - vector2.y) : vector2.y, flag ? 0f : (0f - vector2.x), 0f);
+        return new Vector3((!(filtered.z > 0f)) ? (0f - step.y) : step.y, towardLevel ? 0f : (0f - step.x), 0f);
     }
 
     /// <summary>
@@ -86,73 +86,66 @@ public class ShotGyroController : MonoBehaviour
     /// </summary>
     private void AdjustX(Vector3 eulerAngles)
     {
-        Vector3 vector = eulerAngles;
-        Transform transform = null;
-        Vector3 eulerAngles2 = Vector3.zero;
+        Transform model = null;
+        Vector3 childAngles = Vector3.zero;
         for (int i = 0; i < base.transform.childCount; i++)
         {
             Transform child = base.transform.GetChild(i);
             // The player model is skipped so that only the canvas and the other children pitch.
             if (child.name.Contains("ShotPlayerModel"))
             {
-                transform = child;
+                model = child;
                 continue;
             }
             if (base.transform.GetChild(i).name.Contains("Canvas"))
             {
-                RectTransform component = child.GetComponent<RectTransform>();
+                RectTransform canvas = child.GetComponent<RectTransform>();
                 if (!MonoSingleton<AppManager>.Instance.DeviceSupportsGyroscope)
                 {
-                    component.eulerAngles += new Vector3(vector.x, 0f, 0f);
-                    component.eulerAngles = LimitAngle(component.eulerAngles);
+                    canvas.eulerAngles += new Vector3(eulerAngles.x, 0f, 0f);
+                    canvas.eulerAngles = LimitAngle(canvas.eulerAngles);
                 }
                 else
                 {
-                    Vector3 vector2 = LimitAngle(eulerAngles);
-                    Quaternion rotation = Quaternion.Euler(new Vector3(vector2.x, 0f, 0f));
-                    component.rotation = rotation;
+                    canvas.rotation = Quaternion.Euler(new Vector3(LimitAngle(eulerAngles).x, 0f, 0f));
                 }
                 continue;
             }
             if (!MonoSingleton<AppManager>.Instance.DeviceSupportsGyroscope)
             {
-                child.eulerAngles += new Vector3(vector.x, 0f, 0f);
+                child.eulerAngles += new Vector3(eulerAngles.x, 0f, 0f);
                 child.eulerAngles = LimitAngle(child.eulerAngles);
             }
             else
             {
-                Vector3 vector3 = LimitAngle(eulerAngles);
-                Quaternion rotation2 = Quaternion.Euler(new Vector3(vector3.x, 0f, 0f));
-                child.rotation = rotation2;
+                child.rotation = Quaternion.Euler(new Vector3(LimitAngle(eulerAngles).x, 0f, 0f));
             }
             // Records the pitch of the last non-canvas child, which picks the animation frame
             // below. If no such child exists it stays zero and gives frame 10.
-            eulerAngles2 = child.eulerAngles;
+            childAngles = child.eulerAngles;
         }
         // Frame index from pitch. Down 0 to 45 degrees maps 10 to 0; for example 22.5 gives 5. Up
         // 295 to 360 maps about 20 to 10; for example 327.5 gives 15.
-        int num = 1;
-        if (eulerAngles2.x >= 0f && eulerAngles2.x <= DownAngle)
+        int frame = 1;
+        if (childAngles.x >= 0f && childAngles.x <= DownAngle)
         {
-            num = (int)((DownAngle - eulerAngles2.x) * 10f / DownAngle);
-            Debug.Log("Down Angle:::" + eulerAngles2.x + ":::" + num);
+            frame = (int)((DownAngle - childAngles.x) * 10f / DownAngle);
+            Debug.Log("Down Angle:::" + childAngles.x + ":::" + frame);
         }
-        else if (eulerAngles2.x >= 360f - UpAngle && eulerAngles2.x < 360f)
+        else if (childAngles.x >= 360f - UpAngle && childAngles.x < 360f)
         {
-            num = 10 + (int)((360f - eulerAngles2.x) * 10f / UpAngle);
-            Debug.Log("Up Angle:::" + eulerAngles2.x + ":::" + num);
+            frame = 10 + (int)((360f - childAngles.x) * 10f / UpAngle);
+            Debug.Log("Up Angle:::" + childAngles.x + ":::" + frame);
         }
-        GetComponent<ShotPlayerController>().CallCmdPlayFrame(num);
+        GetComponent<ShotPlayerController>().CallCmdPlayFrame(frame);
         // Yaw goes on the root while pitch goes on the children, so the two axes never mix. Tilt
         // mode adds yaw without limit, and gyro mode sets it outright.
         if (!MonoSingleton<AppManager>.Instance.DeviceSupportsGyroscope)
         {
-            base.transform.eulerAngles += new Vector3(0f, vector.y, 0f);
+            base.transform.eulerAngles += new Vector3(0f, eulerAngles.y, 0f);
             return;
         }
-        Vector3 vector4 = LimitAngle(eulerAngles);
-        Quaternion rotation3 = Quaternion.Euler(new Vector3(0f, vector4.y, 0f));
-        base.transform.rotation = rotation3;
+        base.transform.rotation = Quaternion.Euler(new Vector3(0f, LimitAngle(eulerAngles).y, 0f));
     }
 
     /// <summary>
@@ -161,16 +154,16 @@ public class ShotGyroController : MonoBehaviour
     /// </summary>
     private Vector3 LimitAngle(Vector3 eulerAngles)
     {
-        Vector3 vector = eulerAngles;
-        if (vector.x < 360f - UpAngle && vector.x > 180f)
+        Vector3 limited = eulerAngles;
+        if (limited.x < 360f - UpAngle && limited.x > 180f)
         {
-            vector.x = 360f - UpAngle;
+            limited.x = 360f - UpAngle;
         }
-        else if (vector.x > DownAngle && vector.x < 180f)
+        else if (limited.x > DownAngle && limited.x < 180f)
         {
-            vector.x = DownAngle;
+            limited.x = DownAngle;
         }
-        return new Vector3(vector.x, vector.y, 0f);
+        return new Vector3(limited.x, limited.y, 0f);
     }
 
     public void PlayFrame(Animator anim, float frame)
@@ -209,8 +202,8 @@ public class ShotGyroController : MonoBehaviour
 
     private void Init()
     {
-        Quaternion quaternion = cameraBase * (ConvertRotation(referanceRotation * Input.gyro.attitude) * GetRotFix());
-        base.transform.eulerAngles = new Vector3(quaternion.eulerAngles.x, quaternion.eulerAngles.y, 0f);
+        Quaternion rotation = cameraBase * (ConvertRotation(referanceRotation * Input.gyro.attitude) * GetRotFix());
+        base.transform.eulerAngles = new Vector3(rotation.eulerAngles.x, rotation.eulerAngles.y, 0f);
         _camera = Camera.main.transform;
         // Requires an active object named SceneRoot and a main camera; Find returns null
         // otherwise, and the next access throws.
@@ -224,15 +217,15 @@ public class ShotGyroController : MonoBehaviour
         {
             // Only the heading is calibrated: z is removed so the start yaw becomes the reference.
             // A zero vector falls back to identity to avoid an undefined FromToRotation.
-            Vector3 vector = Input.gyro.attitude * -Vector3.forward;
-            vector.z = 0f;
-            if (vector == Vector3.zero)
+            Vector3 facing = Input.gyro.attitude * -Vector3.forward;
+            facing.z = 0f;
+            if (facing == Vector3.zero)
             {
                 calibration = Quaternion.identity;
             }
             else
             {
-                calibration = Quaternion.FromToRotation(baseOrientationRotationFix * Vector3.up, vector);
+                calibration = Quaternion.FromToRotation(baseOrientationRotationFix * Vector3.up, facing);
             }
         }
         else
@@ -294,16 +287,16 @@ public class ShotGyroController : MonoBehaviour
     /// </summary>
     private void MoveSceneWhenCameraRotate()
     {
-        float y = base.transform.eulerAngles.y - _cameraEulerAngleY;
-        _sceneRoot.RotateAround(base.transform.position, Vector3.up, y);
-        Vector3 vector = _sceneRoot.position * -1f;
+        float yawChange = base.transform.eulerAngles.y - _cameraEulerAngleY;
+        _sceneRoot.RotateAround(base.transform.position, Vector3.up, yawChange);
+        Vector3 shift = _sceneRoot.position * -1f;
         _sceneRoot.position = Vector3.zero;
-        Matrix4x4 matrix4x = default(Matrix4x4);
-        matrix4x.SetColumn(0, new Vector4(1f, 0f, 0f, 0f));
-        matrix4x.SetColumn(1, new Vector4(0f, 1f, 0f, 0f));
-        matrix4x.SetColumn(2, new Vector4(0f, 0f, 1f, 0f));
-        matrix4x.SetColumn(3, new Vector4(vector.x, vector.y, vector.z, 1f));
-        base.transform.position = matrix4x.MultiplyPoint(base.transform.position);
+        Matrix4x4 translation = default(Matrix4x4);
+        translation.SetColumn(0, new Vector4(1f, 0f, 0f, 0f));
+        translation.SetColumn(1, new Vector4(0f, 1f, 0f, 0f));
+        translation.SetColumn(2, new Vector4(0f, 0f, 1f, 0f));
+        translation.SetColumn(3, new Vector4(shift.x, shift.y, shift.z, 1f));
+        base.transform.position = translation.MultiplyPoint(base.transform.position);
         // Stores the yaw so the next call turns only by the change since this one.
         _cameraEulerAngleY = base.transform.eulerAngles.y;
     }

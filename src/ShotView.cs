@@ -88,7 +88,7 @@ public class ShotView : BaseView
     /// </summary>
     private void initData() {
         this.HpLabel.text = Singleton<ShotModel>.Instance.HpInfo;
-        this.ScoreLabel.text = GetUIInfo(92, Singleton<ShotModel>.Instance.CurrScore);
+        this.ScoreLabel.text = GetUIInfo((int)UIInfoID.ShotPlayerScore, Singleton<ShotModel>.Instance.CurrScore);
         // The cast to float avoids integer division; Hp 30 of MaxHp 100 gives 0.3 rather than 0.
         this.HpSlider.value = (float)Singleton<ShotModel>.Instance.Hp / Singleton<ShotModel>.Instance.MaxHp;
     }
@@ -137,11 +137,11 @@ public class ShotView : BaseView
     }
     private void OnSelfPlayerJoin(string netId)
     {
-        SelfPlayerLabel.text = GetUIInfo(59, netId);
+        SelfPlayerLabel.text = GetUIInfo((int)UIInfoID.PlayerNumber, netId);
     }
     private void OnMonsterBeKilled(int argus)
     {
-        this.ScoreLabel.text = GetUIInfo(92, Singleton<ShotModel>.Instance.CurrScore);
+        this.ScoreLabel.text = GetUIInfo((int)UIInfoID.ShotPlayerScore, Singleton<ShotModel>.Instance.CurrScore);
     }
     /// <summary>
     /// Rate is a 0..1 screen fraction; subtracting half the screen size centres it, so Rate (0.5,
@@ -215,10 +215,10 @@ public class ShotView : BaseView
         foreach (var key in data.Result.Keys)
         {
             NetworkBroadcastResult result = data.Result[key];
-            string str = ShotClientDiscovery.BytesToString(result.broadcastData);
-            string[] strs = str.Split(':');
-            Debug.Log("Game at #data string#" + str + "###" + result.serverAddress.Split(':')[3]);
-            if (strs.Length == 3 && strs[0] == "NetworkManager" && int.TryParse(strs[2], out _))
+            string payload = ShotClientDiscovery.BytesToString(result.broadcastData);
+            string[] fields = payload.Split(':');
+            Debug.Log("Game at #data string#" + payload + "###" + result.serverAddress.Split(':')[3]);
+            if (fields.Length == 3 && fields[0] == "NetworkManager" && int.TryParse(fields[2], out _))
             {
                 if (NetworkManager.singleton != null)
                 {
@@ -227,11 +227,10 @@ public class ShotView : BaseView
                     if (NetworkManager.singleton.client == null)
                     {
                         string networkAddress = result.serverAddress.Split(':')[3];
-                        int networkPort = Convert.ToInt32(strs[2]);
+                        int networkPort = Convert.ToInt32(fields[2]);
                         // The same address and port is listed only once, even though broadcasts
                         // repeat.
-                        bool find = HasRoomInfo(networkAddress, networkPort);
-                        if (!find)
+                        if (!HasRoomInfo(networkAddress, networkPort))
                         {
                             // Only ports from PORT1 inclusive to PORT2 exclusive are accepted as
                             // rooms.
@@ -248,7 +247,7 @@ public class ShotView : BaseView
                                 // Renumbers all rows from 1 after each insert so indices follow
                                 // grid order.
                                 SetRoomInfoIndex();
-                                Debug.Log("MyNetManager [" + strs[1] + "];[" + Convert.ToInt32(strs[2]) + "]");
+                                Debug.Log("MyNetManager [" + fields[1] + "];[" + Convert.ToInt32(fields[2]) + "]");
                             }
                         }
                     }
@@ -308,26 +307,26 @@ public class ShotView : BaseView
                 PlayerList.repositionNow = true;
             }
         }
-        ShotPlayerHpInfo hpinfo2;
+        ShotPlayerHpInfo rowInfo;
         // Rows to remove are collected first and destroyed after the scan. Object.Destroy is
         // deferred to end of frame, so they leave the list first to be out of the Reposition below.
         List<ShotPlayerHpInfo> removeInfoList = new List<ShotPlayerHpInfo>();
-        bool contain1;
+        bool stillListed;
         for (int i = 0; i < PlayerList.transform.childCount; i++)
         {
-            contain1 = false;
-            hpinfo2 = PlayerList.transform.GetChild(i).GetComponent<ShotPlayerHpInfo>();
+            stillListed = false;
+            rowInfo = PlayerList.transform.GetChild(i).GetComponent<ShotPlayerHpInfo>();
             for (int j = 0; j < argus.Length; j++)
             {
-                if (hpinfo2.Data.NetId == argus[j].NetId)
+                if (rowInfo.Data.NetId == argus[j].NetId)
                 {
-                    contain1 = true;
+                    stillListed = true;
                     break;
                 }
             }
-            if (!contain1)
+            if (!stillListed)
             {
-                removeInfoList.Add(hpinfo2);
+                removeInfoList.Add(rowInfo);
             }
         }
         for (int i = 0; i < removeInfoList.Count; i++)

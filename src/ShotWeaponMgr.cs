@@ -8,7 +8,7 @@ public class ShotWeaponMgr : MonoBehaviour
 
 	private ShotIWeapon currWeapon;
 	private ShotWeaponData weaponData;
-	private ShotGateData data;
+	private ShotGateData gateData;
 
 	private int currWeaponIndex;
 
@@ -29,10 +29,10 @@ public class ShotWeaponMgr : MonoBehaviour
             UnityEngine.Object.Destroy(currWeaponGo);
         }
 
-		if (data == null)
+		if (gateData == null)
 		{
 			// The gate tables load once on the first AddWeapon, and CurrGate counts from 1.
-			data = MonoSingleton<ConfigManager>.Instance.ShotGateTable.Datas[Singleton<ShotModel>.Instance.CurrGate - 1];
+			gateData = MonoSingleton<ConfigManager>.Instance.ShotGateTable.Datas[Singleton<ShotModel>.Instance.CurrGate - 1];
 			weaponDatas = MonoSingleton<ConfigManager>.Instance.ShotWeaponTable.Datas;
 		}
 
@@ -90,10 +90,10 @@ public class ShotWeaponMgr : MonoBehaviour
 		}
 	}
 
-	public void CmdSwitch(NetworkInstanceId netId, int WeaponId)
+	public void CmdSwitch(NetworkInstanceId netId, int weaponIndex)
 	{
 		// The parameter is an index into the weapon table, not a weapon id.
-		currWeaponIndex = WeaponId;
+		currWeaponIndex = weaponIndex;
 
 		AddWeapon(netId);
 
