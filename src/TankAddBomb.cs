@@ -7,7 +7,7 @@ public class TankAddBomb : TankPropBase
 	{
 		base.Execute();
 		// The item with id 2002 gives the shell amount; the component removes itself once applied.
-		data = MonoSingleton<ConfigManager>.Instance.TankGoodsTable.GetDataById(2002);
+		data = MonoSingleton<ConfigManager>.Instance.TankGoodsTable.GetDataById((int)ETankProp.Paodan);
 		Singleton<TankModel>.Instance.BombBullet += data.Bomb;
 		UnityEngine.Object.Destroy(this);
 	}

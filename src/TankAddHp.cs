@@ -8,7 +8,7 @@ public class TankAddHp : TankPropBase
 		base.Execute();
 		TankHealth component = GetComponent<TankHealth>();
 		// The item with id 2001 gives the heal amount; the object needs a TankHealth component.
-		data = MonoSingleton<ConfigManager>.Instance.TankGoodsTable.GetDataById(2001);
+		data = MonoSingleton<ConfigManager>.Instance.TankGoodsTable.GetDataById((int)ETankProp.Banshou);
 		Debug.Log("TankAddHp" + data.Hp);
 		component.AddHp(data.Hp);
 		UnityEngine.Object.Destroy(this);

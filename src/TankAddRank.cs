@@ -9,7 +9,7 @@ public class TankAddRank : TankPropBase
 	{
 		base.Execute();
 		TankPlayerController component = GetComponent<TankPlayerController>();
-		data = MonoSingleton<ConfigManager>.Instance.TankGoodsTable.GetDataById(2003);
+		data = MonoSingleton<ConfigManager>.Instance.TankGoodsTable.GetDataById((int)ETankProp.Junxian);
 		// The item with id 2003 adds to the rank, which is written through the networked property.
 		component.NetworkcurrRank = component.currRank + data.Rank;
 		UnityEngine.Object.Destroy(this);
