@@ -184,7 +184,7 @@ public class TankGame : TankGameBase
         // Weapon ids start at 1001; once the next id passes the last entry in WeaponDatas it wraps
         // to the first configured weapon.
         int weaponId = Player.WeaponId + 1;
-        if (weaponId - 1001 >= Player.TankWeaponMgr.WeaponDatas.Length)
+        if (weaponId - (int)ETankWeaponType.Cannon >= Player.TankWeaponMgr.WeaponDatas.Length)
         {
             Player.WeaponId = MonoSingleton<ConfigManager>.Instance.TankWeaponTable.Datas[0].WeaponId;
         }

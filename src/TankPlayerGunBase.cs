@@ -125,7 +125,7 @@ public abstract class TankPlayerGunBase : MonoBehaviour,TankIWeapon
         direction = ray.direction;
         Debug.DrawLine(player.cam.transform.position, endPos);
         string effName = string.Empty;
-        if(data.WeaponId == 1001)
+        if(data.WeaponId == (int)ETankWeaponType.Cannon)
         {
             effName = "Eff_tank_huohua";
         }

@@ -26,11 +26,11 @@ public class TankWeaponMgr : MonoBehaviour
             weaponDatas = MonoSingleton<ConfigManager>.Instance.TankWeaponTable.Datas;
         }
         // The weapon index is treated as an id starting at 1001, so 1001 maps to table row 0.
-        WeaponId = weaponDatas[currWeaponIndex - 1001].WeaponId;
+        WeaponId = weaponDatas[currWeaponIndex - (int)ETankWeaponType.Cannon].WeaponId;
 
         // Id 1001 uses the cannon object and every other id uses the machine gun. The objects are
         // reused, not instantiated.
-        currWeaponGo = WeaponId == 1001 ? WeaponGo1 : WeaponGo2;
+        currWeaponGo = WeaponId == (int)ETankWeaponType.Cannon ? WeaponGo1 : WeaponGo2;
         currWeapon = currWeaponGo.GetComponent<TankIWeapon>();
         weaponData = MonoSingleton<ConfigManager>.Instance.TankWeaponTable.DataByType(WeaponId);
         currWeapon.InitData(weaponData,netId);
