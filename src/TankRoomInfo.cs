@@ -29,7 +29,7 @@ public class TankRoomInfo : MonoBehaviour
     }
     public void SetIndex(int index)
     {
-        RoomLabel.text = MultiLangHelper.GetUIInfo(62, index);
+        RoomLabel.text = MultiLangHelper.GetUIInfo(UIInfoID.RoomNum, index);
     }
     public bool Compare(string networkAddress, int networkPort)
     {
