@@ -33,7 +33,7 @@ public class TankGame : TankGameBase
     private bool isBroading;
     private float broadingTime;
     public ETankGroup Group;
-    private bool isTanking;
+    private bool isShooting;
     /// <summary>
     /// 玩家数据,netid:player
     /// </summary>
@@ -511,17 +511,17 @@ public class TankGame : TankGameBase
     {
         if (!isStart) return;
         Player.CmdFire();
-        isTanking = true;
+        isShooting = true;
     }
 
     /// <summary>
-    /// Clearing isTanking ends the repeat fire that Update keeps up while the trigger is held.
+    /// Clearing isShooting ends the repeat fire that Update keeps up while the trigger is held.
     /// </summary>
     protected override void CmdStopFire()
     {
         Player.CmdStopFire();
         
-        isTanking = false;
+        isShooting = false;
     }
 
     void Update()
@@ -540,7 +540,7 @@ public class TankGame : TankGameBase
                 }
             }
 
-            if (isTanking)
+            if (isShooting)
             {
                 // Fires again every frame while the trigger is held; Player.CmdFire is called each
                 // frame.

@@ -74,9 +74,9 @@ public class TankPlayerGun1001 : TankPlayerGunBase
         SoundManager.Instance.PlayAudioEffect("Tank_add_pao", 1f);
     }
 
-    protected override void Tank()
+    protected override void Shot()
     {
-        base.Tank();
+        base.Shot();
         player.CallCmdCreateBullet(data,endPos, gunPoint.position);
         player.ShakeOnAtk();
         player.ShakeCamera(1, 0.1f);

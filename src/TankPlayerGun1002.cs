@@ -120,9 +120,9 @@ public class TankPlayerGun1002 : TankPlayerGunBase
             return;
         ResetZhunxin();
     }
-    protected override void Tank()
+    protected override void Shot()
     {
-        base.Tank();
+        base.Shot();
         player.CallCmdCreateBullet(data,endPos, gunPoint.position);
         player.ShakeCamera(0.2f, 0.1f);
     }

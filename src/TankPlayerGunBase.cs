@@ -93,9 +93,9 @@ public abstract class TankPlayerGunBase : MonoBehaviour,TankIWeapon
     protected void OnAtkNode()
     {
         atkTime = Time.time;
-        Tank();
+        Shot();
     }
-    protected virtual void Tank()
+    protected virtual void Shot()
     {
         player = null;
         // The firing player is found by matching netId among the PlayerRoot children. If there is
