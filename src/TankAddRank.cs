@@ -8,10 +8,10 @@ public class TankAddRank : TankPropBase
 	public override void Execute()
 	{
 		base.Execute();
-		TankPlayerController component = GetComponent<TankPlayerController>();
+		TankPlayerController player = GetComponent<TankPlayerController>();
 		data = MonoSingleton<ConfigManager>.Instance.TankGoodsTable.GetDataById((int)ETankProp.Junxian);
 		// The item with id 2003 adds to the rank, which is written through the networked property.
-		component.NetworkcurrRank = component.currRank + data.Rank;
+		player.NetworkcurrRank = player.currRank + data.Rank;
 		UnityEngine.Object.Destroy(this);
 	}
 

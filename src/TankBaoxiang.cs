@@ -23,17 +23,17 @@ public class TankBaoxiang : NetworkBehaviour
 		// Only objects tagged as tank players pick up a crate, and any such contact uses it up.
 		if (other.gameObject.tag == TankTagName.TankPlayer)
 		{
-			TankPlayerController component = other.gameObject.GetComponent<TankPlayerController>();
-			if (component)
+			TankPlayerController player = other.gameObject.GetComponent<TankPlayerController>();
+			if (player)
 			{
 				if (type == ETankProp.Banshou)
 				{
 					TankAddHp tankAddHp = other.gameObject.AddComponent<TankAddHp>();
 					tankAddHp.Execute();
-					component.CallCmdAddHpEff();
+					player.CallCmdAddHpEff();
 					// The popup shows only when the picker is the local player, and it needs a
 					// local Player to exist.
-					if(component.netId == (MonoSingleton<TankGameBase>.Instance as TankGame).Player.netId)
+					if(player.netId == (MonoSingleton<TankGameBase>.Instance as TankGame).Player.netId)
 					{
 						Singleton<ViewManager>.Instance.PopupView("[FF0000]" + MultiLangHelper.GetUIInfo(UIInfoID.AddHp) + "[-]", 2, false);
 					}
@@ -42,8 +42,8 @@ public class TankBaoxiang : NetworkBehaviour
 				{
 					TankAddBomb tankAddBomb = other.gameObject.AddComponent<TankAddBomb>();
 					tankAddBomb.Execute();
-					component.CallCmdAddBombEff();
-					if (component.netId == (MonoSingleton<TankGameBase>.Instance as TankGame).Player.netId)
+					player.CallCmdAddBombEff();
+					if (player.netId == (MonoSingleton<TankGameBase>.Instance as TankGame).Player.netId)
 					{
 						Singleton<ViewManager>.Instance.PopupView("[FF0000]" + MultiLangHelper.GetUIInfo(UIInfoID.AddBomb) + "[-]", 2, false);
 					}
@@ -52,8 +52,8 @@ public class TankBaoxiang : NetworkBehaviour
 				{
 					TankAddRank tankAddRank = other.gameObject.AddComponent<TankAddRank>();
 					tankAddRank.Execute();
-					component.CallCmdAddJunxianEff();
-					if (component.netId == (MonoSingleton<TankGameBase>.Instance as TankGame).Player.netId)
+					player.CallCmdAddJunxianEff();
+					if (player.netId == (MonoSingleton<TankGameBase>.Instance as TankGame).Player.netId)
 					{
 						Singleton<ViewManager>.Instance.PopupView(MultiLangHelper.GetUIInfo(UIInfoID.AddLife), 2, false);
 					}
@@ -76,9 +76,9 @@ public class TankBaoxiang : NetworkBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.TankGame, "Effects/Eff_bujixiang_Death", false);
-		gameObject.transform.SetParent((MonoSingleton<TankGameBase>.Instance as TankGame).EffectRoot);
-		gameObject.transform.position = pos;
-		NetworkServer.Spawn(gameObject);
+		GameObject effect = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.TankGame, "Effects/Eff_bujixiang_Death", false);
+		effect.transform.SetParent((MonoSingleton<TankGameBase>.Instance as TankGame).EffectRoot);
+		effect.transform.position = pos;
+		NetworkServer.Spawn(effect);
 	}
 }
