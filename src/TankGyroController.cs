@@ -18,7 +18,7 @@ public class TankGyroController : MonoBehaviour
     private Quaternion baseOrientationRotationFix = Quaternion.identity;
     private Quaternion referanceRotation = Quaternion.identity;
     public float speed = 50f;
-    private Vector3 temp = Vector3.zero;
+    private Vector3 tiltStep = Vector3.zero;
     private Vector3 lowPassValue = Vector3.zero;
     public Vector3 rotationRate = Vector3.zero;
 
@@ -36,16 +36,16 @@ public class TankGyroController : MonoBehaviour
 
     protected void Update()
     {
-        // With a gyroscope, temp keeps its last value. Each frame still flips its components and
+        // With a gyroscope, tiltStep keeps its last value. Each frame still flips its components and
         // adds them before CameraRotationHandler overwrites the rotation.
         if (!MonoSingleton<AppManager>.Instance.DeviceSupportsGyroscope)
         {
-            temp = LowPassFilterAccelerometer();
+            tiltStep = LowPassFilterAccelerometer();
         }
-        temp = new Vector3(temp.x, 0f - temp.y, 0f);
+        tiltStep = new Vector3(tiltStep.x, 0f - tiltStep.y, 0f);
         // Tilt pitch is inverted here compared with the shooting controller.
-        temp.x = 0f - temp.x;
-        base.transform.localEulerAngles += temp;
+        tiltStep.x = 0f - tiltStep.x;
+        base.transform.localEulerAngles += tiltStep;
         base.transform.localEulerAngles = AdjustX(base.transform.localEulerAngles);
         if (gyroEnabled)
         {
@@ -55,8 +55,8 @@ public class TankGyroController : MonoBehaviour
 
     private void CheckAudio(float x)
     {
-        TankFirstPerson componentInParent = GetComponentInParent<TankFirstPerson>();
-        componentInParent.CheckHorizontialAudio(x);
+        TankFirstPerson firstPerson = GetComponentInParent<TankFirstPerson>();
+        firstPerson.CheckHorizontialAudio(x);
     }
 
     private void SynchrRotation()
@@ -82,17 +82,17 @@ public class TankGyroController : MonoBehaviour
 
     private Vector3 LowPassFilterAccelerometer()
     {
-        bool flag = false;
+        bool tiltingBack = false;
         Vector3 amplifyAccelerometer = GetAmplifyAccelerometer();
         // Tilting back toward level zeroes the yaw step, so only tilting further turns the turret.
         if ((amplifyAccelerometer.x > 0f && lowPassValue.x > 0f && lowPassValue.x > amplifyAccelerometer.x) || (amplifyAccelerometer.x < 0f && lowPassValue.x < 0f && lowPassValue.x < amplifyAccelerometer.x))
         {
-            flag = true;
+            tiltingBack = true;
         }
-        Vector3 vector = Vector3.Lerp(lowPassValue, GetAmplifyAccelerometer(), LowPassFilterFactor);
-        Vector3 vector2 = vector - lowPassValue;
-        lowPassValue = vector;
-        return new Vector3((!(vector.z > 0f)) ? (0f - vector2.y) : vector2.y, flag ? 0f : (0f - vector2.x), 0f);
+        Vector3 filtered = Vector3.Lerp(lowPassValue, GetAmplifyAccelerometer(), LowPassFilterFactor);
+        Vector3 step = filtered - lowPassValue;
+        lowPassValue = filtered;
+        return new Vector3((!(filtered.z > 0f)) ? (0f - step.y) : step.y, tiltingBack ? 0f : (0f - step.x), 0f);
     }
 
     /// <summary>
@@ -100,25 +100,25 @@ public class TankGyroController : MonoBehaviour
     /// </summary>
     private Vector3 AdjustX(Vector3 eulerAngles)
     {
-        Vector3 vector = eulerAngles;
-        if (vector.x < 355f && vector.x > 180f)
+        Vector3 angles = eulerAngles;
+        if (angles.x < 355f && angles.x > 180f)
         {
-            vector.x = 355f;
+            angles.x = 355f;
         }
-        else if (vector.x > 5f && vector.x < 180f)
+        else if (angles.x > 5f && angles.x < 180f)
         {
-            vector.x = 5f;
+            angles.x = 5f;
         }
-        return new Vector3(vector.x, vector.y, 0f);
+        return new Vector3(angles.x, angles.y, 0f);
     }
 
     private void CameraRotationHandler()
     {
-        Quaternion quaternion = cameraBase * (ConvertRotation(referanceRotation * Input.gyro.attitude) * GetRotFix());
+        Quaternion rotation = cameraBase * (ConvertRotation(referanceRotation * Input.gyro.attitude) * GetRotFix());
         // Pitch is negated before clamping so that tilting the device up raises the turret.
-        quaternion.eulerAngles = new Vector3(0f - quaternion.eulerAngles.x, quaternion.eulerAngles.y, quaternion.eulerAngles.z);
-        quaternion.eulerAngles = AdjustX(quaternion.eulerAngles);
-        Quaternion localRotation = Quaternion.Euler(quaternion.eulerAngles);
+        rotation.eulerAngles = new Vector3(0f - rotation.eulerAngles.x, rotation.eulerAngles.y, rotation.eulerAngles.z);
+        rotation.eulerAngles = AdjustX(rotation.eulerAngles);
+        Quaternion localRotation = Quaternion.Euler(rotation.eulerAngles);
         base.transform.localRotation = localRotation;
     }
 
@@ -139,8 +139,8 @@ public class TankGyroController : MonoBehaviour
 
     private void Init()
     {
-        Quaternion quaternion = cameraBase * (ConvertRotation(referanceRotation * Input.gyro.attitude) * GetRotFix());
-        base.transform.eulerAngles = new Vector3(quaternion.eulerAngles.x, quaternion.eulerAngles.y, 0f);
+        Quaternion rotation = cameraBase * (ConvertRotation(referanceRotation * Input.gyro.attitude) * GetRotFix());
+        base.transform.eulerAngles = new Vector3(rotation.eulerAngles.x, rotation.eulerAngles.y, 0f);
         _camera = Camera.main.transform;
         _sceneRoot = GameObject.Find("SceneRoot").transform;
         MoveSceneWhenCameraRotate();
@@ -151,15 +151,15 @@ public class TankGyroController : MonoBehaviour
         if (onlyHorizontal)
         {
             // Only the heading is calibrated; a zero vector falls back to identity.
-            Vector3 vector = Input.gyro.attitude * -Vector3.forward;
-            vector.z = 0f;
-            if (vector == Vector3.zero)
+            Vector3 heading = Input.gyro.attitude * -Vector3.forward;
+            heading.z = 0f;
+            if (heading == Vector3.zero)
             {
                 calibration = Quaternion.identity;
             }
             else
             {
-                calibration = Quaternion.FromToRotation(baseOrientationRotationFix * Vector3.up, vector);
+                calibration = Quaternion.FromToRotation(baseOrientationRotationFix * Vector3.up, heading);
             }
         }
         else
@@ -219,14 +219,14 @@ public class TankGyroController : MonoBehaviour
     {
         float y = base.transform.eulerAngles.y - _cameraEulerAngleY;
         _sceneRoot.RotateAround(base.transform.position, Vector3.up, y);
-        Vector3 vector = _sceneRoot.position * -1f;
+        Vector3 offset = _sceneRoot.position * -1f;
         _sceneRoot.position = Vector3.zero;
-        Matrix4x4 matrix4x = default(Matrix4x4);
-        matrix4x.SetColumn(0, new Vector4(1f, 0f, 0f, 0f));
-        matrix4x.SetColumn(1, new Vector4(0f, 1f, 0f, 0f));
-        matrix4x.SetColumn(2, new Vector4(0f, 0f, 1f, 0f));
-        matrix4x.SetColumn(3, new Vector4(vector.x, vector.y, vector.z, 1f));
-        base.transform.position = matrix4x.MultiplyPoint(base.transform.position);
+        Matrix4x4 translation = default(Matrix4x4);
+        translation.SetColumn(0, new Vector4(1f, 0f, 0f, 0f));
+        translation.SetColumn(1, new Vector4(0f, 1f, 0f, 0f));
+        translation.SetColumn(2, new Vector4(0f, 0f, 1f, 0f));
+        translation.SetColumn(3, new Vector4(offset.x, offset.y, offset.z, 1f));
+        base.transform.position = translation.MultiplyPoint(base.transform.position);
         _cameraEulerAngleY = base.transform.eulerAngles.y;
     }
 }
