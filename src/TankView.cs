@@ -203,8 +203,8 @@ public class TankView : BaseView
     }
     void OnPlayerBeHit(TankHitPlayerInfo argus)
     {
-        GameObject go1 = ResourceManager.Instance.InstBundleRes(FileIdType.TankGame, "Effects/UI_Eff_tank_SG", true);
-        go1.transform.SetParent(RootManager.Instance.UiEffectRoot, false);
+        GameObject effect = ResourceManager.Instance.InstBundleRes(FileIdType.TankGame, "Effects/UI_Eff_tank_SG", true);
+        effect.transform.SetParent(RootManager.Instance.UiEffectRoot, false);
         this.UpdateHp(argus.currentHealth);
     }
 
@@ -225,33 +225,33 @@ public class TankView : BaseView
     void OnShakeZhunxin(Vector2 argus){
         GameObject go;
 
-        TankWeaponAimBehaviour tank = null;
-        int wid = (MonoSingleton<TankGameBase>.Instance as TankGame).Player.WeaponId;
+        TankWeaponAimBehaviour aim = null;
+        int weaponId = (MonoSingleton<TankGameBase>.Instance as TankGame).Player.WeaponId;
         go = Zhunxin;
 
-        tank = go.GetComponent<TankWeaponAimBehaviour>();
-        if (tank)
+        aim = go.GetComponent<TankWeaponAimBehaviour>();
+        if (aim)
         {
             // The aim component is re-initialised with the current weapon on every call, so a
             // weapon switch takes effect on the next shake.
-            tank.InitData(wid);
+            aim.InitData(weaponId);
         }
         if (argus == Vector2.zero)
         {
             go.transform.localPosition = Vector3.zero;
             iTween.Stop(go);
 
-            if (tank)
+            if (aim)
             {
-                tank.RevertAimPoint();
+                aim.RevertAimPoint();
             }
         }
         else
         {
             iTween.MoveTo(go, iTween.Hash("islocal", true, "position", new Vector3(argus.x, argus.y, 0f), "time", 0.1f));
-            if (tank)
+            if (aim)
             {
-                tank.UpdateAimObj();
+                aim.UpdateAimObj();
             }
         }
     }
@@ -377,10 +377,10 @@ public class TankView : BaseView
                 waitForRemove.Add(tankPlayerHpInfo);
             }
         }
-        foreach (TankPlayerHpInfo nodeDataInfo in waitForRemove)
+        foreach (TankPlayerHpInfo row in waitForRemove)
         {
-            nodeDataInfo.transform.parent = null;
-            UnityEngine.Object.Destroy(nodeDataInfo.gameObject);
+            row.transform.parent = null;
+            UnityEngine.Object.Destroy(row.gameObject);
         }
         PlayerList.Reposition();
     }
