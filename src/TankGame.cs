@@ -321,34 +321,34 @@ public class TankGame : TankGameBase
     public void ShowPlayerSocre()
     {
         TankPlayerController[] playerArr = PlayerRoot.GetComponentsInChildren<TankPlayerController>();
-        TankChartInfo[] objs = new TankChartInfo[playerArr.Length];
+        TankChartInfo[] charts = new TankChartInfo[playerArr.Length];
 
-        TankChartInfo socre;
+        TankChartInfo chart;
         for (int i = 0; i < playerArr.Length; i++)
         {
-            socre = new TankChartInfo();
-            socre.NetId = playerArr[i].netId.Value;
-            socre.Placing = playerArr[i].currScore;
-            objs[i] = socre;
+            chart = new TankChartInfo();
+            chart.NetId = playerArr[i].netId.Value;
+            chart.Placing = playerArr[i].currScore;
+            charts[i] = chart;
         }
 
         // Bubble sort, highest score first; the ordered table is sent to every player.
-        for (int i = 0; i < objs.Length; i++)
+        for (int i = 0; i < charts.Length; i++)
         {
-            for (int j = 0; j < objs.Length - i - 1; j++)
+            for (int j = 0; j < charts.Length - i - 1; j++)
             {
-                if (objs[j].Placing<objs[j+1].Placing)
+                if (charts[j].Placing<charts[j+1].Placing)
                 {
-                    TankChartInfo temp = objs[j];
-                    objs[j] = objs[j + 1];
-                    objs[j + 1] = temp;
+                    TankChartInfo temp = charts[j];
+                    charts[j] = charts[j + 1];
+                    charts[j + 1] = temp;
                 }
             }
         }
 
         for (int i = 0; i < playerArr.Length; i++)
         {
-            playerArr[i].CallRpcShowPlayerChart(objs);
+            playerArr[i].CallRpcShowPlayerChart(charts);
         }
     }
 
@@ -385,36 +385,36 @@ public class TankGame : TankGameBase
     public void ShowGameResult(bool isWin)
     { 
         TankPlayerController[] playerArr = PlayerRoot.GetComponentsInChildren<TankPlayerController>();
-        TankWinInfo[] objs = new TankWinInfo[playerArr.Length];
+        TankWinInfo[] infos = new TankWinInfo[playerArr.Length];
 
 
-        TankWinInfo single;
+        TankWinInfo info;
         for (int i = 0; i < playerArr.Length; i++)
         {
-            single = new TankWinInfo();
-            single.NetId = playerArr[i].netId.Value;
+            info = new TankWinInfo();
+            info.NetId = playerArr[i].netId.Value;
             // Each player must be registered through AddPlayerDic before results are shown.
-            single.Name = playerDic[single.NetId];
-            single.KillCount = playerArr[i].killTankCount;
-            objs[i] = single;
+            info.Name = playerDic[info.NetId];
+            info.KillCount = playerArr[i].killTankCount;
+            infos[i] = info;
         }
 
-        for (int i = 0; i < objs.Length; i++)
+        for (int i = 0; i < infos.Length; i++)
         {
-            for (int j = 0; j < objs.Length - i - 1; j++)
+            for (int j = 0; j < infos.Length - i - 1; j++)
             {
-                if (objs[j].KillCount < objs[j + 1].KillCount)
+                if (infos[j].KillCount < infos[j + 1].KillCount)
                 {
-                    TankWinInfo temp = objs[j];
-                    objs[j] = objs[j + 1];
-                    objs[j+1] = temp;
+                    TankWinInfo temp = infos[j];
+                    infos[j] = infos[j + 1];
+                    infos[j+1] = temp;
                 }
             }
         }
 
         for (int i = 0; i < playerArr.Length; i++)
         {
-            playerArr[i].CallRpcGameEnd(objs);
+            playerArr[i].CallRpcGameEnd(infos);
             playerArr[i].NetworkIsWin = isWin;
         }
         
@@ -430,28 +430,28 @@ public class TankGame : TankGameBase
 
         // At most four players are reported.
         int count = playerArr.Length >= 4 ? 4 : playerArr.Length;
-        TankPlayerHpData[] objs = new TankPlayerHpData[count];
+        TankPlayerHpData[] hps = new TankPlayerHpData[count];
 
-        TankPlayerHpData single;
+        TankPlayerHpData hp;
         for (int i = 0; i < count; i++)
         {
-            single = new TankPlayerHpData();
-            single.NetId = playerArr[i].netId.Value;
-            single.Name = TankHelper.PlayerName(playerArr[i].Group, playerArr[i].netId.Value);
-            single.Hp = playerArr[i].GetComponent<TankHealth>().currentHealth;
-            single.MaxHp = playerArr[i].GetComponent<TankHealth>().MaxHealth;
-            objs[i] = single;
+            hp = new TankPlayerHpData();
+            hp.NetId = playerArr[i].netId.Value;
+            hp.Name = TankHelper.PlayerName(playerArr[i].Group, playerArr[i].netId.Value);
+            hp.Hp = playerArr[i].GetComponent<TankHealth>().currentHealth;
+            hp.MaxHp = playerArr[i].GetComponent<TankHealth>().MaxHealth;
+            hps[i] = hp;
         }
 
-        for (int i = 0; i < objs.Length; i++)
+        for (int i = 0; i < hps.Length; i++)
         {
-            for (int j = 0; j < objs.Length - i - 1; j++)
+            for (int j = 0; j < hps.Length - i - 1; j++)
             {
-                if (objs[j].Hp < objs[j + 1].Hp)
+                if (hps[j].Hp < hps[j + 1].Hp)
                 {
-                    TankPlayerHpData temp = objs[j];
-                    objs[j] = objs[j + 1];
-                    objs[j + 1] = temp;
+                    TankPlayerHpData temp = hps[j];
+                    hps[j] = hps[j + 1];
+                    hps[j + 1] = temp;
                 }
             }
         }
@@ -459,7 +459,7 @@ public class TankGame : TankGameBase
         // Only the first four players receive the HP board.
         for (int i = 0; i < count; i++)
         {
-            playerArr[i].CallRpcPlayerHpInfo(objs);
+            playerArr[i].CallRpcPlayerHpInfo(hps);
         }
     }
 
