@@ -122,7 +122,6 @@ public class TankGame : TankGameBase
 
     public TankPlayerController GetPlayerByNetId(NetworkInstanceId netId)
     {
-        TankPlayerController player = null;
         TankPlayerController[] playerArr = PlayerRoot.GetComponentsInChildren<TankPlayerController>();
 
         for (int i = 0; i < playerArr.Length; i++)
@@ -133,7 +132,7 @@ public class TankGame : TankGameBase
             }
         }
         
-        return player;
+        return null;
     }
 
     protected override void OnStartGame()
@@ -619,14 +618,11 @@ public class TankGame : TankGameBase
             
             for (int i = 0; i < 4; i++)
             { 
-                string name = MultiLangHelper.GetUIInfo(95 + i);
-                playerNameArr[i] = name;
+                playerNameArr[i] = MultiLangHelper.GetUIInfo(95 + i);
             }
             for (int i = 4; i < MaxPlayerNum; i++)
             {
-                string n = MultiLangHelper.GetUIInfo(99);
-                string name = n + (i - 3);
-                playerNameArr[i] = name;
+                playerNameArr[i] = MultiLangHelper.GetUIInfo(99) + (i - 3);
             }
 		}
 		
