@@ -100,12 +100,12 @@ public abstract class TankPlayerGunBase : MonoBehaviour,TankIWeapon
         player = null;
         // The firing player is found by matching netId among the PlayerRoot children. If there is
         // no match, the shot is silently skipped.
-        TankPlayerController[] arr = (TankGameBase.Instance as TankGame).PlayerRoot.GetComponentsInChildren<TankPlayerController>();
-        for (int i = 0; i < arr.Length; i++)
+        TankPlayerController[] players = (TankGameBase.Instance as TankGame).PlayerRoot.GetComponentsInChildren<TankPlayerController>();
+        for (int i = 0; i < players.Length; i++)
         {
-            if (arr[i].netId == netId)
+            if (players[i].netId == netId)
             {
-                player = arr[i];
+                player = players[i];
                 break;
             }
         }
