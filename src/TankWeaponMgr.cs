@@ -9,7 +9,7 @@ public class TankWeaponMgr : MonoBehaviour
     TankIWeapon currWeapon;
     TankWeaponData weaponData = null;
     TankPlayerData data = null;
-    int currWeaponIndex;
+    int currWeaponId;
     private int WeaponId = 0;
 
     TankWeaponData[] weaponDatas = null;
@@ -25,8 +25,8 @@ public class TankWeaponMgr : MonoBehaviour
             data = MonoSingleton<ConfigManager>.Instance.TankPlayerTable.Datas[0];
             weaponDatas = MonoSingleton<ConfigManager>.Instance.TankWeaponTable.Datas;
         }
-        // The weapon index is treated as an id starting at 1001, so 1001 maps to table row 0.
-        WeaponId = weaponDatas[currWeaponIndex - (int)ETankWeaponType.Cannon].WeaponId;
+        // Weapon ids start at 1001, so 1001 maps to table row 0.
+        WeaponId = weaponDatas[currWeaponId - (int)ETankWeaponType.Cannon].WeaponId;
 
         // Id 1001 uses the cannon object and every other id uses the machine gun. The objects are
         // reused, not instantiated.
@@ -81,7 +81,7 @@ public class TankWeaponMgr : MonoBehaviour
 
     public void CmdSwitch(NetworkInstanceId netId,int WeaponId)
     {
-        currWeaponIndex = WeaponId;
+        currWeaponId = WeaponId;
         // The machine gun's delayed reload is cancelled so it cannot fire after the switch.
         if (currWeapon != null && currWeapon is TankPlayerGun1002) {
             (currWeapon as TankPlayerGun1002).StopHuandan();
