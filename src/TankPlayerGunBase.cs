@@ -93,19 +93,19 @@ public abstract class TankPlayerGunBase : MonoBehaviour,TankIWeapon
     protected void OnAtkNode()
     {
         atkTime = Time.time;
-        Tank();
+        Shot();
     }
-    protected virtual void Tank()
+    protected virtual void Shot()
     {
         player = null;
         // The firing player is found by matching netId among the PlayerRoot children. If there is
         // no match, the shot is silently skipped.
-        TankPlayerController[] arr = (TankGameBase.Instance as TankGame).PlayerRoot.GetComponentsInChildren<TankPlayerController>();
-        for (int i = 0; i < arr.Length; i++)
+        TankPlayerController[] players = (TankGameBase.Instance as TankGame).PlayerRoot.GetComponentsInChildren<TankPlayerController>();
+        for (int i = 0; i < players.Length; i++)
         {
-            if (arr[i].netId == netId)
+            if (players[i].netId == netId)
             {
-                player = arr[i];
+                player = players[i];
                 break;
             }
         }
@@ -125,7 +125,7 @@ public abstract class TankPlayerGunBase : MonoBehaviour,TankIWeapon
         direction = ray.direction;
         Debug.DrawLine(player.cam.transform.position, endPos);
         string effName = string.Empty;
-        if(data.WeaponId == 1001)
+        if(data.WeaponId == (int)ETankWeaponType.Cannon)
         {
             effName = "Eff_tank_huohua";
         }
