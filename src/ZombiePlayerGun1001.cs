@@ -41,9 +41,9 @@ public class ZombiePlayerGun1001 : ZombiePlayerGunBase
     {
         base.Fire(netId);
     }
-    protected override void Zombie()
+    protected override void Shot()
     {
-        base.Zombie();
+        base.Shot();
         if (player == null) return;
 
         // Each pellet lands at a random point within a sphere of radius AtkRange around endPos,

@@ -13,9 +13,9 @@ public class ZombiePlayerGun1002 : ZombiePlayerGunBase
     {
         base.Fire(netId);
     }
-    protected override void Zombie()
+    protected override void Shot()
     {
-        base.Zombie();
+        base.Shot();
         if (player == null) return;
         player.CallCmdCreateBullet(data, endPos, gunPoint.position);
     }

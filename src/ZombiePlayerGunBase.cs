@@ -163,10 +163,10 @@ public abstract class ZombiePlayerGunBase : NetworkBehaviour, ZombieIWeapon
     protected void OnAtkNode()
     {
         atkTime = Time.time;
-        Zombie();
+        Shot();
     }
 
-    protected virtual void Zombie()
+    protected virtual void Shot()
     {
         // The shooter is looked up again every shot by the netId saved in Fire; if none matches,
         // the shot makes no effects.
