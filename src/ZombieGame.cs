@@ -47,7 +47,7 @@ public class ZombieGame : ZombieGameBase
 
     private float broadingTime;
 
-    private bool isZombieing;
+    private bool isShooting;
 
     public bool IsDaojishi
     {
@@ -422,13 +422,13 @@ public class ZombieGame : ZombieGameBase
 
         Player.CmdFire();
 
-        isZombieing = true;
+        isShooting = true;
     }
 
     protected override void CmdStopFire()
     {
         Player.CmdStopFire();
-        isZombieing = false;
+        isShooting = false;
     }
 
     void Update()
@@ -449,7 +449,7 @@ public class ZombieGame : ZombieGameBase
             }
 
             // Holding the trigger refires every frame until the button is released.
-            if (isZombieing)
+            if (isShooting)
             {
                 Player.CmdFire();
             }
