@@ -171,15 +171,15 @@ public class ZombieGame : ZombieGameBase
     {
         //切换武器
 
-        int a = Player.WeaponId + 1;
+        int nextWeaponId = Player.WeaponId + 1;
 
-        if (a >= Player.ZombieWeaponMgr.WeaponDatas.Length)
+        if (nextWeaponId >= Player.ZombieWeaponMgr.WeaponDatas.Length)
         {
             Player.WeaponId = 0;
         }
         else
         {
-            Player.WeaponId = a;
+            Player.WeaponId = nextWeaponId;
         }
     }
 
