@@ -212,9 +212,9 @@ public class ZombieView:BaseView
 			resultItem.transform.parent = ResultGrid.transform;
 			resultItem.transform.localPosition = Vector3.zero;
 			resultItem.transform.localScale = Vector3.one;
-			ZombieResultInfo roomInfo = resultItem.GetComponent<ZombieResultInfo>();
+			ZombieResultInfo resultInfo = resultItem.GetComponent<ZombieResultInfo>();
 			// The row index is the array position, starting at 0.
-			roomInfo.SetData(i, argus[i]);
+			resultInfo.SetData(i, argus[i]);
 			ResultGrid.Reposition();
 		}
 	}
@@ -390,8 +390,8 @@ public class ZombieView:BaseView
 		isStart = false;
 		if (argus == GameState.Game_Success) {
 			Singleton<ViewManager>.Instance.PopupView (GetUIInfo (70), 2, false);
-			GameObject xuepingObj = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.ZombieGame, "Effects/UI_Eff_lihua", true);
-			xuepingObj.transform.SetParent(MonoSingleton<RootManager>.Instance.UiEffectRoot, false);
+			GameObject lihuaObj = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.ZombieGame, "Effects/UI_Eff_lihua", true);
+			lihuaObj.transform.SetParent(MonoSingleton<RootManager>.Instance.UiEffectRoot, false);
 		} else if (argus == GameState.Game_Player_Failure) {
 			Singleton<ViewManager>.Instance.PopupView (GetUIInfo (67), 2, false);
 		} else if (argus == GameState.Game_Failure) {
