@@ -313,16 +313,16 @@ public class FieldrunnersView : BaseView
 		for(int j=0;j<PlayerList.transform.childCount;j++)
 		{
 			ZombiePlayerHpInfo pi = PlayerList.transform.GetChild(j).GetComponent<ZombiePlayerHpInfo>();
-			bool closePy = false;
+			bool exist = false;
 			for(int i = 0;i < argus.Length; i++)
 			{
 				if(pi.Data.NetId == argus[i].NetId)
 				{
-					closePy = true;
+					exist = true;
 					break;
 				}
 			}
-			if(!closePy)
+			if(!exist)
 			{
 				needClosePy.Add(pi);
 			}
