@@ -220,12 +220,12 @@ public class FieldrunnersView : BaseView
 	/// </summary>
 	private void OnDiscoveryRoom(ZombieDiscoveryData data)
 	{
-		foreach(string s in data.Result.Keys)
+		foreach(string fromAddress in data.Result.Keys)
 		{
-			NetworkBroadcastResult bResult = data.Result[s];
-			string d = ZombieClientDiscovery.BytesToString(bResult.broadcastData);
-			string[] ary = d.Split(':');
-			if(ary.Length == 3 && ary[0] == "NetworkManager" && NetworkManager.singleton != null && NetworkManager.singleton.client == null)
+			NetworkBroadcastResult bResult = data.Result[fromAddress];
+			string packetStr = ZombieClientDiscovery.BytesToString(bResult.broadcastData);
+			string[] packet = packetStr.Split(':');
+			if(packet.Length == 3 && packet[0] == "NetworkManager" && NetworkManager.singleton != null && NetworkManager.singleton.client == null)
 			{
 				// The host IP is read from the fourth colon-separated field of this result's sender
 				// address; an address with fewer fields would throw here.
@@ -233,7 +233,7 @@ public class FieldrunnersView : BaseView
 				string hostIp = ipPort[3];
 				// Convert.ToInt32 throws on a port field that is not a number, which ends the loop
 				// for the remaining results.
-				int port = Convert.ToInt32(ary[2]);
+				int port = Convert.ToInt32(packet[2]);
 				// Duplicates are filtered by host and port, because the same host keeps
 				// broadcasting while discovery runs.
 				if (!HasRoomInfo(hostIp, port) && port >= ZombieNetworkMgr.PORT1 && port < ZombieNetworkMgr.PORT2)
@@ -249,7 +249,7 @@ public class FieldrunnersView : BaseView
 					// Numbers are reassigned after every insert so the list stays numbered 1..n in
 					// grid order.
 					SetRoomInfoIndex();
-					Debug.Log("MyNetManager [" + ary[1] + "];[" + Convert.ToInt32(ary[2]) + "]");
+					Debug.Log("MyNetManager [" + packet[1] + "];[" + Convert.ToInt32(packet[2]) + "]");
 				}
 			}
 		}
