@@ -60,20 +60,20 @@ public class ZombieGyroController : MonoBehaviour
     Vector3 LowPassFilterAccelerometer()
     {
         bool isChanged = false;//最大左右偏移
-        Vector3 xxx = GetAmplifyAccelerometer();
+        Vector3 rawValue = GetAmplifyAccelerometer();
         // True when raw x is on the same side as the filtered value but nearer zero, so the tilt
         // is easing back. Yaw is then zeroed for this frame.
-        if ((xxx.x > 0 && lowPassValue.x > 0 && lowPassValue.x > xxx.x) || (xxx.x < 0 && lowPassValue.x < 0 && lowPassValue.x < xxx.x))
+        if ((rawValue.x > 0 && lowPassValue.x > 0 && lowPassValue.x > rawValue.x) || (rawValue.x < 0 && lowPassValue.x < 0 && lowPassValue.x < rawValue.x))
         {
             isChanged = true;
         }
         // Factor 0.5 averages old and new: filtered 100 and raw 200 give 150, and the returned
         // delta is 50.
-        Vector3 v = Vector3.Lerp(lowPassValue, GetAmplifyAccelerometer(), LowPassFilterFactor);
-        Vector3 value = v - lowPassValue;
-        lowPassValue = v;
+        Vector3 filteredValue = Vector3.Lerp(lowPassValue, GetAmplifyAccelerometer(), LowPassFilterFactor);
+        Vector3 value = filteredValue - lowPassValue;
+        lowPassValue = filteredValue;
 
-        Vector3 rotation = new Vector3(v.z > 0 ? value.y : -value.y, isChanged ? 0 : -value.x, 0);
+        Vector3 rotation = new Vector3(filteredValue.z > 0 ? value.y : -value.y, isChanged ? 0 : -value.x, 0);
 
         return rotation;
     }
@@ -99,8 +99,8 @@ public class ZombieGyroController : MonoBehaviour
                 }
                 else
                 {
-                    var ttt = LimitAngle(eulerAngles);
-                    var rot = Quaternion.Euler(new Vector3(ttt.x, 0, 0));
+                    var limitedAngles = LimitAngle(eulerAngles);
+                    var rot = Quaternion.Euler(new Vector3(limitedAngles.x, 0, 0));
                     tranRect.rotation = rot;
                 }
             }
@@ -113,8 +113,8 @@ public class ZombieGyroController : MonoBehaviour
                 }
                 else
                 {
-                    var ttt = LimitAngle(eulerAngles);
-                    var rot = Quaternion.Euler(new Vector3(ttt.x, 0, 0));
+                    var limitedAngles = LimitAngle(eulerAngles);
+                    var rot = Quaternion.Euler(new Vector3(limitedAngles.x, 0, 0));
                     childTran.rotation = rot;
                 }
                 childAngle = childTran.eulerAngles;
@@ -141,8 +141,8 @@ public class ZombieGyroController : MonoBehaviour
         }
         else
         {
-            var ttt = LimitAngle(eulerAngles);
-            var rot = Quaternion.Euler(new Vector3(0, ttt.y, 0));
+            var limitedAngles = LimitAngle(eulerAngles);
+            var rot = Quaternion.Euler(new Vector3(0, limitedAngles.y, 0));
             transform.rotation = rot;
 
         }
