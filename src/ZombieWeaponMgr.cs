@@ -15,10 +15,10 @@ public class ZombieWeaponMgr : MonoBehaviour
         {
             Object.Destroy(currWeaponGo);
         }
-        if(data == null)
+        if(gateData == null)
         {
             // CurrGate starts at 1; the tables are loaded once, on the first call.
-            data = ConfigManager.Instance.ZombieGateTable.Datas[Singleton<ZombieModel>.Instance.CurrGate-1];
+            gateData = ConfigManager.Instance.ZombieGateTable.Datas[Singleton<ZombieModel>.Instance.CurrGate-1];
             weaponDatas = ConfigManager.Instance.ZombieWeaponTable.Datas;
         }
 
@@ -71,12 +71,12 @@ public class ZombieWeaponMgr : MonoBehaviour
     private int currWeaponIndex;
     private int WeaponId;
     private ZombieWeaponData[] weaponDatas;
-    private ZombieGateData data;
-    public void CmdSwitch(NetworkInstanceId netId, int WeaponId)
+    private ZombieGateData gateData;
+    public void CmdSwitch(NetworkInstanceId netId, int weaponIndex)
     {
         // The argument is stored as an index into the weapon rows, and a new weapon object
         // replaces the old one.
-        currWeaponIndex = WeaponId;
+        currWeaponIndex = weaponIndex;
         
         AddWeapon(netId);
         
