@@ -33,12 +33,12 @@ public class ZombieEnemy : NetworkBehaviour
         Vector3 to = Vector3.zero;
         foreach (ZombiePlayerController player in (MonoSingleton<ZombieGameBase>.Instance as ZombieGame).PlayerRoot.GetComponentsInChildren<ZombiePlayerController>())
         {
-            Vector3 d = player.transform.position - transform.position;
-            d.y = 0;
-            if (!player.GetComponent<ZombieHealth>().IsDie && (target == null || d.magnitude < to.magnitude))
+            Vector3 toPlayer = player.transform.position - transform.position;
+            toPlayer.y = 0;
+            if (!player.GetComponent<ZombieHealth>().IsDie && (target == null || toPlayer.magnitude < to.magnitude))
             {
                 target = player;
-                to = d;
+                to = toPlayer;
             }
         }
         if (target == null)
