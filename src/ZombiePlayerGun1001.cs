@@ -5,12 +5,12 @@ using UnityEngine.Networking;
 /// </summary>
 public class ZombiePlayerGun1001 : ZombiePlayerGunBase
 {
-    private GameObject polySurface91;
+    private GameObject gun05;
     protected override void AwakeHandler()
     {
         base.AwakeHandler();
         gunPoint = transform.Find("Bip001/GunPoint");
-        polySurface91 = transform.Find("Gun05").gameObject;
+        gun05 = transform.Find("Gun05").gameObject;
     }
     private void Start()
     {
@@ -21,7 +21,7 @@ public class ZombiePlayerGun1001 : ZombiePlayerGunBase
         // Without a local player the extra model is hidden and nothing else is checked.
         if(!(MonoSingleton<ZombieGameBase>.Instance as ZombieGame).Player)
         {
-            polySurface91.SetActive(false);
+            gun05.SetActive(false);
             return;
         }
         // The owning local player keeps the model shown.
@@ -33,7 +33,7 @@ public class ZombiePlayerGun1001 : ZombiePlayerGunBase
         {
             if(comps[i].netId != netId)
             {
-                polySurface91.SetActive(false);
+                gun05.SetActive(false);
             }
         }
     }
