@@ -23,10 +23,10 @@ public class ZombieMonsterTable : BaseConfigDataTable<ZombieMonsterData>
                 dic.Add(Datas[i].Id, Datas[i]);
             }
         }
-        ZombieMonsterData v;
-        if (dic.TryGetValue((int)type, out v))
+        ZombieMonsterData data;
+        if (dic.TryGetValue((int)type, out data))
         {
-            return v;
+            return data;
         }
         return null;
     }

@@ -23,10 +23,10 @@ public class ZombieWeaponTable : BaseConfigDataTable<ZombieWeaponData>
                 dic.Add(Datas[i].WeaponId, Datas[i]);
             }
         }
-        ZombieWeaponData v;
-        if (dic.TryGetValue(weaponId, out v))
+        ZombieWeaponData data;
+        if (dic.TryGetValue(weaponId, out data))
         {
-            return v;
+            return data;
         }
         return null;
     }
