@@ -106,7 +106,6 @@ public class ZombieGame : ZombieGameBase
 
     public ZombiePlayerController GetPlayerByNetId(NetworkInstanceId netId)
     {
-        ZombiePlayerController player = null;
         ZombiePlayerController[] mZombiePlayerControllerArr = PlayerRoot.GetComponentsInChildren<ZombiePlayerController>();
         for (int i = 0; i < mZombiePlayerControllerArr.Length; i++)
         {
@@ -115,7 +114,7 @@ public class ZombieGame : ZombieGameBase
                 return mZombiePlayerControllerArr[i];
             }
         }
-        return player;
+        return null;
     }
 
     protected override void OnStartGame()
@@ -504,17 +503,14 @@ public class ZombieGame : ZombieGameBase
             // Reads the gate row as CurrGate - 1, so CurrGate must start at 1.
             ZombieGateData gateCfg = MonoSingleton<ConfigManager>.Instance.ZombieGateTable.Datas[Singleton<ZombieModel>.Instance.CurrGate - 1];
 
-            string name;
             //前四个名字是特殊的
             for (int i = 0; i < 4; i++)
             {
-                name = MultiLangHelper.GetUIInfo(95 + i);
-                playerNameArr[i] = name;
+                playerNameArr[i] = MultiLangHelper.GetUIInfo(95 + i);
             }
             for (int i = 4; i < MaxPlayerNum; i++)
             {
-                name = MultiLangHelper.GetUIInfo(99) + (i - 3);
-                playerNameArr[i] = name;
+                playerNameArr[i] = MultiLangHelper.GetUIInfo(99) + (i - 3);
             }
         }
 
