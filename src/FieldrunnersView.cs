@@ -69,7 +69,7 @@ public class FieldrunnersView : BaseView
 		HpLabel = UiTransform.Find("Game/Top/Hp/HpLabel").GetComponent<UILabel>();
 
 		WaveLabel = UiTransform.Find("Game/Top/Wave/Label").GetComponent<UILabel>();
-		WaveLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600016, new object[]{0 + "/" + 0});
+		WaveLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600016, 0 + "/" + 0);
 
 		HpSlider = UiTransform.Find("Game/Top/Hp/HpSlider").GetComponent<UISlider>();
 		MemberLabel = UiTransform.Find("Game/BottomRight/Member/Label").GetComponent<UILabel>();
@@ -100,7 +100,7 @@ public class FieldrunnersView : BaseView
 	void initData()
 	{
 		HpLabel.text = Singleton<ZombieModel>.Instance.HpInfo;
-		ScoreLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600010, new object[]{Singleton<ZombieModel>.Instance.CurrScore});
+		ScoreLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600010, Singleton<ZombieModel>.Instance.CurrScore);
 		// Hp is cast to float before dividing so integer division does not round the fill to 0;
 		// e.g. 30/120 gives 0.25.
 		HpSlider.value = Singleton<ZombieModel>.Instance.Hp / (float)Singleton<ZombieModel>.Instance.MaxHp;
@@ -153,7 +153,7 @@ public class FieldrunnersView : BaseView
 
 	private void OnMonsterBeKilled(int argus)
 	{
-		ScoreLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600010, new object[]{Singleton<ZombieModel>.Instance.CurrScore});
+		ScoreLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600010, Singleton<ZombieModel>.Instance.CurrScore);
 	}
 
 	private void OnPlayerBeHit(ZombieHitPlayerInfo argus)
@@ -459,13 +459,13 @@ public class FieldrunnersView : BaseView
 		// The null check covers a ShowMember notice that arrives before the UI has loaded.
 		if (MemberLabel)
 		{
-			MemberLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600030, new object[]{argus});
+			MemberLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600030, argus);
 		}
 	}
 
 	private void OnShowWave(string argus)
 	{
-		WaveLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600016, new object[]{argus});
+		WaveLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600016, argus);
 	}
 
 	private void OnEndGame(GameState argus)
@@ -495,7 +495,7 @@ public class FieldrunnersView : BaseView
         }
 
 		// The wave display is reset to 0/0 for every end state.
-		WaveLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600016, new object[]{0 + "/" + 0});
+		WaveLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600016, 0 + "/" + 0);
     }
 
 	public override void OpenView()
