@@ -238,11 +238,11 @@ public class FieldrunnersView : BaseView
 				// broadcasting while discovery runs.
 				if (!HasRoomInfo(hostIp, port) && port >= ZombieNetworkMgr.PORT1 && port < ZombieNetworkMgr.PORT2)
 				{
-					GameObject ob = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.UI, "ZombieRoomInfoItem", false);
-					ob.transform.parent = RoomGrid.transform;
-					ob.transform.localPosition = Vector3.zero;
-					ob.transform.localScale = Vector3.one;
-					ZombieRoomInfo ri = ob.GetComponent<ZombieRoomInfo>();
+					GameObject infoItem = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.UI, "ZombieRoomInfoItem", false);
+					infoItem.transform.parent = RoomGrid.transform;
+					infoItem.transform.localPosition = Vector3.zero;
+					infoItem.transform.localScale = Vector3.one;
+					ZombieRoomInfo ri = infoItem.GetComponent<ZombieRoomInfo>();
 					ri.SetData(hostIp, port);
 					RoomGrid.Reposition();
 					RoomGrid.repositionNow = true;
@@ -263,11 +263,11 @@ public class FieldrunnersView : BaseView
 		// Rows are numbered by array position, so the caller's ordering decides the ranking shown.
 		for(int i = 0;i < argus.Length; i++)
 		{
-			GameObject ob = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.UI, "ZombieResultInfoItem", false);
-			ob.transform.parent = ResultGrid.transform;
-			ob.transform.localPosition = Vector3.zero;
-			ob.transform.localScale = Vector3.one;
-			ZombieResultInfo ri = ob.GetComponent<ZombieResultInfo>();
+			GameObject resultItem = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.UI, "ZombieResultInfoItem", false);
+			resultItem.transform.parent = ResultGrid.transform;
+			resultItem.transform.localPosition = Vector3.zero;
+			resultItem.transform.localScale = Vector3.one;
+			ZombieResultInfo ri = resultItem.GetComponent<ZombieResultInfo>();
 			ri.SetData(i, argus[i]);
 			ResultGrid.Reposition();
 		}
@@ -294,11 +294,11 @@ public class FieldrunnersView : BaseView
 			}
 			if(!exist)
 			{
-				GameObject ob = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.UI, "ZombiePlayerHpItem", false);
-				ob.transform.parent = PlayerList.transform;
-				ob.transform.localPosition = Vector3.zero;
-				ob.transform.localScale = Vector3.one;
-				ZombiePlayerHpInfo pi = ob.GetComponent<ZombiePlayerHpInfo>();
+				GameObject playerHpItem = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.UI, "ZombiePlayerHpItem", false);
+				playerHpItem.transform.parent = PlayerList.transform;
+				playerHpItem.transform.localPosition = Vector3.zero;
+				playerHpItem.transform.localScale = Vector3.one;
+				ZombiePlayerHpInfo pi = playerHpItem.GetComponent<ZombiePlayerHpInfo>();
 				// New rows are indexed by their place in the list, from 0.
 				pi.SetData(PlayerList.transform.childCount - 1, argus[i]);
 				PlayerList.Reposition();
