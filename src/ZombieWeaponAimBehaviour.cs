@@ -35,9 +35,9 @@ public class ZombieWeaponAimBehaviour : MonoBehaviour
         for (int i = 0; i < weaponData.AimObjCount; i++)
         {
             // The "GroObj" child must have at least AimObjCount children, or GetChild throws.
-            Transform temp = this.transform.Find("GroObj").GetChild(i);
-            _aimObjs[i] = temp;
-            _originPoses[i] = temp.localPosition;
+            Transform aimObj = this.transform.Find("GroObj").GetChild(i);
+            _aimObjs[i] = aimObj;
+            _originPoses[i] = aimObj.localPosition;
         }
 
     }
