@@ -69,7 +69,7 @@ public class FieldrunnersView : BaseView
 		HpLabel = UiTransform.Find("Game/Top/Hp/HpLabel").GetComponent<UILabel>();
 
 		WaveLabel = UiTransform.Find("Game/Top/Wave/Label").GetComponent<UILabel>();
-		WaveLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600016, new object[]{0 + "/" + 0});
+		WaveLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600016, 0 + "/" + 0);
 
 		HpSlider = UiTransform.Find("Game/Top/Hp/HpSlider").GetComponent<UISlider>();
 		MemberLabel = UiTransform.Find("Game/BottomRight/Member/Label").GetComponent<UILabel>();
@@ -100,7 +100,7 @@ public class FieldrunnersView : BaseView
 	void initData()
 	{
 		HpLabel.text = Singleton<ZombieModel>.Instance.HpInfo;
-		ScoreLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600010, new object[]{Singleton<ZombieModel>.Instance.CurrScore});
+		ScoreLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600010, Singleton<ZombieModel>.Instance.CurrScore);
 		// Hp is cast to float before dividing so integer division does not round the fill to 0;
 		// e.g. 30/120 gives 0.25.
 		HpSlider.value = Singleton<ZombieModel>.Instance.Hp / (float)Singleton<ZombieModel>.Instance.MaxHp;
@@ -153,7 +153,7 @@ public class FieldrunnersView : BaseView
 
 	private void OnMonsterBeKilled(int argus)
 	{
-		ScoreLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600010, new object[]{Singleton<ZombieModel>.Instance.CurrScore});
+		ScoreLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600010, Singleton<ZombieModel>.Instance.CurrScore);
 	}
 
 	private void OnPlayerBeHit(ZombieHitPlayerInfo argus)
@@ -220,12 +220,12 @@ public class FieldrunnersView : BaseView
 	/// </summary>
 	private void OnDiscoveryRoom(ZombieDiscoveryData data)
 	{
-		foreach(string s in data.Result.Keys)
+		foreach(string fromAddress in data.Result.Keys)
 		{
-			NetworkBroadcastResult bResult = data.Result[s];
-			string d = ZombieClientDiscovery.BytesToString(bResult.broadcastData);
-			string[] ary = d.Split(':');
-			if(ary.Length == 3 && ary[0] == "NetworkManager" && NetworkManager.singleton != null && NetworkManager.singleton.client == null)
+			NetworkBroadcastResult bResult = data.Result[fromAddress];
+			string packetStr = ZombieClientDiscovery.BytesToString(bResult.broadcastData);
+			string[] packet = packetStr.Split(':');
+			if(packet.Length == 3 && packet[0] == "NetworkManager" && NetworkManager.singleton != null && NetworkManager.singleton.client == null)
 			{
 				// The host IP is read from the fourth colon-separated field of this result's sender
 				// address; an address with fewer fields would throw here.
@@ -233,23 +233,23 @@ public class FieldrunnersView : BaseView
 				string hostIp = ipPort[3];
 				// Convert.ToInt32 throws on a port field that is not a number, which ends the loop
 				// for the remaining results.
-				int port = Convert.ToInt32(ary[2]);
+				int port = Convert.ToInt32(packet[2]);
 				// Duplicates are filtered by host and port, because the same host keeps
 				// broadcasting while discovery runs.
 				if (!HasRoomInfo(hostIp, port) && port >= ZombieNetworkMgr.PORT1 && port < ZombieNetworkMgr.PORT2)
 				{
-					GameObject ob = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.UI, "ZombieRoomInfoItem", false);
-					ob.transform.parent = RoomGrid.transform;
-					ob.transform.localPosition = Vector3.zero;
-					ob.transform.localScale = Vector3.one;
-					ZombieRoomInfo ri = ob.GetComponent<ZombieRoomInfo>();
+					GameObject infoItem = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.UI, "ZombieRoomInfoItem", false);
+					infoItem.transform.parent = RoomGrid.transform;
+					infoItem.transform.localPosition = Vector3.zero;
+					infoItem.transform.localScale = Vector3.one;
+					ZombieRoomInfo ri = infoItem.GetComponent<ZombieRoomInfo>();
 					ri.SetData(hostIp, port);
 					RoomGrid.Reposition();
 					RoomGrid.repositionNow = true;
 					// Numbers are reassigned after every insert so the list stays numbered 1..n in
 					// grid order.
 					SetRoomInfoIndex();
-					Debug.Log("MyNetManager [" + ary[1] + "];[" + Convert.ToInt32(ary[2]) + "]");
+					Debug.Log("MyNetManager [" + packet[1] + "];[" + Convert.ToInt32(packet[2]) + "]");
 				}
 			}
 		}
@@ -263,11 +263,11 @@ public class FieldrunnersView : BaseView
 		// Rows are numbered by array position, so the caller's ordering decides the ranking shown.
 		for(int i = 0;i < argus.Length; i++)
 		{
-			GameObject ob = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.UI, "ZombieResultInfoItem", false);
-			ob.transform.parent = ResultGrid.transform;
-			ob.transform.localPosition = Vector3.zero;
-			ob.transform.localScale = Vector3.one;
-			ZombieResultInfo ri = ob.GetComponent<ZombieResultInfo>();
+			GameObject resultItem = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.UI, "ZombieResultInfoItem", false);
+			resultItem.transform.parent = ResultGrid.transform;
+			resultItem.transform.localPosition = Vector3.zero;
+			resultItem.transform.localScale = Vector3.one;
+			ZombieResultInfo ri = resultItem.GetComponent<ZombieResultInfo>();
 			ri.SetData(i, argus[i]);
 			ResultGrid.Reposition();
 		}
@@ -294,11 +294,11 @@ public class FieldrunnersView : BaseView
 			}
 			if(!exist)
 			{
-				GameObject ob = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.UI, "ZombiePlayerHpItem", false);
-				ob.transform.parent = PlayerList.transform;
-				ob.transform.localPosition = Vector3.zero;
-				ob.transform.localScale = Vector3.one;
-				ZombiePlayerHpInfo pi = ob.GetComponent<ZombiePlayerHpInfo>();
+				GameObject playerHpItem = MonoSingleton<ResourceManager>.Instance.InstBundleRes(FileIdType.UI, "ZombiePlayerHpItem", false);
+				playerHpItem.transform.parent = PlayerList.transform;
+				playerHpItem.transform.localPosition = Vector3.zero;
+				playerHpItem.transform.localScale = Vector3.one;
+				ZombiePlayerHpInfo pi = playerHpItem.GetComponent<ZombiePlayerHpInfo>();
 				// New rows are indexed by their place in the list, from 0.
 				pi.SetData(PlayerList.transform.childCount - 1, argus[i]);
 				PlayerList.Reposition();
@@ -313,16 +313,16 @@ public class FieldrunnersView : BaseView
 		for(int j=0;j<PlayerList.transform.childCount;j++)
 		{
 			ZombiePlayerHpInfo pi = PlayerList.transform.GetChild(j).GetComponent<ZombiePlayerHpInfo>();
-			bool closePy = false;
+			bool exist = false;
 			for(int i = 0;i < argus.Length; i++)
 			{
 				if(pi.Data.NetId == argus[i].NetId)
 				{
-					closePy = true;
+					exist = true;
 					break;
 				}
 			}
-			if(!closePy)
+			if(!exist)
 			{
 				needClosePy.Add(pi);
 			}
@@ -459,13 +459,13 @@ public class FieldrunnersView : BaseView
 		// The null check covers a ShowMember notice that arrives before the UI has loaded.
 		if (MemberLabel)
 		{
-			MemberLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600030, new object[]{argus});
+			MemberLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600030, argus);
 		}
 	}
 
 	private void OnShowWave(string argus)
 	{
-		WaveLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600016, new object[]{argus});
+		WaveLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600016, argus);
 	}
 
 	private void OnEndGame(GameState argus)
@@ -495,7 +495,7 @@ public class FieldrunnersView : BaseView
         }
 
 		// The wave display is reset to 0/0 for every end state.
-		WaveLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600016, new object[]{0 + "/" + 0});
+		WaveLabel.text = GetUIInfo((int)UIIdType.FieldrunnersView_600016, 0 + "/" + 0);
     }
 
 	public override void OpenView()
