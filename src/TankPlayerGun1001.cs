@@ -40,7 +40,7 @@ public class TankPlayerGun1001 : TankPlayerGunBase
     {
         if (isSwitching || !canAtk)
             return;
-        this.netId = netId;
+        ownerNetId = netId;
         // The check is on the shared pool, not the magazine, so an empty pool shows the popup even
         // when the magazine count is stale.
         if (Singleton<TankModel>.Instance.BombBullet <= 0) {

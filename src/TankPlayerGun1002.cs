@@ -55,7 +55,7 @@ public class TankPlayerGun1002 : TankPlayerGunBase
             return;
         }
         if (!anim.IsPlaying("Attack")) anim.Play("Attack");
-        this.netId = netId;
+        ownerNetId = netId;
         bullet -= 1;
         Singleton<TankModel>.Instance.GunBullet -= 1;
         OnAtkNode();

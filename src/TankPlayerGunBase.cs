@@ -9,7 +9,7 @@ using UnityEngine.Networking;
 public abstract class TankPlayerGunBase : MonoBehaviour,TankIWeapon
 {
     protected Transform gunPoint;
-    protected NetworkInstanceId netId;
+    protected NetworkInstanceId ownerNetId;
     protected TankWeaponData data;
     protected   bool isSwitching;
     protected   bool canAtk;
@@ -68,7 +68,7 @@ public abstract class TankPlayerGunBase : MonoBehaviour,TankIWeapon
     {
         if (isSwitching || !canAtk)
             return;
-        this.netId = netId;
+        ownerNetId = netId;
         bullet -= 1;
         OnAtkNode();
         canAtk = false;
@@ -103,7 +103,7 @@ public abstract class TankPlayerGunBase : MonoBehaviour,TankIWeapon
         TankPlayerController[] players = (TankGameBase.Instance as TankGame).PlayerRoot.GetComponentsInChildren<TankPlayerController>();
         for (int i = 0; i < players.Length; i++)
         {
-            if (players[i].netId == netId)
+            if (players[i].netId == ownerNetId)
             {
                 player = players[i];
                 break;

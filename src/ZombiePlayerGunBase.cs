@@ -10,7 +10,7 @@ using UnityEngine.Networking;
 public abstract class ZombiePlayerGunBase : NetworkBehaviour, ZombieIWeapon
 {
     protected Transform gunPoint;
-    protected NetworkInstanceId netId;
+    protected NetworkInstanceId ownerNetId;
     protected Animation anim;
     protected ZombieWeaponData data;
     protected bool isSwitching;
@@ -80,7 +80,7 @@ public abstract class ZombiePlayerGunBase : NetworkBehaviour, ZombieIWeapon
             return;
         }
         
-        this.netId = netId;
+        ownerNetId = netId;
         bullet--;
         // Play returns false if the clip could not start; the call is simply retried once.
         if (!anim.Play(AnimationName.Attack))
@@ -174,7 +174,7 @@ public abstract class ZombiePlayerGunBase : NetworkBehaviour, ZombieIWeapon
         ZombiePlayerController[] comps = (MonoSingleton<ZombieGameBase>.Instance as ZombieGame).PlayerRoot.GetComponentsInChildren<ZombiePlayerController>();
         for(int i = 0; i < comps.Length; i++)
         {
-            if (comps[i].netId == netId)
+            if (comps[i].netId == ownerNetId)
             {
                 player = comps[i];
                 break;
