@@ -30,7 +30,7 @@ public class ShotGame : ShotGameBase
 
 	private bool isDaojishi;
 
-    private bool isShoting;
+    private bool isShooting;
 
 	/// <summary>
 	/// Child names must match the scene hierarchy; a renamed child leaves the field null.
@@ -116,7 +116,7 @@ public class ShotGame : ShotGameBase
 		base.OnEndGame();
 
 		Time.timeScale = 1;
-        isShoting = false;
+        isShooting = false;
         EnemySpawn.GetComponent<ShotEnemySpawn>().Stop();
         Singleton<ShotModel>.Instance.Member = 0;         
         SoundManager.Instance.StopAllAudioSource();
@@ -314,18 +314,18 @@ public class ShotGame : ShotGameBase
             return;
         }
         Player.CmdFire();
-        isShoting = true;
+        isShooting = true;
     }
 
     protected override void CmdStopFire()
     {
         Player.CmdStopFire();
-        isShoting = false;
+        isShooting = false;
     }
 
     private void Update()
     {
-        if(isStart && isShoting) {
+        if(isStart && isShooting) {
             Player.CmdFire();
         }
     }
