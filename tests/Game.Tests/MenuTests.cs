@@ -11,7 +11,7 @@ namespace Game.Tests
 
         void Menu()
         {
-            Boot();
+            BootToMenu();
             Run("wait 1");
         }
 

@@ -9,7 +9,7 @@ namespace Game.Tests
         public void StartShowsMainViewInTheSavedLanguageWithLangViewOverIt()
         {
             PlayerPrefs.SetInt("IDS", (int)IDS.EN);
-            Boot();
+            BootToMenu();
             Run("wait 1");
             string screen = StandInPlayer.Screen();
             Assert.Equal(IDS.EN, AppManager.Instance.IDS);

@@ -14,7 +14,7 @@ namespace Game.Tests
         /// <summary>Boot with the phone upright (on a phone with a gyroscope) and a gun connected, then the mode's lobby.</summary>
         static void Open(bool gyro = true)
         {
-            Boot();
+            BootToMenu();
             Run("wait 1");
             ConnectGun(gyro);
             MonoSingleton<GameSceneManager>.Instance.ChangeScene(SceneType.TankScene, ViewType.TankView);

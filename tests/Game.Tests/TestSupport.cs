@@ -212,6 +212,13 @@ namespace Game.Tests
         /// <summary>Makes the boot object as the player does.</summary>
         protected static void Boot() => new GameObject("AppManager").AddComponent<AppManager>();
 
+        /// <summary>Boots and runs frames until the menu shows, as the start's patch request fails or answers in real time.</summary>
+        protected static void BootToMenu()
+        {
+            Boot();
+            WaitFor(() => StandInPlayer.Find("UI Root/MainView(Clone)") != null, 10);
+        }
+
         protected static void Run(params string[] commands)
         {
             foreach (var c in commands)

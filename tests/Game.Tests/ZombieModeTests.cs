@@ -15,7 +15,7 @@ namespace Game.Tests
 
         static void Open(SceneType scene = SceneType.ZombieScene, ViewType view = ViewType.ZombieView)
         {
-            Boot();
+            BootToMenu();
             Run("wait 1");
             MonoSingleton<GameSceneManager>.Instance.ChangeScene(scene, view);
             Run("wait 0.5");
